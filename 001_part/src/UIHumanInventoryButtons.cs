@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty placeholder component; it has no behaviour.
+/// </summary>
+public class UIHumanInventoryButtons : MonoBehaviour {
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+using SIDEFINE;
+
+/// <summary>
+/// Has no behaviour of its own.
+/// </summary>
+public class UIHumanList : MonoBehaviour
+{
+	
+}

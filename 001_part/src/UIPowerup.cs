@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty placeholder component; it has no behaviour.
+/// </summary>
+public class UIPowerup : MonoBehaviour {
+}
