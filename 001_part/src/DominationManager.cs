@@ -921,7 +921,7 @@ public class DominationManager : MonoBehaviour, INetworkResponseListener {
 		// The dust asset is picked by domain id, so each domain needs its own asset. On failure no
 		// dust is shown and the round continues.
 		yield return StartCoroutine(SIABM.Instance.Get(response, 9, "bottom_smoke" + domainData.id.ToString(), typeof(GameObject), true));
-		if(response.response.GetValid() == ENetworkResponseType.SUCCESS) {
+		if(response.response.GetValid() == SIABM.EABMResponseType.SUCCESS) {
 			go = Instantiate(response.response.GetObj()) as GameObject;
 			go.transform.parent = pivot;
 			go.transform.localPosition = new Vector3(0, 0, 1.5f);
@@ -937,7 +937,7 @@ public class DominationManager : MonoBehaviour, INetworkResponseListener {
 		// On failure the previous sky, which was already destroyed, is not replaced and the round
 		// continues without one.
 		yield return StartCoroutine(SIABM.Instance.Get(response, 7, "s" + domainData.id.ToString(), typeof(GameObject), true));
-		if(response.response.GetValid() == ENetworkResponseType.SUCCESS) {
+		if(response.response.GetValid() == SIABM.EABMResponseType.SUCCESS) {
 			GameObject goSkyField = Instantiate(response.response.GetObj()) as GameObject;
 			goSkyField.transform.parent = GameObject.Find("SkyBox").transform;
 			goSkyField.transform.localPosition = new Vector3(13.1750166f, -5.67222548f, 3.723179f);
@@ -960,7 +960,7 @@ public class DominationManager : MonoBehaviour, INetworkResponseListener {
 		
 		AssetBundleListener response = new AssetBundleListener();
 		yield return StartCoroutine(SIABM.Instance.Get(response, 8, prefabName, typeof(GameObject), true));
-		if(response.response.GetValid() == ENetworkResponseType.SUCCESS) {
+		if(response.response.GetValid() == SIABM.EABMResponseType.SUCCESS) {
 			goWeather = Instantiate(response.response.GetObj()) as GameObject;
 			goWeather.transform.parent = GameObject.Find("Weather").transform;
 			goWeather.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);

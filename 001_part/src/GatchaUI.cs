@@ -191,7 +191,7 @@ public class GatchaUI : MonoBehaviour, INetworkResponseListener {
     public void OnOnceAgainTweenFinished() {
         string message = string.Empty;
 
-        if (SILANGUAGE.Instance.lang == SILANGUAGE.LANG.KO) {
+        if (SILANGUAGE.Instance.lang == SILANGUAGE.LANG.KR) {
             message = string.Format(SILANGUAGE.Instance.langList[114], m_shopData.name);
         } else if (SILANGUAGE.Instance.lang == SILANGUAGE.LANG.EN) {
             message = string.Format(SILANGUAGE.Instance.langList[114], m_shopData.name_en);
@@ -298,9 +298,9 @@ public class GatchaUI : MonoBehaviour, INetworkResponseListener {
 
         AssetBundleListener assetBundleListener = new AssetBundleListener();
         yield return StartCoroutine(SIABM.Instance.Get(assetBundleListener, 10, horseData.asset_name, typeof(GameObject), true));
-        ENetworkResponseType valid = assetBundleListener.response.GetValid();
+        SIABM.EABMResponseType valid = assetBundleListener.response.GetValid();
 
-        if (valid == ENetworkResponseType.SUCCESS) {
+        if (valid == SIABM.EABMResponseType.SUCCESS) {
             m_goHorse = Instantiate(assetBundleListener.response.GetObj()) as GameObject;
             m_goHorse.transform.parent = m_goHumanPivot.transform;
             m_goHorse.transform.localPosition = new Vector3(0, -1.5f, 0);
@@ -314,9 +314,9 @@ public class GatchaUI : MonoBehaviour, INetworkResponseListener {
 
         AssetBundleListener assetBundleListener = new AssetBundleListener();
         yield return StartCoroutine(SIABM.Instance.Get(assetBundleListener, 11, humanData.asset_name, typeof(GameObject), true));
-        ENetworkResponseType valid = assetBundleListener.response.GetValid();
+        SIABM.EABMResponseType valid = assetBundleListener.response.GetValid();
 
-        if (valid == ENetworkResponseType.SUCCESS) {
+        if (valid == SIABM.EABMResponseType.SUCCESS) {
             m_goHuman = Instantiate(assetBundleListener.response.GetObj()) as GameObject;
             // This line assumes the horse load succeeded. If it failed, m_goHorse is null or
             // already destroyed.

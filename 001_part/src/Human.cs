@@ -121,9 +121,9 @@ public class Human : MonoBehaviour {
 		SIDEFINE.HorseData horseData = SIINFO.Instance.GetData(SIINFO.EDataType.HorseData, humanData.horse_id) as SIDEFINE.HorseData;
 		
 		AssetBundleListener assetBundleListener = new AssetBundleListener();
-		yield return StartCoroutine(SIABM.Instance.Get(assetBundleListener, SIABM.AssetBundleListener.HORSE_AB, horseData.asset_name, typeof(GameObject), true));
+		yield return StartCoroutine(SIABM.Instance.Get(assetBundleListener, (int)SIABM.EID.HorseModels, horseData.asset_name, typeof(GameObject), true));
 		
-		if (assetBundleListener.response.GetValid() == SIABM.EError.Success) {
+		if (assetBundleListener.response.GetValid() == SIABM.EABMResponseType.SUCCESS) {
 			this.goHorse = Instantiate(assetBundleListener.response.GetObj()) as GameObject;
 			this.goHorse.transform.parent					= this.pivotModels.transform;
 			this.goHorse.transform.localPosition			= Vector3.zero;
@@ -143,9 +143,9 @@ public class Human : MonoBehaviour {
 		skillID = humanData.skill_id;
 		
 		AssetBundleListener assetBundleListener = new AssetBundleListener();
-		yield return StartCoroutine(SIABM.Instance.Get(assetBundleListener, SIABM.AssetBundleListener.HUMAN_AB, humanData.asset_name, typeof(GameObject), true));
+		yield return StartCoroutine(SIABM.Instance.Get(assetBundleListener, (int)SIABM.EID.HumanModels, humanData.asset_name, typeof(GameObject), true));
 		
-		if (assetBundleListener.response.GetValid() == SIABM.EError.Success) {
+		if (assetBundleListener.response.GetValid() == SIABM.EABMResponseType.SUCCESS) {
 			this.goHuman = Instantiate(assetBundleListener.response.GetObj()) as GameObject;
 			// The rider is parented to the horse bone "Point002", so the horse must be loaded
 			// first.
@@ -268,10 +268,10 @@ public class Human : MonoBehaviour {
 		AssetBundleListener assetBundleListener = new AssetBundleListener();
 		// The trail asset is chosen by grade, with grade 1 mapping to suffix 0, grade 2 to suffix
 		// 1 and so on.
-		yield return StartCoroutine(SIABM.Instance.Get(assetBundleListener, SIABM.AssetBundleListener.EFFECT_AB
+		yield return StartCoroutine(SIABM.Instance.Get(assetBundleListener, (int)SIABM.EID.Effects
 						, "human_trail" + (humanData.grade - 1).ToString(), typeof(GameObject), true));
 
-		if (assetBundleListener.response.GetValid() == SIABM.EError.Success) {
+		if (assetBundleListener.response.GetValid() == SIABM.EABMResponseType.SUCCESS) {
 			GameObject go = Instantiate(assetBundleListener.response.GetObj()) as GameObject;
 			go.transform.parent = this.pivotEffects.transform;
 			go.transform.localPosition = new Vector3(0f, 0f, 0f);
@@ -401,15 +401,15 @@ public class Human : MonoBehaviour {
 		}
 
 		AssetBundleListener assetBundleListener = new AssetBundleListener();
-		yield return StartCoroutine(SIABM.Instance.Get(assetBundleListener, SIABM.AssetBundleListener.SKILL_AB
+		yield return StartCoroutine(SIABM.Instance.Get(assetBundleListener, (int)SIABM.EID.SkillModels
 						, this.SkillData.asset_name, typeof(GameObject), true));
 		
-		if (assetBundleListener.response.GetValid() == SIABM.EError.Success) {
+		if (assetBundleListener.response.GetValid() == SIABM.EABMResponseType.SUCCESS) {
 			GameObject go = Instantiate(assetBundleListener.response.GetObj()) as GameObject;
 
 			// PUNCH attaches to the neck bone but does not set skillObject, so UseSkill has no
 			// object for it.
-			if (this.SkillData.type == SIDEFINE.ESkillAssetType.PUNCH) {
+			if (this.SkillData.type == SIDEFINE.ESkillAssetType.Cloth) {
 				go.transform.parent = SIUTIL.Instance.FindChild(this.GOHuman.transform, "Bip001 Neck").transform;
 				go.transform.localPosition = new Vector3(-0.07f, -0.86f, -0.04f);
 				go.transform.localEulerAngles = new Vector3(0f, 270f, 180f);

@@ -203,7 +203,7 @@ public class SISOUND : MonoBehaviour
 		{
 			AssetBundleListener listener = new AssetBundleListener();
 			yield return StartCoroutine(SIABM.Instance.Get(listener, 15, data.asset_name, typeof(AudioClip), true));
-			if (listener.response.GetValid() == SIABM.EResponseValid.Value)
+			if (listener.response.GetValid() == SIABM.EABMResponseType.SUCCESS)
 			{
 				AudioClip clip = listener.response.GetObj() as AudioClip;
 				// Checked again because another coroutine may have loaded and added the same asset

@@ -868,7 +868,7 @@ public class UIBattleItemInventory : MonoBehaviour, INetworkResponseListener
 					spriteIcon.spriteName = ItemData.icon_name;
 					
 					// Languages not listed here leave the previous name and description text.
-					if(SILANGUAGE.Instance.lang == SILANGUAGE.LANG.KO)
+					if(SILANGUAGE.Instance.lang == SILANGUAGE.LANG.KR)
 					{
 						labelItemName.text = ItemData.name;
 						labelDesc.text = ItemData.desc;

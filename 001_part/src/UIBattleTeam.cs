@@ -1058,7 +1058,7 @@ public class UIBattleTeam : MonoBehaviour, INetworkResponseListener
 		SIDEFINE.HorseData horseData = (SIDEFINE.HorseData)(object)SIINFO.Instance.GetData(SIINFO.EDataType.HorseData, horseID);
 		AssetBundleListener assetBundleListener = new AssetBundleListener();
 		yield return StartCoroutine(SIABM.Instance.Get(assetBundleListener, 10, horseData.asset_name, typeof(GameObject), true));
-		if (assetBundleListener.response.GetValid() == ENetworkResponseType.Success)
+		if (assetBundleListener.response.GetValid() == SIABM.EABMResponseType.SUCCESS)
 		{
 			goHorse = (UnityEngine.Object.Instantiate(assetBundleListener.response.GetObj()) as GameObject);
 			goHorse.transform.parent = pivotPreview.transform;
@@ -1073,7 +1073,7 @@ public class UIBattleTeam : MonoBehaviour, INetworkResponseListener
 		SIDEFINE.HumanData humanData = (SIDEFINE.HumanData)(object)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, humanID);
 		AssetBundleListener assetBundleListener = new AssetBundleListener();
 		yield return StartCoroutine(SIABM.Instance.Get(assetBundleListener, 11, humanData.asset_name, typeof(GameObject), true));
-		if (assetBundleListener.response.GetValid() == ENetworkResponseType.Success)
+		if (assetBundleListener.response.GetValid() == SIABM.EABMResponseType.SUCCESS)
 		{
 			goHuman = (UnityEngine.Object.Instantiate(assetBundleListener.response.GetObj()) as GameObject);
 			// If the horse failed to load, goHorse is not set and this line fails.

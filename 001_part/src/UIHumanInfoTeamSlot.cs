@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using SIDEFINE;
+using static SIDEFINE;
 
 /// <summary>
 /// A team slot showing one character's portrait and star grade; clicks are passed up to the parent

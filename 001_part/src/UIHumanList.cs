@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using SIDEFINE;
+using static SIDEFINE;
 
 /// <summary>
 /// Has no behaviour of its own.

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using SIDEFINE;
+using static SIDEFINE;
 
 /// <summary>
 /// A list entry showing a character's portrait, stars, level and power-up bonus; clicks go up as

@@ -75,7 +75,7 @@ public class UINoticeWindow : MonoBehaviour {
         playtween.PlayForward();
 
         // The click sound is skipped in the title scene.
-        if (Application.loadedLevel != (int)SIDEFINE.ESceneType.Title)
+        if (Application.loadedLevel != (int)SIDEFINE.ESceneType.Login)
         {
             SISOUND.Instance.Play(SISOUND.ESoundName.UI_Button_Click, SIINFO.Instance.effectVolume, 1f, 0f);
         }
@@ -102,7 +102,7 @@ public class UINoticeWindow : MonoBehaviour {
         playtween.ResetToBeginning();
         playtween.PlayForward();
 
-        if (Application.loadedLevel != (int)SIDEFINE.ESceneType.Title)
+        if (Application.loadedLevel != (int)SIDEFINE.ESceneType.Login)
         {
             SISOUND.Instance.Play(SISOUND.ESoundName.UI_Button_Click, SIINFO.Instance.effectVolume, 1f, 0f);
         }

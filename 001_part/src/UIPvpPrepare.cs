@@ -330,7 +330,7 @@ public class UIPvpPrepare : MonoBehaviour, INetworkResponseListener {
 	private void ConfirmGotoGoldShop(UINoticeWindow.EType type) {
 		if (type == UINoticeWindow.EType.No) {
 		}
-		else if (type == UINoticeWindow.EType.Ok) {
+		else if (type == UINoticeWindow.EType.Yes) {
 			// If the shop is already open, only its tab is switched to gold; otherwise it is
 			// opened first. The "No" choice does nothing.
 			if (SIUI.Instance.GetUI(SIUI.EOpenUIType.ShopList)) {

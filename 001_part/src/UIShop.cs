@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using SIDEFINE;
+using static SIDEFINE;
 
 public class UIShop : MonoBehaviour 
 {

@@ -577,7 +577,7 @@ public class UITeam : MonoBehaviour, INetworkResponseListener
 
 		AssetBundleListener listener = new AssetBundleListener();
 		yield return StartCoroutine( SIABM.Instance.Get(listener, 10, horseData.asset_name, typeof(GameObject), true) );
-		if(listener.response.GetValid() == ENetworkResponseType.VALID)
+		if(listener.response.GetValid() == SIABM.EABMResponseType.SUCCESS)
 		{
 			if(goHorse != null)
 				DestroyImmediate(goHorse);
@@ -595,7 +595,7 @@ public class UITeam : MonoBehaviour, INetworkResponseListener
 
 		AssetBundleListener listener = new AssetBundleListener();
 		yield return StartCoroutine( SIABM.Instance.Get(listener, 11, humanData.asset_name, typeof(GameObject), true) );
-		if(listener.response.GetValid() == ENetworkResponseType.VALID)
+		if(listener.response.GetValid() == SIABM.EABMResponseType.SUCCESS)
 		{
 			if(goHuman != null)
 				DestroyImmediate(goHuman);

@@ -1,0 +1,167 @@
+// Stand-in for the NGUI 3.x tweens and sprite animation. A tween runs in game time: `enabled` is
+// true while it plays, it reaches its end after `duration` (plus `delay`), applies its value to the
+// object and then calls the handlers wired to `onFinished`. A sprite animation plays its frames at
+// its frame rate and, unless it loops, stops after the last one.
+using System.Collections.Generic;
+using UnityEngine;
+
+public abstract class UITweener : MonoBehaviour
+{
+    public enum Style { Once, Loop, PingPong }
+
+    public Style style = Style.Once;
+    public float duration = 1f;
+    public float delay;
+    public List<EventDelegate> onFinished = new List<EventDelegate>();
+
+    private float factor;
+    private float started = -1f;
+    private bool forward = true;
+
+    /// <summary>A tween waits, disabled, until the game plays it.</summary>
+    protected UITweener() { enabled = false; }
+
+    public float tweenFactor
+    {
+        get { return factor; }
+        set { factor = Mathf.Clamp01(value); Sample(factor); }
+    }
+
+    public void PlayForward() { Play(true); }
+    public void PlayReverse() { Play(false); }
+
+    public void Play(bool playForward)
+    {
+        forward = playForward;
+        started = Time.time;
+        enabled = true;
+    }
+
+    public void ResetToBeginning()
+    {
+        started = -1f;
+        factor = forward ? 0f : 1f;
+        Sample(factor);
+    }
+
+    public void Sample(float f) { OnUpdate(f); }
+
+    protected abstract void OnUpdate(float f);
+
+    void Update()
+    {
+        if (started < 0f) started = Time.time;
+        float elapsed = Time.time - started - delay;
+        if (elapsed < 0f) return;
+        float step = duration > 0f ? elapsed / duration : 1f;
+        bool finished = false;
+        if (style == Style.Once)
+        {
+            finished = step >= 1f - 1e-5f;
+            step = Mathf.Clamp01(step);
+            factor = forward ? step : 1f - step;
+        }
+        else if (style == Style.Loop) factor = Mathf.Repeat(step, 1f);
+        else factor = Mathf.PingPong(step, 1f);
+        Sample(factor);
+        if (!finished) return;
+        started = -1f;
+        enabled = false;
+        EventDelegate.Execute(onFinished);
+    }
+}
+
+public class TweenPosition : UITweener
+{
+    public Vector3 from;
+    public Vector3 to;
+    protected override void OnUpdate(float f) { transform.localPosition = from + (to - from) * f; }
+}
+
+public class TweenScale : UITweener
+{
+    public Vector3 from = Vector3.one;
+    public Vector3 to = Vector3.one;
+    protected override void OnUpdate(float f) { transform.localScale = from + (to - from) * f; }
+}
+
+public class TweenRotation : UITweener
+{
+    public Vector3 from;
+    public Vector3 to;
+    protected override void OnUpdate(float f) { transform.localEulerAngles = from + (to - from) * f; }
+}
+
+public class TweenColor : UITweener
+{
+    public Color from = Color.white;
+    public Color to = Color.white;
+
+    protected override void OnUpdate(float f)
+    {
+        UIWidget w = GetComponent<UIWidget>();
+        if (w != null) w.color = Color.Lerp(from, to, f);
+    }
+}
+
+public class TweenAlpha : UITweener
+{
+    public float from = 1f;
+    public float to = 1f;
+
+    protected override void OnUpdate(float f)
+    {
+        UIRect r = GetComponent<UIRect>();
+        if (r != null) r.alpha = Mathf.Lerp(from, to, f);
+    }
+}
+
+public class UISpriteAnimation : MonoBehaviour
+{
+    public int framesPerSecond = 30;
+    public string namePrefix = "";
+    public bool loop = true;
+
+    /// <summary>How many frames the animation has (the sprites of its atlas that start with namePrefix).</summary>
+    public int frameCount = 10;
+
+    private bool active = true;
+    private float started = -1f;
+
+    public bool isPlaying { get { return enabled && active; } }
+
+    public void Play()
+    {
+        active = true;
+        started = Time.time;
+    }
+
+    public void Pause() { active = false; }
+
+    public void Reset()
+    {
+        active = true;
+        started = Time.time;
+        SetFrame(0);
+    }
+
+    private void SetFrame(int i)
+    {
+        UISprite sprite = GetComponent<UISprite>();
+        if (sprite != null && namePrefix.Length > 0) sprite.spriteName = namePrefix + (i + 1).ToString("00");
+    }
+
+    void Update()
+    {
+        if (!active || framesPerSecond <= 0) return;
+        if (started < 0f) started = Time.time;
+        int frame = Mathf.FloorToInt((Time.time - started) * framesPerSecond);
+        if (!loop && frame >= frameCount)
+        {
+            active = false;
+            SetFrame(frameCount - 1);
+            return;
+        }
+        SetFrame(frame % Mathf.Max(1, frameCount));
+    }
+}

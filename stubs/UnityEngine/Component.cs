@@ -1,0 +1,144 @@
+// Stand-in for the Unity engine (Component, Behaviour, MonoBehaviour): what a component reaches
+// through its object, and the coroutines, invokes and messages of a MonoBehaviour.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        private GameObject owner;
+
+        internal virtual void Attach(GameObject go) { owner = go; }
+
+        public GameObject gameObject { get { return owner; } }
+        public Transform transform { get { return owner.transform; } }
+
+        public override string name
+        {
+            get { return owner != null ? owner.name : base.name; }
+            set { if (owner != null) owner.name = value; else base.name = value; }
+        }
+
+        public string tag { get { return owner.tag; } set { owner.tag = value; } }
+
+        public bool CompareTag(string t) { return owner.tag == t; }
+
+        public Component GetComponent(Type type) { return owner.GetComponent(type); }
+        public T GetComponent<T>() { return owner.GetComponent<T>(); }
+        public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
+        public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return owner.GetComponentInChildren<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return owner.GetComponentsInChildren(type, includeInactive); }
+        public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
+
+        public void SendMessage(string methodName) { owner.SendMessage(methodName); }
+        public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
+        public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
+        public void SendMessageUpwards(string methodName) { owner.SendMessageUpwards(methodName); }
+        public void SendMessageUpwards(string methodName, object value) { owner.SendMessageUpwards(methodName, value); }
+        public void SendMessageUpwards(string methodName, SendMessageOptions options) { owner.SendMessageUpwards(methodName, options); }
+        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { owner.SendMessageUpwards(methodName, value, options); }
+        public void BroadcastMessage(string methodName) { owner.BroadcastMessage(methodName); }
+        public void BroadcastMessage(string methodName, object value) { owner.BroadcastMessage(methodName, value); }
+        public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { owner.BroadcastMessage(methodName, value, options); }
+
+        // Shortcuts of Unity 4 to the object's usual components.
+        public Camera camera { get { return GetComponent<Camera>(); } }
+        public Light light { get { return GetComponent<Light>(); } }
+        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+        public Animation animation { get { return GetComponent<Animation>(); } }
+        public Renderer renderer { get { return GetComponent<Renderer>(); } }
+        public Collider collider { get { return GetComponent<Collider>(); } }
+    }
+
+    public class Behaviour : Component
+    {
+        [SerializeField] private bool enabledValue = true;
+
+        public bool enabled
+        {
+            get { return enabledValue; }
+            set
+            {
+                if (enabledValue == value) return;
+                enabledValue = value;
+                if (gameObject != null && gameObject.activeInHierarchy) World.EnabledChanged(this, value);
+            }
+        }
+
+        public bool isActiveAndEnabled { get { return enabledValue && gameObject.activeInHierarchy; } }
+    }
+
+    public class YieldInstruction { }
+
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+        public object Current { get { return null; } }
+        public bool MoveNext() { return keepWaiting; }
+        public void Reset() { }
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal readonly MonoBehaviour owner;
+        internal readonly IEnumerator routine;
+        internal readonly string methodName;
+        internal bool done;
+        internal object waitFor;
+        internal float resumeAt;
+        internal int readyFrame;
+        internal Coroutine parent;
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        {
+            this.owner = owner;
+            this.routine = routine;
+            this.methodName = methodName;
+        }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool awoken;
+        internal bool started;
+
+        public Coroutine StartCoroutine(IEnumerator routine) { return World.StartCoroutine(this, routine, null); }
+
+        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            var m = World.FindMethod(GetType(), methodName, value);
+            var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
+            return World.StartCoroutine(this, routine, methodName);
+        }
+
+        public void StopCoroutine(Coroutine routine) { World.StopCoroutines(this, c => c == routine); }
+        public void StopCoroutine(IEnumerator routine) { World.StopCoroutines(this, c => c.routine == routine); }
+        public void StopCoroutine(string methodName) { World.StopCoroutines(this, c => c.methodName == methodName); }
+        public void StopAllCoroutines() { World.StopCoroutines(this, c => true); }
+
+        public void Invoke(string methodName, float time) { World.AddInvoke(this, methodName, time, -1f); }
+        public void InvokeRepeating(string methodName, float time, float repeatRate) { World.AddInvoke(this, methodName, time, repeatRate); }
+        public void CancelInvoke() { World.CancelInvoke(this, null); }
+        public void CancelInvoke(string methodName) { World.CancelInvoke(this, methodName); }
+        public bool IsInvoking(string methodName) { return World.IsInvoking(this, methodName); }
+
+        public static void print(object message) { Debug.Log(message); }
+    }
+}

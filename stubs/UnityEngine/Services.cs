@@ -1,0 +1,302 @@
+// Stand-in for the Unity engine's static services: Time, Input, Application, Debug, Screen,
+// PlayerPrefs (kept in a file), Resources (from the asset file) and the device calls the game makes.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float timeScale = 1f;
+        public static float time { get; private set; }
+        public static float deltaTime { get; private set; }
+        public static float unscaledDeltaTime { get { return World.FrameSeconds; } }
+        public static float realtimeSinceStartup { get; private set; }
+        public static float timeSinceLevelLoad { get { return time - levelStart; } }
+        public static int frameCount { get; private set; }
+        public static float fixedDeltaTime = 0.02f;
+        private static float levelStart;
+
+        internal static void Reset()
+        {
+            timeScale = 1f;
+            time = deltaTime = realtimeSinceStartup = levelStart = 0f;
+            frameCount = 0;
+        }
+
+        internal static void Advance()
+        {
+            frameCount++;
+            deltaTime = World.FrameSeconds * timeScale;
+            time += deltaTime;
+            realtimeSinceStartup += World.FrameSeconds;
+        }
+
+        internal static void LevelLoaded() { levelStart = time; }
+    }
+
+    public static class Input
+    {
+        private static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+        private static readonly HashSet<string> buttons = new HashSet<string>();
+
+        /// <summary>Presses a key for the next frame (down, held and up within it), as the host's `key` command does.</summary>
+        public static void Press(KeyCode key) { keys.Add(key); }
+
+        /// <summary>Presses the on-screen GUI button with this text for the next frame (the host's `gui` command).</summary>
+        public static void PressButton(string text) { buttons.Add(text); }
+
+        internal static bool ButtonPressed(string text) { return buttons.Contains(text); }
+
+        internal static void Clear()
+        {
+            keys.Clear();
+            buttons.Clear();
+        }
+
+        public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return keys.Contains(key); }
+        public static bool GetKey(KeyCode key) { return keys.Contains(key); }
+        public static bool GetMouseButtonDown(int button) { return false; }
+        public static bool GetMouseButton(int button) { return false; }
+        public static bool GetMouseButtonUp(int button) { return false; }
+        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        public static int touchCount { get { return 0; } }
+    }
+
+    public enum KeyCode
+    {
+        None, Backspace, Tab, Return, Escape, Space, Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5,
+        Alpha6, Alpha7, Alpha8, Alpha9, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V,
+        W, X, Y, Z, UpArrow, DownArrow, RightArrow, LeftArrow, Home, Menu
+    }
+
+    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
+
+    public static class Application
+    {
+        public static int loadedLevel { get; private set; }
+        public static string loadedLevelName { get; private set; }
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+        public static bool isEditor { get { return false; } }
+        public static bool isPlaying { get { return true; } }
+        public static int targetFrameRate = -1;
+        public static bool runInBackground;
+
+        /// <summary>The scene names by index; the asset file sets them.</summary>
+        public static readonly List<string> SceneNames = new List<string>();
+
+        /// <summary>True once the game has called Quit.</summary>
+        public static bool HasQuit { get; private set; }
+
+        /// <summary>The folder where screenshots and other files of the device are written.</summary>
+        public static string DataFolder = ".";
+
+        public static string persistentDataPath { get { return DataFolder; } }
+        public static string dataPath { get { return DataFolder; } }
+
+        internal static void Reset()
+        {
+            HasQuit = false;
+            loadedLevel = -1;
+            loadedLevelName = null;
+        }
+
+        internal static void SetLevel(int index)
+        {
+            loadedLevel = index;
+            loadedLevelName = index < SceneNames.Count ? SceneNames[index] : index.ToString(CultureInfo.InvariantCulture);
+            Time.LevelLoaded();
+        }
+
+        public static void LoadLevel(int index) { World.RequestLevel(index); }
+        public static void LoadLevel(string name) { World.RequestLevel(SceneNames.IndexOf(name)); }
+        public static AsyncOperation LoadLevelAsync(int index) { return World.RequestLevel(index); }
+        public static AsyncOperation LoadLevelAsync(string name) { return World.RequestLevel(SceneNames.IndexOf(name)); }
+
+        public static void Quit()
+        {
+            HasQuit = true;
+            Debug.Log("Application.Quit");
+        }
+
+        public static void CaptureScreenshot(string filename)
+        {
+            // Nothing is drawn, so the picture is one blank pixel, written as a PNG file.
+            File.WriteAllBytes(Path.Combine(DataFolder, filename), Texture2D.BlankPng);
+            Debug.Log("Screenshot written: " + filename);
+        }
+
+        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+    }
+
+    public static class Debug
+    {
+        /// <summary>Receives every line the game logs; standard output by default.</summary>
+        public static Action<string> Sink = Console.WriteLine;
+
+        public static void Log(object message) { Sink(Convert.ToString(message, CultureInfo.InvariantCulture)); }
+        public static void Log(object message, Object context) { Log(message); }
+        public static void LogWarning(object message) { Sink("Warning: " + message); }
+        public static void LogWarning(object message, Object context) { LogWarning(message); }
+        public static void LogError(object message) { Sink("Error: " + message); }
+        public static void LogError(object message, Object context) { LogError(message); }
+        public static void LogException(Exception e) { Sink("Exception: " + e); }
+        public static void Break() { }
+    }
+
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+        public const int SystemSetting = -2;
+    }
+
+    public static class Screen
+    {
+        public static int width = 1280;
+        public static int height = 800;
+        public static bool fullScreen;
+        public static int sleepTimeout;
+
+        public static void SetResolution(int w, int h, bool full)
+        {
+            width = w;
+            height = h;
+            fullScreen = full;
+        }
+    }
+
+    public static class Handheld
+    {
+        public static int VibrationCount { get; private set; }
+        public static void Vibrate() { VibrationCount++; }
+    }
+
+    public static class Caching
+    {
+        public static bool ready { get { return true; } }
+        public static bool CleanCache() { return true; }
+    }
+
+    public static class PlayerPrefs
+    {
+        /// <summary>The folder of the prefs file; tests set their own. SI_PREFS_DIR sets it for the host.</summary>
+        public static string Folder = Environment.GetEnvironmentVariable("SI_PREFS_DIR") ?? ".";
+
+        private static Dictionary<string, string> values = new Dictionary<string, string>();
+        private static string File_ { get { return Path.Combine(Folder, "PlayerPrefs.txt"); } }
+
+        /// <summary>Reads the prefs file again, as a new start of the device does.</summary>
+        public static void Reload()
+        {
+            values = new Dictionary<string, string>();
+            if (!File.Exists(File_)) return;
+            foreach (string line in File.ReadAllLines(File_))
+            {
+                int tab = line.IndexOf('\t');
+                if (tab > 0) values[line.Substring(0, tab)] = Unescape(line.Substring(tab + 1));
+            }
+        }
+
+        public static void Save()
+        {
+            Directory.CreateDirectory(Folder);
+            File.WriteAllLines(File_, values.Select(p => p.Key + "\t" + Escape(p.Value)));
+        }
+
+        private static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\n", "\\n"); }
+        private static string Unescape(string s) { return s.Replace("\\n", "\n").Replace("\\\\", "\\"); }
+
+        private static void Set(string key, string value)
+        {
+            values[key] = value;
+            Save();
+        }
+
+        public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
+        public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
+        public static void SetString(string key, string value) { Set(key, value); }
+
+        public static int GetInt(string key, int defaultValue = 0)
+        {
+            return values.TryGetValue(key, out string v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : defaultValue;
+        }
+
+        public static float GetFloat(string key, float defaultValue = 0f)
+        {
+            return values.TryGetValue(key, out string v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
+        }
+
+        public static string GetString(string key, string defaultValue = "")
+        {
+            return values.TryGetValue(key, out string v) ? v : defaultValue;
+        }
+
+        public static bool HasKey(string key) { return values.ContainsKey(key); }
+
+        public static void DeleteKey(string key)
+        {
+            values.Remove(key);
+            Save();
+        }
+
+        public static void DeleteAll()
+        {
+            values.Clear();
+            Save();
+        }
+    }
+
+    public static class Resources
+    {
+        public static Object Load(string path) { return AssetFile.LoadResource(path, null); }
+        public static Object Load(string path, Type type) { return AssetFile.LoadResource(path, type); }
+        public static T Load<T>(string path) where T : Object { return (T)AssetFile.LoadResource(path, typeof(T)); }
+        public static AsyncOperation UnloadUnusedAssets() { AsyncOperation op = new AsyncOperation(); op.Complete(); return op; }
+    }
+
+    public static class LayerMask
+    {
+        /// <summary>The layers the project's settings name; the asset file may add more.</summary>
+        public static readonly List<string> Names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+
+        public static int NameToLayer(string name)
+        {
+            int i = Names.IndexOf(name);
+            if (i < 0)
+            {
+                Names.Add(name);
+                i = Names.Count - 1;
+            }
+            return i;
+        }
+
+        public static string LayerToName(int layer) { return layer >= 0 && layer < Names.Count ? Names[layer] : ""; }
+    }
+
+    public static class GUILayout
+    {
+        /// <summary>A button is clicked in the frame the host presses it by its text.</summary>
+        public static bool Button(string text, params GUILayoutOption[] options) { return Input.ButtonPressed(text); }
+        public static void Label(string text, params GUILayoutOption[] options) { }
+        public static void BeginHorizontal(params GUILayoutOption[] options) { }
+        public static void EndHorizontal() { }
+        public static void BeginVertical(params GUILayoutOption[] options) { }
+        public static void EndVertical() { }
+        public static void BeginArea(Rect screenRect) { }
+        public static void EndArea() { }
+        public static void Space(float pixels) { }
+    }
+
+    public sealed class GUILayoutOption { }
+
+    public static class GUI
+    {
+        public static bool Button(Rect position, string text) { return Input.ButtonPressed(text); }
+        public static void Label(Rect position, string text) { }
+    }
+}
