@@ -1,0 +1,162 @@
+// The start: plays Unity's part for the game. It reads the asset file, starts a scene, runs frames,
+// and takes typed commands: send, wait, key, gui, pause, resume, show, quit.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+public static class GameHost
+{
+    /// <summary>Game time run after the start and after each action, so the game answers it.</summary>
+    public const float SettleSeconds = 1f / 30f;
+
+    public static void Start(string assetFile, string scene)
+    {
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        AssetFile.Assemblies.Add(typeof(SIConfig).Assembly);
+        AssetFile.Load(assetFile);
+        int index = 0;
+        if (!string.IsNullOrEmpty(scene) && !int.TryParse(scene, out index))
+            index = Application.SceneNames.IndexOf(scene);
+        if (index < 0) throw new ArgumentException("no scene " + scene);
+        World.Start(index);
+    }
+
+    /// <summary>Runs one command line; false once the game or the person has quit.</summary>
+    public static bool Execute(string line)
+    {
+        List<string> words = Split(line);
+        if (words.Count == 0) return true;
+        switch (words[0])
+        {
+            case "send":
+                if (words.Count < 3) throw new ArgumentException("send <object> <method> [arg]");
+                Send(words[1], words[2], words.Count > 3 ? words[3] : null);
+                World.Frame();
+                break;
+            case "wait":
+                World.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+                break;
+            case "key":
+                Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+                World.Frame();
+                break;
+            case "gui":
+                Input.PressButton(string.Join(" ", words.Skip(1)));
+                World.Frame();
+                break;
+            case "pause":
+                World.Pause(true);
+                World.Frame();
+                break;
+            case "resume":
+                World.Pause(false);
+                World.Frame();
+                break;
+            case "show":
+                Console.Write(Show());
+                break;
+            case "quit":
+                return false;
+            default:
+                throw new ArgumentException("unknown command " + words[0]);
+        }
+        return !Application.HasQuit;
+    }
+
+    /// <summary>Delivers a method call to an object as NGUI delivers a click or a callback.</summary>
+    public static void Send(string objectName, string method, string arg)
+    {
+        GameObject target = FindObject(objectName, null) ?? throw new ArgumentException("no object " + objectName);
+        foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
+        {
+            MethodInfo m = World.FindMethod(mb.GetType(), method, null);
+            if (m == null) continue;
+            ParameterInfo[] ps = m.GetParameters();
+            object[] args = ps.Length == 0 ? null : new[] { Argument(ps[0].ParameterType, arg, target) };
+            object result;
+            try { result = m.Invoke(mb, args); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); continue; }
+            if (result is System.Collections.IEnumerator routine) mb.StartCoroutine(routine);
+            return;
+        }
+        throw new ArgumentException(objectName + " has no method " + method);
+    }
+
+    private static object Argument(Type type, string arg, GameObject receiver)
+    {
+        if (type == typeof(GameObject))
+            return arg == null ? receiver : FindObject(arg, receiver) ?? throw new ArgumentException("no object " + arg);
+        if (arg == null) return type.IsValueType ? Activator.CreateInstance(type) : null;
+        if (type.IsEnum) return Enum.Parse(type, arg);
+        return Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>An active object by name or a/b path, looked for below `near` first; inactive ones last.</summary>
+    public static GameObject FindObject(string name, GameObject near)
+    {
+        if (near != null)
+        {
+            GameObject below = near.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject)
+                .Where(g => Matches(g, name)).OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
+            if (below != null) return below;
+        }
+        return GameObject.Find(name) ?? World.AllObjects().FirstOrDefault(g => Matches(g, name));
+    }
+
+    private static bool Matches(GameObject go, string path)
+    {
+        string[] parts = path.Split('/');
+        Transform t = go.transform;
+        for (int i = parts.Length - 1; i >= 0; i--, t = t.parent)
+            if (t == null || t.name != parts[i]) return false;
+        return true;
+    }
+
+    /// <summary>The screen as text: the scene, then each active label's text and sprite's name.</summary>
+    public static string Show()
+    {
+        StringBuilder sb = new StringBuilder();
+        sb.Append("scene ").Append(Application.loadedLevel).Append(' ').AppendLine(Application.loadedLevelName);
+        foreach (GameObject go in World.AllObjects())
+        {
+            if (!go.activeInHierarchy) continue;
+            UILabel label = go.GetComponent<UILabel>();
+            if (label != null && label.text.Length > 0) sb.Append("  ").Append(PathOf(go)).Append(": ").AppendLine(label.text);
+            UISprite sprite = go.GetComponent<UISprite>();
+            if (sprite != null) sb.Append("  ").Append(PathOf(go)).Append(" [").Append(sprite.spriteName).AppendLine("]");
+        }
+        return sb.ToString();
+    }
+
+    public static string PathOf(GameObject go)
+    {
+        string path = go.name;
+        for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+        return path;
+    }
+
+    private static List<string> Split(string line)
+    {
+        var words = new List<string>();
+        StringBuilder current = null;
+        bool quoted = false;
+        foreach (char c in line.Trim())
+        {
+            if (c == '"') { quoted = !quoted; current ??= new StringBuilder(); continue; }
+            if (c == ' ' && !quoted)
+            {
+                if (current != null) words.Add(current.ToString());
+                current = null;
+                continue;
+            }
+            (current ??= new StringBuilder()).Append(c);
+        }
+        if (current != null) words.Add(current.ToString());
+        return words;
+    }
+}

@@ -1,0 +1,27 @@
+// The host's console entry: `Host [scene]` starts the game from scene 0 (Logo) or the named scene,
+// then reads one command a line from standard input.
+using System;
+using System.IO;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        string assets = Path.Combine(AppContext.BaseDirectory, "assets.txt");
+        GameHost.Start(assets, args.Length > 0 ? args[0] : null);
+        GameHost.Execute("wait " + GameHost.SettleSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            try
+            {
+                if (!GameHost.Execute(line)) break;
+            }
+            catch (ArgumentException e)
+            {
+                Console.WriteLine("? " + e.Message);
+            }
+        }
+        return 0;
+    }
+}
