@@ -11,8 +11,8 @@ using UnityEngine;
 
 public static class GameHost
 {
-    /// <summary>Game time run after the start and after each action, so the game answers it.</summary>
-    public const float SettleSeconds = 1f / 30f;
+    /// <summary>Game time run after the start, so the first scene is up before the first command.</summary>
+    public const float SettleSeconds = 1f;
 
     public static void Start(string assetFile, string scene)
     {
@@ -96,7 +96,7 @@ public static class GameHost
         return Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>An active object by name or a/b path, looked for below `near` first; inactive ones last.</summary>
+    /// <summary>An object by name or a/b path (also with "(Clone)"), looked for below `near` first; inactive ones last.</summary>
     public static GameObject FindObject(string name, GameObject near)
     {
         if (near != null)
@@ -113,7 +113,7 @@ public static class GameHost
         string[] parts = path.Split('/');
         Transform t = go.transform;
         for (int i = parts.Length - 1; i >= 0; i--, t = t.parent)
-            if (t == null || t.name != parts[i]) return false;
+            if (t == null || (t.name != parts[i] && t.name != parts[i] + "(Clone)")) return false;
         return true;
     }
 
@@ -126,9 +126,9 @@ public static class GameHost
         {
             if (!go.activeInHierarchy) continue;
             UILabel label = go.GetComponent<UILabel>();
-            if (label != null && label.text.Length > 0) sb.Append("  ").Append(PathOf(go)).Append(": ").AppendLine(label.text);
+            if (label != null && label.enabled && label.text.Length > 0) sb.Append("  ").Append(PathOf(go)).Append(": ").AppendLine(label.text);
             UISprite sprite = go.GetComponent<UISprite>();
-            if (sprite != null) sb.Append("  ").Append(PathOf(go)).Append(" [").Append(sprite.spriteName).AppendLine("]");
+            if (sprite != null && sprite.enabled) sb.Append("  ").Append(PathOf(go)).Append(" [").Append(sprite.spriteName).AppendLine("]");
         }
         return sb.ToString();
     }

@@ -23,7 +23,7 @@ public class SINET : MonoBehaviour
 	private const string SERVER_LIVE_PATH = "/vs/";
 	
 	private const string SERVER_LAB_PATH = "/vs/lab";
-	private const string SERVER_URL = SERVER_IP + SERVER_LIVE_PATH;
+	private static string SERVER_URL { get { return System.Environment.GetEnvironmentVariable("SI_SERVER_URL") ?? SERVER_IP + SERVER_LIVE_PATH; } }
 	private const string POST_FIX = ".php";
 	
 	public const string SERVER_CDN = "https://cdn.example/android/";

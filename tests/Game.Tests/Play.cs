@@ -1,24 +1,37 @@
 using System;
 using System.IO;
+using System.Text;
 using UnityEngine;
 
 namespace Game.Tests
 {
-    /// <summary>Starts the host's world with its own PlayerPrefs folder and drives it with the host's commands.</summary>
+    /// <summary>
+    /// Starts the server stand-in on a free 127.0.0.1 port and the host's world with its own PlayerPrefs
+    /// folder, and drives the game with the host's commands.
+    /// </summary>
     public static class Play
     {
+        public static GameServer Server { get; private set; }
         public static string PrefsFolder { get; private set; }
+        public static readonly StringBuilder Log = new StringBuilder();
 
-        /// <summary>A first start of a new device: empty PlayerPrefs.</summary>
-        public static void Start(string scene = null)
+        /// <summary>A first start of a new device against a new server; setup may change the server's data first.</summary>
+        public static void Start(string scene = null, Action<GameServer> setup = null)
         {
+            Server?.Dispose();
+            Server = new GameServer(Path.Combine(AppContext.BaseDirectory, "data.json"));
+            setup?.Invoke(Server);
+            Server.Start(GameServer.FreePort());
+            Environment.SetEnvironmentVariable("SI_SERVER_URL", "http://127.0.0.1:" + Server.Port + "/vs/");
             PrefsFolder = Directory.CreateTempSubdirectory("prefs").FullName;
             Restart(scene);
         }
 
-        /// <summary>A later start of the same device: the PlayerPrefs stay.</summary>
+        /// <summary>A later start of the same device: the PlayerPrefs and the server's state stay.</summary>
         public static void Restart(string scene = null)
         {
+            Log.Clear();
+            Debug.Sink = line => Log.AppendLine(line);
             PlayerPrefs.Folder = PrefsFolder;
             Application.DataFolder = PrefsFolder;
             GameHost.Start(Path.Combine(AppContext.BaseDirectory, "assets.txt"), scene);
@@ -30,6 +43,24 @@ namespace Game.Tests
             foreach (string command in commands) GameHost.Execute(command);
         }
 
+        /// <summary>A first run up to the Loading scene: English, then the guest login.</summary>
+        public static void LogInAsGuest()
+        {
+            Do("send UILanguage OnClickLang BtnEN", "wait 0.5", "send UILogin OnClickGuest BtnGuest", "wait 0.5",
+               "send UINoticeWindow OnClickYes BtnYes", "wait 1");
+        }
+
+        /// <summary>From a new start to the StartMenu scene, the data synced.</summary>
+        public static void EnterGame()
+        {
+            LogInAsGuest();
+            Do("wait 2", "send LoadingManager OnClickStart", "wait 1");
+        }
+
         public static GameObject Find(string name) { return GameHost.FindObject(name, null); }
+
+        public static T Get<T>(string name) { return Find(name).GetComponent<T>(); }
+
+        public static string Text(string name) { return Get<UILabel>(name).text; }
     }
 }
