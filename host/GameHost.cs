@@ -74,7 +74,10 @@ public static class GameHost
         GameObject target = FindObject(objectName, null) ?? throw new ArgumentException("no object " + objectName);
         foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
         {
-            MethodInfo m = World.FindMethod(mb.GetType(), method, null);
+            MethodInfo m = null;
+            for (Type t = mb.GetType(); t != null && m == null; t = t.BaseType)
+                m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Length <= 1);
             if (m == null) continue;
             ParameterInfo[] ps = m.GetParameters();
             object[] args = ps.Length == 0 ? null : new[] { Argument(ps[0].ParameterType, arg, target) };

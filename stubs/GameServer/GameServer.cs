@@ -529,7 +529,7 @@ public sealed class GameServer : IDisposable
         if (shop == null || I(shop, "money_type") == 2) return Refuse(202, "not sold for gold or gems");
         string money = I(shop, "money_type") == 0 ? "gold" : "cash";
         // Drawing again straight from the gacha view costs 10% less.
-        int price = onceAgain ? I(shop, "price") * 9 / 10 : I(shop, "price");
+        int price = onceAgain ? I(shop, "price") - I(shop, "price") / 10 : I(shop, "price");
         if (I(User, money) < price) return Refuse(202, "not enough " + money);
         Add(money, -price);
         int addedHuman = 0;

@@ -98,12 +98,21 @@ public class UIProgressBar : UIWidget
 
 public class UISlider : UIProgressBar
 {
+    /// <summary>The arrow keys move a selected slider by an eighth, as NGUI does for a slider without steps.</summary>
+    public void OnKey(KeyCode key)
+    {
+        if (key == KeyCode.LeftArrow) value = value - 0.125f;
+        else if (key == KeyCode.RightArrow) value = value + 0.125f;
+    }
 }
 
 public class UIToggle : UIWidget
 {
     [SerializeField] private bool mValue;
     public List<EventDelegate> onChange = new List<EventDelegate>();
+
+    /// <summary>A click flips the toggle, as NGUI does.</summary>
+    public void OnClick() { value = !value; }
 
     /// <summary>Setting the value calls the onChange handlers, as NGUI does.</summary>
     public bool value

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -6,12 +5,6 @@ namespace Game.Tests
 {
     public class StartTests
     {
-        private sealed class Recorder : INetworkResponseListener
-        {
-            public readonly List<INetworkResponse> Responses = new List<INetworkResponse>();
-            public void HandleResponse(INetworkResponse response) { Responses.Add(response); }
-        }
-
         [Fact]
         public void TheGameStartsAtLogoCreatesItsServicesAndLoadsLogin()
         {
