@@ -77,10 +77,11 @@ public static class GameHost
             MethodInfo m = null;
             for (Type t = mb.GetType(); t != null && m == null; t = t.BaseType)
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Length <= 1);
+                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Skip(1).All(p => p.IsOptional));
             if (m == null) continue;
             ParameterInfo[] ps = m.GetParameters();
-            object[] args = ps.Length == 0 ? null : new[] { Argument(ps[0].ParameterType, arg, target) };
+            object[] args = ps.Length == 0 ? null
+                : new[] { Argument(ps[0].ParameterType, arg, target) }.Concat(ps.Skip(1).Select(p => p.DefaultValue)).ToArray();
             object result;
             try { result = m.Invoke(mb, args); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); continue; }
@@ -92,16 +93,25 @@ public static class GameHost
 
     private static object Argument(Type type, string arg, GameObject receiver)
     {
-        if (type == typeof(GameObject))
-            return arg == null ? receiver : FindObject(arg, receiver) ?? throw new ArgumentException("no object " + arg);
+        if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+        {
+            GameObject go = arg == null ? receiver : FindObject(arg, receiver) ?? throw new ArgumentException("no object " + arg);
+            return type == typeof(GameObject) ? go : go.GetComponent(type);
+        }
         if (arg == null) return type.IsValueType ? Activator.CreateInstance(type) : null;
         if (type.IsEnum) return Enum.Parse(type, arg);
         return Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>An object by name or a/b path (also with "(Clone)"), looked for below `near` first; inactive ones last.</summary>
+    /// <summary>
+    /// An object by name or a/b path (also with "(Clone)"), looked for below `near` first, inactive ones last;
+    /// `name#n` is the n-th active one of that name.
+    /// </summary>
     public static GameObject FindObject(string name, GameObject near)
     {
+        int hash = name.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out int nth))
+            return World.AllObjects().Where(g => g.activeInHierarchy && Matches(g, name.Substring(0, hash))).Skip(nth - 1).FirstOrDefault();
         if (near != null)
         {
             GameObject below = near.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject)

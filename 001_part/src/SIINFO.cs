@@ -406,6 +406,7 @@ public partial class SIINFO : MonoBehaviour, INetworkResponseListener {
         yield return StartCoroutine(SINETCMD.Instance.list_iteminfo(null, SIINFO.Instance.UserInfo.id));
         yield return StartCoroutine(SINETCMD.Instance.list_daily_questinfo(null, SIINFO.Instance.UserInfo.id));
         yield return StartCoroutine(SINETCMD.Instance.list_humaninfo(null, SIINFO.Instance.UserInfo.id));
+        yield return StartCoroutine(SINETCMD.Instance.list_human_owned(null, SIINFO.Instance.UserInfo.id));
         yield return StartCoroutine(SINETCMD.Instance.list_missioninfo(null, SIINFO.Instance.UserInfo.id));
 
         // Polls once per frame until all four user tables have been stored. There is no timeout,

@@ -26,6 +26,7 @@ public sealed class GameServer : IDisposable
     private Thread thread;
     private bool newbee = true;
     private readonly Dictionary<string, string> paidOrders = new Dictionary<string, string>();
+    private readonly Dictionary<JsonArray, int> lastIds = new Dictionary<JsonArray, int>();
 
     /// <summary>The data file's content, changed by the commands; a test may change it too (meta.maintain...).</summary>
     public JsonObject Data { get; }
@@ -38,6 +39,7 @@ public sealed class GameServer : IDisposable
     public GameServer(string dataFile)
     {
         Data = JsonNode.Parse(File.ReadAllText(dataFile)).AsObject();
+        foreach (JsonArray rows in new[] { Heroes, Items }) lastIds[rows] = rows.Select(r => I(r, "id")).DefaultIfEmpty(0).Max();
     }
 
     public static int FreePort()
@@ -137,9 +139,11 @@ public sealed class GameServer : IDisposable
     private JsonObject Hero(int listId) { return Heroes.FirstOrDefault(h => I(h, "id") == listId)?.AsObject(); }
     private JsonObject HeroData(int humanId) { return Row("list_humandata", "id", humanId); }
 
+    /// <summary>A new row's id: ids are never given twice, as a table's auto-increment does.</summary>
     private int NextId(JsonArray rows)
     {
-        return rows.Count == 0 ? 1 : rows.Max(r => I(r, "id")) + 1;
+        lastIds[rows]++;
+        return lastIds[rows];
     }
 
     private void Add(string key, int amount) { User[key] = I(User, key) + amount; }
@@ -561,7 +565,7 @@ public sealed class GameServer : IDisposable
         if (success)
         {
             target["cur_powerup"] = I(target, "cur_powerup") + 1;
-            target["cur_max_level"] = I(target, "cur_max_level") + 5;
+            target["cur_max_level"] = I(target, "cur_max_level") + 2;
         }
         else
         {

@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -58,6 +60,16 @@ namespace Game.Tests
         }
 
         public static GameObject Find(string name) { return GameHost.FindObject(name, null); }
+
+        /// <summary>Clicks the live component of type T that matches, as NGUI delivers OnClick to it.</summary>
+        public static void Click<T>(System.Func<T, bool> which) where T : Component
+        {
+            T target = Object.FindObjectsOfType(typeof(T)).Cast<T>().First(which);
+            target.gameObject.SendMessage("OnClick");
+            Do("wait 0.1");
+        }
+
+        public static int Count<T>() { return Object.FindObjectsOfType(typeof(T)).Length; }
 
         public static T Get<T>(string name) { return Find(name).GetComponent<T>(); }
 
