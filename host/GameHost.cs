@@ -88,7 +88,15 @@ public static class GameHost
             if (result is System.Collections.IEnumerator routine) mb.StartCoroutine(routine);
             return;
         }
-        throw new ArgumentException(objectName + " has no method " + method);
+        // A value the scene sets (a stage button's choice) is set by its name.
+        foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
+        {
+            FieldInfo f = mb.GetType().GetField(method, BindingFlags.Instance | BindingFlags.Public);
+            if (f == null) continue;
+            f.SetValue(mb, Argument(f.FieldType, arg, target));
+            return;
+        }
+        throw new ArgumentException(objectName + " has no method or field " + method);
     }
 
     private static object Argument(Type type, string arg, GameObject receiver)

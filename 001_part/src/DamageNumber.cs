@@ -79,6 +79,10 @@ public class DamageNumber : MonoBehaviour {
             int num = damage / 100;
             sprite100.spriteName = spriteName + num;
             damage -= num * 100;
+
+            // As under the thousands digit, the tens start at 0, so 105 shows 1, 0, 5.
+            sprite10.enabled = true;
+            sprite10.spriteName = spriteName + 0;
         }
 
         if (damage >= 10) {

@@ -1288,8 +1288,8 @@ public class DominationManager : MonoBehaviour, INetworkResponseListener {
 	/// <summary>
 	/// A paid revive restores all three slots and resets battleCount to 0. Because of that reset,
 	/// the next Reset skips the clear check and plays the first battle track again. remainedHeroHP
-	/// goes back to the full team total, and DefeatedEnemyNum is kept, so the fight resumes at the
-	/// same enemy.
+	/// goes back to 0, as at the start, since the clear adds the heroes' HP to it; DefeatedEnemyNum
+	/// is kept, so the fight resumes at the same enemy.
 	/// </summary>
 	IEnumerator Revive() {
 		SIINFO.Instance.UserInfo.dead_slot_0 = false;
@@ -1298,7 +1298,7 @@ public class DominationManager : MonoBehaviour, INetworkResponseListener {
 		
 		battleCount = 0;
 		
-		remainedHeroHP = totalHeroHP;
+		remainedHeroHP = 0;
 		
 		goPlate.GetComponent<UISprite>().enabled = true;
 		goPlate.GetComponent<UISprite>().color = Color.white;
