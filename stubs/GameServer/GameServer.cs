@@ -34,6 +34,9 @@ public sealed class GameServer : IDisposable
     /// <summary>The commands received, in order.</summary>
     public List<string> Commands { get; } = new List<string>();
 
+    /// <summary>The fields of each command received, in order.</summary>
+    public List<KeyValuePair<string, Dictionary<string, string>>> Requests { get; } = new List<KeyValuePair<string, Dictionary<string, string>>>();
+
     public int Port { get; private set; }
 
     public GameServer(string dataFile)
@@ -88,6 +91,7 @@ public sealed class GameServer : IDisposable
                 lock (gate)
                 {
                     Commands.Add(cmd);
+                    Requests.Add(new KeyValuePair<string, Dictionary<string, string>>(cmd, fields));
                     body = path.StartsWith("/vs/") ? Answer(cmd, fields) : Envelope(404, "not found", null);
                 }
             }
