@@ -49,6 +49,33 @@ public class PvpBtn : MonoBehaviour
 	{
 	}
 	
+	void OnClick()
+	{
+		if (tsButton.enabled)
+			return;
+		tsButton.ResetToBeginning();
+		tsButton.PlayForward();
+	}
+	
+	/// <summary>
+	/// The chosen stage and its holder become the next match's; the ranking opens with the
+	/// stage's records and the holder's team fetched.
+	/// </summary>
+	public void OnTweenFinished()
+	{
+		StartCoroutine(OpenRanking());
+	}
+	
+	IEnumerator OpenRanking()
+	{
+		SIINFO.Instance.CurrentPvpStageIndex = stageIndex;
+		SIINFO.Instance.CurrentPvpEnemyID = enemyID;
+		yield return StartCoroutine(SINETCMD.Instance.show_pvp_my_info(null, SIINFO.Instance.UserInfo.id, stageIndex));
+		yield return StartCoroutine(SINETCMD.Instance.show_pvp_ranking_info(null));
+		yield return StartCoroutine(SINETCMD.Instance.show_pvp_enemy_team(null, enemyID));
+		SIUI.Instance.OpenUI(SIUI.EOpenUIType.PvpRankingUI, -1, -1, true);
+	}
+	
 	void Update()
 	{
 	}

@@ -61,6 +61,22 @@ public class PvpMapManager : MonoBehaviour {
         
         // The mail request runs after the UI is set up, so the scene is usable while it waits.
         yield return StartCoroutine(SINETCMD.Instance.show_mail_list(null, SIINFO.Instance.UserInfo.id));
+        
+        // Each stage button shows the player's grade building there and the stage's holder.
+        yield return StartCoroutine(SINETCMD.Instance.show_pvp_stage_info(null, SIINFO.Instance.UserInfo.id));
+        yield return StartCoroutine(SINETCMD.Instance.show_pvp_enemy_info(null, SIINFO.Instance.UserInfo.id));
+        foreach (PvpBtn btn in FindObjectsOfType(typeof(PvpBtn)))
+        {
+            btn.SetStatus(SIINFO.Instance.ListPvpInfo.Find(info => info.id == btn.stageIndex));
+            btn.SetEnemy(SIINFO.Instance.ListPvpEnemyInfo[btn.stageIndex - 1]);
+        }
+        
+        // A won unification is announced once, on the return to the map.
+        if (SIINFO.Instance.IsUnified)
+        {
+            SIINFO.Instance.IsUnified = false;
+            OpenUIUnification();
+        }
     }
     
     void OnClickHome(GameObject go)
