@@ -82,10 +82,14 @@ public static class GameHost
             ParameterInfo[] ps = m.GetParameters();
             object[] args = ps.Length == 0 ? null
                 : new[] { Argument(ps[0].ParameterType, arg, target) }.Concat(ps.Skip(1).Select(p => p.DefaultValue)).ToArray();
-            object result;
-            try { result = m.Invoke(mb, args); }
-            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); continue; }
-            if (result is System.Collections.IEnumerator routine) mb.StartCoroutine(routine);
+            try
+            {
+                if (m.Invoke(mb, args) is System.Collections.IEnumerator routine) mb.StartCoroutine(routine);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException);
+            }
             return;
         }
         // A value the scene sets (a stage button's choice) is set by its name.

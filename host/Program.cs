@@ -7,6 +7,13 @@ public static class Program
 {
     public static int Main(string[] args)
     {
+        // The account the sign-in stand-in logs in with: "id;name;email[;friend id;friend name...]".
+        string account = Environment.GetEnvironmentVariable("SI_FACEBOOK_ACCOUNT");
+        if (!string.IsNullOrEmpty(account))
+        {
+            string[] parts = account.Split(';');
+            Facebook.LogIn(parts[0], parts[1], parts[2], parts[3..]);
+        }
         string assets = Path.Combine(AppContext.BaseDirectory, "assets.txt");
         GameHost.Start(assets, args.Length > 0 ? args[0] : null);
         GameHost.Execute("wait " + GameHost.SettleSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
