@@ -407,7 +407,7 @@ public class Human : MonoBehaviour {
 		if (assetBundleListener.response.GetValid() == SIABM.EABMResponseType.SUCCESS) {
 			GameObject go = Instantiate(assetBundleListener.response.GetObj()) as GameObject;
 
-			// PUNCH attaches to the neck bone but does not set skillObject, so UseSkill has no
+			// Cloth attaches to the neck bone but does not set skillObject, so UseSkill has no
 			// object for it.
 			if (this.SkillData.type == SIDEFINE.ESkillAssetType.Cloth) {
 				go.transform.parent = SIUTIL.Instance.FindChild(this.GOHuman.transform, "Bip001 Neck").transform;
