@@ -59,8 +59,6 @@ namespace UnityEngine
             if (wasActive != nowActive) World.ActivationChanged(this, nowActive);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public Component AddComponent(Type type)
         {
             Component c = (Component)Activator.CreateInstance(type, true);
@@ -158,8 +156,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
         public static GameObject FindGameObjectWithTag(string tag)
         {

@@ -58,17 +58,17 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            return Instantiate(original, null, false, default(Vector3), default(Quaternion));
+            return Instantiate(original, false, default(Vector3), default(Quaternion));
         }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            return Instantiate(original, null, true, position, rotation);
+            return Instantiate(original, true, position, rotation);
         }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
-        private static Object Instantiate(Object original, Transform parent, bool place, Vector3 position, Quaternion rotation)
+        private static Object Instantiate(Object original, bool place, Vector3 position, Quaternion rotation)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -105,7 +105,6 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

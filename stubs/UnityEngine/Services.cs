@@ -16,15 +16,12 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get { return World.FrameSeconds; } }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get { return time - levelStart; } }
         public static int frameCount { get; private set; }
-        public static float fixedDeltaTime = 0.02f;
-        private static float levelStart;
 
         internal static void Reset()
         {
             timeScale = 1f;
-            time = deltaTime = realtimeSinceStartup = levelStart = 0f;
+            time = deltaTime = realtimeSinceStartup = 0f;
             frameCount = 0;
         }
 
@@ -35,8 +32,6 @@ namespace UnityEngine
             time += deltaTime;
             realtimeSinceStartup += World.FrameSeconds;
         }
-
-        internal static void LevelLoaded() { levelStart = time; }
     }
 
     public static class Input
@@ -110,13 +105,10 @@ namespace UnityEngine
         {
             loadedLevel = index;
             loadedLevelName = index < SceneNames.Count ? SceneNames[index] : index.ToString(CultureInfo.InvariantCulture);
-            Time.LevelLoaded();
         }
 
         public static void LoadLevel(int index) { World.RequestLevel(index); }
-        public static void LoadLevel(string name) { World.RequestLevel(SceneNames.IndexOf(name)); }
         public static AsyncOperation LoadLevelAsync(int index) { return World.RequestLevel(index); }
-        public static AsyncOperation LoadLevelAsync(string name) { return World.RequestLevel(SceneNames.IndexOf(name)); }
 
         public static void Quit()
         {
@@ -172,8 +164,7 @@ namespace UnityEngine
 
     public static class Handheld
     {
-        public static int VibrationCount { get; private set; }
-        public static void Vibrate() { VibrationCount++; }
+        public static void Vibrate() { }
     }
 
     public static class Caching
@@ -255,7 +246,6 @@ namespace UnityEngine
     {
         public static Object Load(string path) { return AssetFile.LoadResource(path, null); }
         public static Object Load(string path, Type type) { return AssetFile.LoadResource(path, type); }
-        public static T Load<T>(string path) where T : Object { return (T)AssetFile.LoadResource(path, typeof(T)); }
         public static AsyncOperation UnloadUnusedAssets() { AsyncOperation op = new AsyncOperation(); op.Complete(); return op; }
     }
 
@@ -275,28 +265,13 @@ namespace UnityEngine
             return i;
         }
 
-        public static string LayerToName(int layer) { return layer >= 0 && layer < Names.Count ? Names[layer] : ""; }
     }
 
     public static class GUILayout
     {
         /// <summary>A button is clicked in the frame the host presses it by its text.</summary>
         public static bool Button(string text, params GUILayoutOption[] options) { return Input.ButtonPressed(text); }
-        public static void Label(string text, params GUILayoutOption[] options) { }
-        public static void BeginHorizontal(params GUILayoutOption[] options) { }
-        public static void EndHorizontal() { }
-        public static void BeginVertical(params GUILayoutOption[] options) { }
-        public static void EndVertical() { }
-        public static void BeginArea(Rect screenRect) { }
-        public static void EndArea() { }
-        public static void Space(float pixels) { }
     }
 
     public sealed class GUILayoutOption { }
-
-    public static class GUI
-    {
-        public static bool Button(Rect position, string text) { return Input.ButtonPressed(text); }
-        public static void Label(Rect position, string text) { }
-    }
 }

@@ -32,7 +32,6 @@ namespace UnityEngine
         public string error { get; private set; }
         public bool isDone { get { return true; } }
         public float progress { get { return 1f; } }
-        public byte[] bytes { get { return body; } }
         public string text { get { return Encoding.UTF8.GetString(body); } }
         public AssetBundle assetBundle { get { return bundle; } }
         public Texture2D texture { get { return new Texture2D(); } }

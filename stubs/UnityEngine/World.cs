@@ -26,7 +26,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public float due;
-            public float repeat;
         }
 
         /// <summary>Clears every object, coroutine and setting of the running world (a new start).</summary>
@@ -101,13 +100,11 @@ namespace UnityEngine
         private static void Enable(Behaviour b)
         {
             if (b is MonoBehaviour) Call(b, "OnEnable");
-            else if (b is IEngineBehaviour e) e.OnEngineEnable();
         }
 
         private static void Disable(Behaviour b)
         {
             if (b is MonoBehaviour) Call(b, "OnDisable");
-            else if (b is IEngineBehaviour e) e.OnEngineDisable();
         }
 
         internal static void ActivationChanged(GameObject go, bool nowActive)
@@ -123,7 +120,7 @@ namespace UnityEngine
                 if (!g.activeSelfValue) continue;
                 foreach (Component c in g.components.ToList())
                 {
-                    if (c is MonoBehaviour mb) StopCoroutines(mb, x => true);
+                    if (c is MonoBehaviour mb) StopCoroutines(mb);
                     if (c is Behaviour b && b.enabled && (!(c is MonoBehaviour m) || m.awoken)) Disable(b);
                 }
             }
@@ -168,7 +165,7 @@ namespace UnityEngine
             try
             {
                 object result = m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg });
-                if (result is IEnumerator routine && target is MonoBehaviour mb) StartCoroutine(mb, routine, method);
+                if (result is IEnumerator routine && target is MonoBehaviour mb) StartCoroutine(mb, routine);
                 return result;
             }
             catch (TargetInvocationException e)
@@ -215,7 +212,7 @@ namespace UnityEngine
             if (c.destroyed) return;
             if (c is MonoBehaviour mb)
             {
-                StopCoroutines(mb, x => true);
+                StopCoroutines(mb);
                 invokes.RemoveAll(i => i.owner == mb);
                 if (active && mb.enabled && mb.awoken) Call(mb, "OnDisable");
                 if (mb.awoken) Call(mb, "OnDestroy");
@@ -226,7 +223,7 @@ namespace UnityEngine
 
         // ---- coroutines -------------------------------------------------------------------------
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (!owner.gameObject.activeInHierarchy)
@@ -234,15 +231,15 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine(owner, routine, methodName);
+            Coroutine co = new Coroutine(owner, routine);
             coroutines.Add(co);
             Step(co);
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
-            foreach (Coroutine co in coroutines.Where(c => c.owner == owner && which(c)).ToList())
+            foreach (Coroutine co in coroutines.Where(c => c.owner == owner).ToList())
             {
                 co.done = true;
                 coroutines.Remove(co);
@@ -273,7 +270,7 @@ namespace UnityEngine
             if (current is WaitForSeconds w) co.resumeAt = Time.time + w.seconds;
             else if (current is IEnumerator nested && !(current is CustomYieldInstruction))
             {
-                Coroutine child = new Coroutine(co.owner, nested, null);
+                Coroutine child = new Coroutine(co.owner, nested);
                 coroutines.Add(child);
                 co.waitFor = child;
                 child.parent = co;
@@ -316,19 +313,9 @@ namespace UnityEngine
 
         // ---- invokes ----------------------------------------------------------------------------
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            invokes.Add(new Invocation { owner = owner, method = method, due = Time.time + time, repeat = repeat });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(i => i.owner == owner && i.method == method);
+            invokes.Add(new Invocation { owner = owner, method = method, due = Time.time + time });
         }
 
         private static void RunInvokes()
@@ -337,8 +324,7 @@ namespace UnityEngine
             {
                 if (!i.owner) { invokes.Remove(i); continue; }
                 if (Time.time < i.due - 1e-5f || !i.owner.gameObject.activeInHierarchy) continue;
-                if (i.repeat > 0) i.due += i.repeat;
-                else invokes.Remove(i);
+                invokes.Remove(i);
                 Call(i.owner, i.method);
             }
         }
@@ -428,12 +414,5 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour mb in Behaviours()) if (Live(mb)) Call(mb, "OnApplicationPause", paused);
         }
-    }
-
-    /// <summary>An engine or widget component that reacts to being enabled and disabled (tweens, animators).</summary>
-    public interface IEngineBehaviour
-    {
-        void OnEngineEnable();
-        void OnEngineDisable();
     }
 }
