@@ -1,22 +1,17 @@
 // Stand-in for the NGUI 3.x tweens and sprite animation. A tween runs in game time: `enabled` is
-// true while it plays, it reaches its end after `duration` (plus `delay`), applies its value to the
-// object and then calls the handlers wired to `onFinished`. A sprite animation plays its frames at
+// true while it plays, it reaches its end after `duration`, applies its value to the object and
+// then calls the handlers wired to `onFinished`. A sprite animation plays its frames at
 // its frame rate and, unless it loops, stops after the last one.
 using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Style { Once, Loop, PingPong }
-
-    public Style style = Style.Once;
     public float duration = 1f;
-    public float delay;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     private float factor;
     private float started = -1f;
-    private bool forward = true;
 
     /// <summary>A tween waits, disabled, until the game plays it.</summary>
     protected UITweener() { enabled = false; }
@@ -24,15 +19,11 @@ public abstract class UITweener : MonoBehaviour
     public float tweenFactor
     {
         get { return factor; }
-        set { factor = Mathf.Clamp01(value); Sample(factor); }
+        set { factor = Mathf.Clamp01(value); OnUpdate(factor); }
     }
 
-    public void PlayForward() { Play(true); }
-    public void PlayReverse() { Play(false); }
-
-    public void Play(bool playForward)
+    public void PlayForward()
     {
-        forward = playForward;
         started = Time.time;
         enabled = true;
     }
@@ -40,30 +31,19 @@ public abstract class UITweener : MonoBehaviour
     public void ResetToBeginning()
     {
         started = -1f;
-        factor = forward ? 0f : 1f;
-        Sample(factor);
+        factor = 0f;
+        OnUpdate(factor);
     }
-
-    public void Sample(float f) { OnUpdate(f); }
 
     protected abstract void OnUpdate(float f);
 
     void Update()
     {
         if (started < 0f) started = Time.time;
-        float elapsed = Time.time - started - delay;
-        if (elapsed < 0f) return;
-        float step = duration > 0f ? elapsed / duration : 1f;
-        bool finished = false;
-        if (style == Style.Once)
-        {
-            finished = step >= 1f - 1e-5f;
-            step = Mathf.Clamp01(step);
-            factor = forward ? step : 1f - step;
-        }
-        else if (style == Style.Loop) factor = Mathf.Repeat(step, 1f);
-        else factor = Mathf.PingPong(step, 1f);
-        Sample(factor);
+        float step = duration > 0f ? (Time.time - started) / duration : 1f;
+        bool finished = step >= 1f - 1e-5f;
+        factor = Mathf.Clamp01(step);
+        OnUpdate(factor);
         if (!finished) return;
         started = -1f;
         enabled = false;
@@ -135,8 +115,6 @@ public class UISpriteAnimation : MonoBehaviour
         active = true;
         started = Time.time;
     }
-
-    public void Pause() { active = false; }
 
     public void Reset()
     {

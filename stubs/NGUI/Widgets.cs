@@ -12,12 +12,8 @@ public class UIRect : MonoBehaviour
 public class UIWidget : UIRect
 {
     public Color color = Color.white;
-    public int depth;
     public int width = 100;
     public int height = 100;
-
-    public virtual void MakePixelPerfect() { }
-    public void MarkAsChanged() { }
 }
 
 public class UILabel : UIWidget
@@ -29,21 +25,17 @@ public class UILabel : UIWidget
         get { return mText; }
         set { mText = value ?? ""; }
     }
-
-    public int fontSize = 20;
 }
 
+/// <summary>A sprite atlas; any sprite name is drawn (as nothing) here.</summary>
 public class UIAtlas : MonoBehaviour
 {
-    /// <summary>The sprite names of the atlas; any name is drawn (as nothing) here.</summary>
-    public List<string> spriteList = new List<string>();
 }
 
 public class UISprite : UIWidget
 {
     [SerializeField] private string mSpriteName = "";
     [SerializeField] private UIAtlas mAtlas;
-    public float fillAmount = 1f;
 
     public string spriteName
     {
@@ -70,10 +62,8 @@ public class UIPanel : UIRect
 
 public class UIScrollView : MonoBehaviour
 {
-    /// <summary>How many times the view went back to its start, as NGUI does after its content changes.</summary>
-    public int resets;
-
-    public void ResetPosition() { resets++; }
+    /// <summary>Goes back to the start of its content; nothing scrolls here.</summary>
+    public void ResetPosition() { }
 }
 
 public class UIProgressBar : UIWidget
@@ -130,15 +120,12 @@ public class UIToggle : UIWidget
 public class UIViewport : MonoBehaviour
 {
     public Camera sourceCamera;
-    public Transform topLeft;
-    public Transform bottomRight;
 }
 
 public static class NGUITools
 {
     public static bool GetActive(GameObject go) { return go != null && go.activeInHierarchy; }
     public static bool GetActive(Behaviour mb) { return mb != null && mb.enabled && mb.gameObject.activeInHierarchy; }
-    public static void SetActive(GameObject go, bool state) { if (go != null) go.SetActive(state); }
 }
 
 /// <summary>A handler wired in the scene or prefab: a method of a MonoBehaviour, called by name.</summary>
@@ -166,6 +153,4 @@ public class EventDelegate
         if (list == null) return;
         foreach (EventDelegate d in list.ToArray()) d.Execute();
     }
-
-    public static void Add(List<EventDelegate> list, EventDelegate d) { list.Add(d); }
 }

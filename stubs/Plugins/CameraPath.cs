@@ -7,7 +7,6 @@ public class CameraPathBezierAnimator : MonoBehaviour
 {
     /// <summary>Seconds for the whole path.</summary>
     public float pathTime = 10f;
-    public bool playOnStart;
 
     private bool playing;
     private bool reversed;
@@ -16,8 +15,6 @@ public class CameraPathBezierAnimator : MonoBehaviour
     public bool isPlaying { get { return playing; } }
     public bool isReversed { get { return reversed; } }
     public float Percentage { get { return percentage; } }
-
-    void Start() { if (playOnStart) Play(); }
 
     public void Play() { playing = true; }
     public void Pause() { playing = false; }

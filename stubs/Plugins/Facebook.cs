@@ -13,11 +13,7 @@ public static class FacebookAndroid
     /// <summary>Asks for a sign-in; it opens a session only when the person at the keyboard or a test has logged in.</summary>
     public static void loginWithReadPermissions(string[] permissions)
     {
-        if (Facebook.pendingLogin == null)
-        {
-            FacebookManager.RaiseLoginFailed("no account signed in");
-            return;
-        }
+        if (Facebook.pendingLogin == null) return;
         session = true;
         FacebookManager.RaiseSessionOpened();
     }
@@ -26,10 +22,8 @@ public static class FacebookAndroid
 public static class FacebookManager
 {
     public static event Action sessionOpenedEvent;
-    public static event Action<string> loginFailedEvent;
 
     internal static void RaiseSessionOpened() { sessionOpenedEvent?.Invoke(); }
-    internal static void RaiseLoginFailed(string error) { loginFailedEvent?.Invoke(error); }
 }
 
 public class Facebook

@@ -7,22 +7,17 @@ using System.Collections.Generic;
 public class GooglePurchase
 {
     public string productId;
-    public string orderId;
     public string originalJson;
     public string signature;
-    public string developerPayload;
 }
 
 public static class GoogleIABManager
 {
-    public static event Action billingSupportedEvent;
-    public static event Action<string> billingNotSupportedEvent;
     public static event Action<GooglePurchase> purchaseSucceededEvent;
     public static event Action<string, int> purchaseFailedEvent;
     public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
     public static event Action<string> consumePurchaseFailedEvent;
 
-    internal static void Supported(bool yes) { if (yes) billingSupportedEvent?.Invoke(); else billingNotSupportedEvent?.Invoke("billing stand-in"); }
     internal static void Purchased(GooglePurchase p) { purchaseSucceededEvent?.Invoke(p); }
     internal static void PurchaseFailed(string error) { purchaseFailedEvent?.Invoke(error, 1); }
     internal static void Consumed(GooglePurchase p) { consumePurchaseSucceededEvent?.Invoke(p); }
@@ -38,13 +33,11 @@ public static class GoogleIAB
     /// <summary>A test's own call: the next purchases are paid.</summary>
     public static void SetPaid(bool value) { paid = value; }
 
-    public static void init(string publicKey) { GoogleIABManager.Supported(true); }
+    public static void init(string publicKey) { }
 
     public static void queryInventory(string[] skus) { }
 
-    public static void purchaseProduct(string sku) { purchaseProduct(sku, ""); }
-
-    public static void purchaseProduct(string sku, string developerPayload)
+    public static void purchaseProduct(string sku)
     {
         if (!paid)
         {
@@ -56,8 +49,6 @@ public static class GoogleIAB
         GooglePurchase p = new GooglePurchase
         {
             productId = sku,
-            orderId = order,
-            developerPayload = developerPayload,
             originalJson = "{\"orderId\":\"" + order + "\",\"productId\":\"" + sku + "\",\"purchaseState\":0}",
             signature = "stand-in"
         };

@@ -212,6 +212,9 @@ namespace UnityEngine
     {
         private static System.Random rng = new System.Random();
 
+        /// <summary>Makes the sequence repeatable.</summary>
+        public static void InitState(int seed) { rng = new System.Random(seed); }
+
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
     }

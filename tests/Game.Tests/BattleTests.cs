@@ -159,6 +159,7 @@ namespace Game.Tests
         /// <summary>Plays stage 1 on auto against a weak enemy until the result's cards can be picked.</summary>
         private static void ClearStage()
         {
+            foreach (SIDEFINE.HumanInfo hero in SIINFO.Instance.DictHumanInfo.Values) hero.cur_level = 30;
             Play.Do("send _SIUI_ OpenUI BattleTeam", "wait 0.5", "send _SIINFO_ CurrentStageIndex 1",
                 "send UIBattleTeam OnClickBattleStart BtnBattle", "wait 4", "send UIBattle OnClickAuto AutoBtn");
             WaitFor(() => Play.Find("RewardUI/ArrowList").activeInHierarchy, 120);

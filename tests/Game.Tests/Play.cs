@@ -34,6 +34,8 @@ namespace Game.Tests
         {
             Log.Clear();
             Debug.Sink = line => Log.AppendLine(line);
+            // The same rolls every run, so a defence roll or a card draw cannot change a test's path.
+            UnityEngine.Random.InitState(7);
             PlayerPrefs.Folder = PrefsFolder;
             Application.DataFolder = PrefsFolder;
             GameHost.Start(Path.Combine(AppContext.BaseDirectory, "assets.txt"), scene);

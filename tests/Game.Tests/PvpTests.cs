@@ -101,6 +101,7 @@ namespace Game.Tests
                 s.Data["pvp"]["stages"][2]["win"] = 1;
                 var team = s.Data["pvp"]["teams"]["11"];
                 foreach (string n in new[] { "01", "02", "03" }) { team["human_id_" + n] = 1; team["human_level_" + n] = 1; }
+                foreach (var hero in s.Data["player"]["heroes"].AsArray()) hero["cur_exp"] = 1000000;
             });
             Play.Do("send Stage1 OnClick", "wait 0.5", "send UIPvpRanking OnClickBattlePrepare BtnBattle", "wait 0.5",
                 "send UIPvpPrepare OnClickBattleStart BtnBattle", "wait 4", "send UIBattle OnClickAuto AutoBtn");
