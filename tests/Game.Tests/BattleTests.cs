@@ -37,12 +37,6 @@ namespace Game.Tests
 
         private static DominationManager Manager { get { return DominationManager.Instance; } }
 
-        private static void WaitFor(Func<bool> done, float seconds)
-        {
-            for (float t = 0; t < seconds && !done(); t += 0.5f) Play.Do("wait 0.5");
-            Assert.True(done());
-        }
-
         [Fact]
         public void TheBattleMapPlaysMusicShowsTheTabsAndGoesHome()
         {
@@ -92,7 +86,7 @@ namespace Game.Tests
         public void TheGaugeGradesAnAttackAndTheEnemyAttacksOnItsTimer()
         {
             StartStage(Stage(8, 30, "2.0"));
-            WaitFor(() => Manager.eGameState == DominationManager.EGameState.Started, 10);
+            Play.WaitFor(() => Manager.eGameState == DominationManager.EGameState.Started, 10);
             int myHp = Manager.HumanMe.HP, enemyHp = Manager.HumanEnemy.HP;
 
             // The gauge runs 1.2 s from 0 to -128 degrees; half way is a perfect hit.
@@ -114,8 +108,8 @@ namespace Game.Tests
                 s.Data["player"]["user"]["accessory_slot_0"] = 1;
                 s.Data["player"]["items"][0]["item_id"] = 3;
             }));
-            WaitFor(() => Manager.eGameState == DominationManager.EGameState.Started, 10);
-            WaitFor(() => Manager.HumanMe.HP < Manager.HumanMe.HPMax, 5);
+            Play.WaitFor(() => Manager.eGameState == DominationManager.EGameState.Started, 10);
+            Play.WaitFor(() => Manager.HumanMe.HP < Manager.HumanMe.HPMax, 5);
             int hp = Manager.HumanMe.HP;
 
             Play.Do("send ItemSlot01 OnClickItem", "wait 0.5");
@@ -142,7 +136,7 @@ namespace Game.Tests
         public void WhenAllHeroesFallTheNextFightsThenAReviveCostsTwoGemsAndTheClearReportsNoMoreHpThanTheTeamHas()
         {
             StartStage(Stage(1, 1, "1.0"));
-            WaitFor(() => Play.Find("UINoticeWindow") != null, 300);
+            Play.WaitFor(() => Play.Find("UINoticeWindow") != null, 300);
             Assert.True(SIINFO.Instance.UserInfo.dead_slot_2);
             Assert.Equal("lang_107", Play.Text("UINoticeWindow/Desc"));
 
@@ -151,7 +145,7 @@ namespace Game.Tests
             Assert.Equal(48, SIINFO.Instance.UserInfo.cash);
 
             Play.Do("send UIBattle OnClickAuto AutoBtn");
-            WaitFor(() => Play.Server.Commands.Contains("do_update_domination_clear"), 300);
+            Play.WaitFor(() => Play.Server.Commands.Contains("do_update_domination_clear"), 300);
             var clear = Play.Server.Requests.Last(r => r.Key == "do_update_domination_clear").Value;
             Assert.True(int.Parse(clear["remained_hero_hp"]) <= int.Parse(clear["total_hero_hp"]), clear["remained_hero_hp"] + " of " + clear["total_hero_hp"]);
         }
@@ -162,7 +156,7 @@ namespace Game.Tests
             foreach (SIDEFINE.HumanInfo hero in SIINFO.Instance.DictHumanInfo.Values) hero.cur_level = 30;
             Play.Do("send _SIUI_ OpenUI BattleTeam", "wait 0.5", "send _SIINFO_ CurrentStageIndex 1",
                 "send UIBattleTeam OnClickBattleStart BtnBattle", "wait 4", "send UIBattle OnClickAuto AutoBtn");
-            WaitFor(() => Play.Find("RewardUI/ArrowList").activeInHierarchy, 120);
+            Play.WaitFor(() => Play.Find("RewardUI/ArrowList").activeInHierarchy, 120);
         }
 
         [Fact]
@@ -187,8 +181,8 @@ namespace Game.Tests
         public void GivingUpReportsTheFailureWithAnFStamp()
         {
             StartStage(Stage(8, 30, "0.3", s => s.Data["player"]["user"]["cash"] = 0));
-            WaitFor(() => Play.Server.Commands.Contains("do_update_domination_fail"), 120);
-            WaitFor(() => Play.Get<UISprite>("RewardUI/Stamp").spriteName == "Score_Ani_F", 30);
+            Play.WaitFor(() => Play.Server.Commands.Contains("do_update_domination_fail"), 120);
+            Play.WaitFor(() => Play.Get<UISprite>("RewardUI/Stamp").spriteName == "Score_Ani_F", 30);
 
             Assert.Equal("Score_Defeat", Play.Get<UISprite>("RewardUI/Title").spriteName);
             Play.Do("send RewardUI OnClickConfirm ConfirmButton", "wait 1");

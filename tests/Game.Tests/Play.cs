@@ -61,6 +61,13 @@ namespace Game.Tests
             Do("wait 2", "send LoadingManager OnClickStart", "wait 1");
         }
 
+        /// <summary>Runs game time, half a second at a time, until done holds or the seconds are up.</summary>
+        public static void WaitFor(Func<bool> done, float seconds)
+        {
+            for (float t = 0; t < seconds && !done(); t += 0.5f) Do("wait 0.5");
+            Xunit.Assert.True(done());
+        }
+
         public static GameObject Find(string name) { return GameHost.FindObject(name, null); }
 
         /// <summary>Clicks the live component of type T that matches, as NGUI delivers OnClick to it.</summary>

@@ -15,12 +15,6 @@ namespace Game.Tests
             Play.Do("send _SILOADING_ LoadAsync PvpMap", "wait 1");
         }
 
-        private static void WaitFor(Func<bool> done, float seconds)
-        {
-            for (float t = 0; t < seconds && !done(); t += 0.5f) Play.Do("wait 0.5");
-            Assert.True(done());
-        }
-
         [Fact]
         public void ThePvpMapShowsEachStagesBuildingAndHolder()
         {
@@ -105,12 +99,12 @@ namespace Game.Tests
             });
             Play.Do("send Stage1 OnClick", "wait 0.5", "send UIPvpRanking OnClickBattlePrepare BtnBattle", "wait 0.5",
                 "send UIPvpPrepare OnClickBattleStart BtnBattle", "wait 4", "send UIBattle OnClickAuto AutoBtn");
-            WaitFor(() => Play.Server.Commands.Contains("do_update_pvp_clear"), 300);
+            Play.WaitFor(() => Play.Server.Commands.Contains("do_update_pvp_clear"), 300);
 
             var clear = Play.Server.Requests.Last(r => r.Key == "do_update_pvp_clear").Value;
             Assert.Equal("11", clear["enemy_user_id"]);
             Assert.Equal("1", clear["stage_num"]);
-            WaitFor(() => Play.Find("PvpResultUI/ConfirmButton").activeInHierarchy, 30);
+            Play.WaitFor(() => Play.Find("PvpResultUI/ConfirmButton").activeInHierarchy, 30);
             Assert.True(SIINFO.Instance.IsUnified);
 
             Play.Do("send PvpResultUI OnClickConfirm ConfirmButton", "wait 1.5");
@@ -129,9 +123,9 @@ namespace Game.Tests
             });
             Play.Do("send Stage1 OnClick", "wait 0.5", "send UIPvpRanking OnClickBattlePrepare BtnBattle", "wait 0.5",
                 "send UIPvpPrepare OnClickBattleStart BtnBattle", "wait 4");
-            WaitFor(() => Play.Server.Commands.Contains("do_update_pvp_fail"), 300);
+            Play.WaitFor(() => Play.Server.Commands.Contains("do_update_pvp_fail"), 300);
 
-            WaitFor(() => Play.Find("PvpResultUI/ConfirmButton").activeInHierarchy, 30);
+            Play.WaitFor(() => Play.Find("PvpResultUI/ConfirmButton").activeInHierarchy, 30);
             Play.Do("send PvpResultUI OnClickConfirm ConfirmButton", "wait 1.5");
             Assert.Equal("PvpMap", Application.loadedLevelName);
         }
