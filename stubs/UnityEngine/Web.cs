@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's WWW, WWWForm and asset bundles. A WWW makes its real HTTP request
 // (GET, or a form POST) when it is created and is done when the constructor returns, so the game's
-// time-outs, counted in game time, cannot fire early; an address that can't be reached fails fast
-// with `error` set. Asset bundles come from the asset file, not from a download.
+// time-outs, counted in game time, cannot fire early; an address that can't be reached (any but
+// this machine's) fails fast with `error` set. Asset bundles come from the asset file, not from a
+// download.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -42,6 +43,12 @@ namespace UnityEngine
         public WWW(string url, WWWForm form)
         {
             this.url = url;
+            // Only this machine can be reached here, so any other address fails at once, unasked.
+            if (!Uri.TryCreate(url, UriKind.Absolute, out Uri uri) || !uri.IsLoopback)
+            {
+                error = "Cannot resolve destination host";
+                return;
+            }
             try
             {
                 HttpResponseMessage response = form == null
