@@ -60,10 +60,10 @@ namespace UnityEngine
         internal static void Unroot(GameObject go) { roots.Remove(go); }
         internal static void Reroot(GameObject go) { if (!roots.Contains(go)) roots.Add(go); }
 
+        /// <summary>An object made outside the scene joins it under a parent of the scene; SetParent then wakes it.</summary>
         internal static void Adopt(GameObject go)
         {
             foreach (GameObject g in go.SelfAndDescendants(true)) g.inWorld = true;
-            Wake(go);
         }
 
         public static IEnumerable<GameObject> AllObjects()
@@ -115,15 +115,19 @@ namespace UnityEngine
                 Wake(go);
                 return;
             }
-            foreach (GameObject g in go.SelfAndDescendants(true).ToList())
+            Deactivated(go);
+        }
+
+        /// <summary>The object and those below it that were active until now: their coroutines stop and OnDisable runs.</summary>
+        private static void Deactivated(GameObject go)
+        {
+            foreach (Component c in go.components.ToList())
             {
-                if (!g.activeSelfValue) continue;
-                foreach (Component c in g.components.ToList())
-                {
-                    if (c is MonoBehaviour mb) StopCoroutines(mb);
-                    if (c is Behaviour b && b.enabled && (!(c is MonoBehaviour m) || m.awoken)) Disable(b);
-                }
+                if (c is MonoBehaviour mb) StopCoroutines(mb);
+                if (c is Behaviour b && b.enabled && (!(c is MonoBehaviour m) || m.awoken)) Disable(b);
             }
+            foreach (Transform child in go.transform.children.ToList())
+                if (child.gameObject.activeSelfValue) Deactivated(child.gameObject);
         }
 
         internal static void EnabledChanged(Behaviour b, bool enabled)
