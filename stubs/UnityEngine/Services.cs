@@ -14,14 +14,12 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get { return World.FrameSeconds; } }
-        public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
 
         internal static void Reset()
         {
             timeScale = 1f;
-            time = deltaTime = realtimeSinceStartup = 0f;
+            time = deltaTime = 0f;
             frameCount = 0;
         }
 
@@ -30,7 +28,6 @@ namespace UnityEngine
             frameCount++;
             deltaTime = World.FrameSeconds * timeScale;
             time += deltaTime;
-            realtimeSinceStartup += World.FrameSeconds;
         }
     }
 
@@ -78,7 +75,6 @@ namespace UnityEngine
         public static string loadedLevelName { get; private set; }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
         public static int targetFrameRate = -1;
         public static bool runInBackground;
 

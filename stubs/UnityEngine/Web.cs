@@ -35,7 +35,6 @@ namespace UnityEngine
         public float progress { get { return 1f; } }
         public string text { get { return Encoding.UTF8.GetString(body); } }
         public AssetBundle assetBundle { get { return bundle; } }
-        public Texture2D texture { get { return new Texture2D(); } }
         public override bool keepWaiting { get { return false; } }
 
         public WWW(string url) : this(url, (WWWForm)null) { }
@@ -92,7 +91,6 @@ namespace UnityEngine
         public AssetBundle(string bundleName) { name = bundleName; }
 
         public Object Load(string assetName, Type type) { return AssetFile.LoadBundleAsset(name, assetName, type); }
-        public Object Load(string assetName) { return Load(assetName, typeof(GameObject)); }
         public AssetBundleRequest LoadAsync(string assetName, Type type) { return new AssetBundleRequest { asset = Load(assetName, type) }; }
         public void Unload(bool unloadAllLoadedObjects) { }
     }

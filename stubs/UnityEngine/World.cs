@@ -73,8 +73,6 @@ namespace UnityEngine
                     if (!go.destroyed) yield return go;
         }
 
-        public static IEnumerable<GameObject> Roots { get { return roots.ToList(); } }
-
         // ---- life cycle -------------------------------------------------------------------------
 
         internal static void Wake(GameObject go)
