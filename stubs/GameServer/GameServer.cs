@@ -25,6 +25,7 @@ public sealed class GameServer : IDisposable
     private readonly object gate = new object();
     private Thread thread;
     private bool newbee = true;
+    private DateTime? refillSince; // when the current action point refill began; null while AP is full
     private readonly Dictionary<string, string> paidOrders = new Dictionary<string, string>();
     private readonly Dictionary<JsonArray, int> lastIds = new Dictionary<JsonArray, int>();
 
@@ -154,10 +155,23 @@ public sealed class GameServer : IDisposable
 
     private JsonObject UserReply()
     {
+        RefillAp();
         JsonObject u = User.DeepClone().AsObject();
-        int max = I(Data["meta"], "max_action_point");
-        u["remained_time"] = I(User, "ap") < max ? AP_REFILL_SECONDS : 0;
+        u["remained_time"] = refillSince == null ? 0
+            : Math.Max(1, (int)Math.Ceiling(AP_REFILL_SECONDS - (DateTime.UtcNow - refillSince.Value).TotalSeconds));
         return u;
+    }
+
+    /// <summary>Below the maximum, one action point comes back each AP_REFILL_SECONDS of real time.</summary>
+    private void RefillAp()
+    {
+        int max = I(Data["meta"], "max_action_point");
+        if (I(User, "ap") >= max) { refillSince = null; return; }
+        refillSince ??= DateTime.UtcNow;
+        int due = (int)((DateTime.UtcNow - refillSince.Value).TotalSeconds / AP_REFILL_SECONDS);
+        if (due == 0) return;
+        User["ap"] = Math.Min(max, I(User, "ap") + due);
+        refillSince = I(User, "ap") < max ? refillSince.Value.AddSeconds(due * AP_REFILL_SECONDS) : null;
     }
 
     private JsonObject NewHero(int humanId)
@@ -197,18 +211,20 @@ public sealed class GameServer : IDisposable
         else Items.Add(new JsonObject { ["id"] = NextId(Items), ["user_id"] = I(User, "id"), ["item_id"] = itemId, ["stack"] = count });
     }
 
-    /// <summary>The equipped items go with the hero into battle and are used up, one of each.</summary>
-    private void UseEquippedItems()
+    /// <summary>
+    /// An item used in battle is one whose slot the game has emptied (item_slot_N 0 where the slot held
+    /// it): one of it is used up and the slot stays empty, as in the game; the other slots keep their item.
+    /// </summary>
+    private void UseItems(Dictionary<string, string> f)
     {
         for (int slot = 0; slot < 3; slot++)
         {
             int listId = I(User, "accessory_slot_" + slot);
             JsonNode item = Items.FirstOrDefault(i => I(i, "id") == listId);
-            if (item == null) continue;
-            item["stack"] = I(item, "stack") - 1;
-            if (I(item, "stack") > 0) continue;
-            Items.Remove(item);
+            if (item == null || F(f, "item_slot_" + slot) != 0) continue;
             User["accessory_slot_" + slot] = 0;
+            item["stack"] = I(item, "stack") - 1;
+            if (I(item, "stack") <= 0) Items.Remove(item);
         }
     }
 
@@ -277,23 +293,15 @@ public sealed class GameServer : IDisposable
                 {
                     ["id"] = I(r, "id"), ["owned"] = Heroes.Any(h => I(h, "human_id") == I(r, "id")) ? 1 : 0
                 })));
-            case "show_asset_bundle":
-                return Ok(Table("list_asset_bundles").FirstOrDefault(r => (string)r["name"] == f["name"])?.DeepClone());
-            case "show_stageinfo": return Ok(List(Player["stages"].AsArray()));
             case "show_pvp_stage_info": return Ok(List(Data["pvp"]["stages"].AsArray()));
             case "show_pvp_enemy_info": return Ok(List(Data["pvp"]["enemies"].AsArray()));
-            case "show_pvp_my_info": return Ok(Data["pvp"]["my"].DeepClone());
+            case "show_pvp_my_info": return Ok(PvpMyInfo(F(f, "stage_index")));
             case "show_pvp_ranking_info": return Ok(List(Data["pvp"]["ranking"].AsArray()));
             case "show_pvp_enemy_team":
             {
                 JsonNode team = Data["pvp"]["teams"][f["enemy_id"]];
                 return team == null ? Refuse(201, "no team") : Ok(team.DeepClone());
             }
-            case "show_friend_goal":
-                return Ok(List(Data["friends"].AsArray().Select(x => (JsonNode)new JsonObject
-                {
-                    ["facebook_id"] = x["facebook_id"].DeepClone(), ["username"] = x["username"].DeepClone(), ["last_clear_stage"] = x["last_clear_stage"].DeepClone()
-                })));
             case "show_ranking_list": return Ok(List(Ranking(F(f, "stage_num"), f["data"])));
             case "show_mail_list": return Ok(List(Player["mail"].AsArray()));
             case "do_set_accessory_slot":
@@ -321,7 +329,7 @@ public sealed class GameServer : IDisposable
             case "do_update_pvp_clear": return PvpClear(f);
             case "do_update_pvp_fail":
             {
-                UseEquippedItems();
+                UseItems(f);
                 JsonObject my = Data["pvp"]["my"].AsObject();
                 my["battle_num"] = I(my, "battle_num") + 1;
                 my["lose"] = I(my, "lose") + 1;
@@ -411,6 +419,8 @@ public sealed class GameServer : IDisposable
 
     private string UpdateAp(bool increment)
     {
+        // The game's increment is the refill its timer counted; before a spend, what the clock owes comes first.
+        if (!increment) RefillAp();
         int max = I(Data["meta"], "max_action_point");
         if (increment)
         {
@@ -419,6 +429,8 @@ public sealed class GameServer : IDisposable
         else if (I(User, "ap") > 0) Add("ap", -1);
         else if (I(User, "ap_by_cash") > 0) Add("ap_by_cash", -1);
         else return Refuse(202, "no action points");
+        // The game restarts its refill timer whenever it is told to recount.
+        refillSince = I(User, "ap") < max ? DateTime.UtcNow : null;
         return Ok(new JsonObject
         {
             ["ap_num"] = I(User, "ap"), ["ap_by_cash_num"] = I(User, "ap_by_cash"), ["is_recount"] = I(User, "ap") < max ? 1 : 0
@@ -465,7 +477,7 @@ public sealed class GameServer : IDisposable
         reply["card_reward_type"] = card;
         Add("gold", I(stage, "reward_gold") + additionalGold + I(reply, "added_gold"));
         GiveTeamExp(reply, I(stage, "reward_exp"));
-        UseEquippedItems();
+        UseItems(f);
 
         // The first clear of a stage gives one gem.
         reply["giving_cash"] = first;
@@ -494,7 +506,7 @@ public sealed class GameServer : IDisposable
         JsonObject reply = new JsonObject { ["reward_gold"] = gold, ["reward_exp"] = exp, ["reward_cash"] = 0 };
         Add("gold", gold);
         GiveTeamExp(reply, exp);
-        UseEquippedItems();
+        UseItems(f);
         reply["cur_gold"] = I(User, "gold");
         reply["cur_cash"] = I(User, "cash");
         return Ok(reply);
@@ -508,14 +520,13 @@ public sealed class GameServer : IDisposable
             return Refuse(202, "no such stage or enemy");
         int total = Math.Max(F(f, "total_hero_hp"), 1), remained = Math.Min(F(f, "remained_hero_hp"), total);
         int grade = remained * 3 >= total * 2 ? 3 : remained * 3 >= total ? 2 : 1;
-        UseEquippedItems();
+        UseItems(f);
         JsonObject my = Data["pvp"]["my"].AsObject();
         stage["score"] = I(stage, "score") + 100 * grade;
-        stage["win"] = I(stage, "win") + 1;
+        stage["win"] = 1;
         my["battle_num"] = I(my, "battle_num") + 1;
         my["win"] = I(my, "win") + 1;
         my["battle_score"] = I(my, "battle_score") + 100 * grade;
-        my["stage_score"] = I(my, "stage_score") + 100 * grade;
         Add("gold", 1500);
         // Winning every stage of the map unifies it, once; that pays a gem.
         bool unified = Data["pvp"]["stages"].AsArray().All(s => I(s, "win") > 0) && Data["pvp"]["unified"] == null;
@@ -529,6 +540,21 @@ public sealed class GameServer : IDisposable
             ["clear_grade"] = grade, ["stage_score"] = I(stage, "score"), ["battle_score"] = I(my, "battle_score"),
             ["gold"] = I(User, "gold"), ["cash"] = I(User, "cash"), ["giving_cash"] = unified, ["unification"] = unified
         });
+    }
+
+    /// <summary>
+    /// The player's PvP record with the asked stage's score; the ranking is the top share (%) that the
+    /// player's battle score reaches among the ranking list's scores.
+    /// </summary>
+    private JsonObject PvpMyInfo(int stageId)
+    {
+        JsonObject my = Data["pvp"]["my"].DeepClone().AsObject();
+        JsonNode stage = Data["pvp"]["stages"].AsArray().FirstOrDefault(s => I(s, "stage_id") == stageId);
+        JsonArray ranking = Data["pvp"]["ranking"].AsArray();
+        int better = ranking.Count(r => I(r, "score") > I(my, "battle_score"));
+        my["ranking"] = 100 * (better + 1) / (ranking.Count + 1);
+        my["stage_score"] = stage == null ? 0 : I(stage, "score");
+        return my;
     }
 
     private string PurchaseItem(int shopId, bool onceAgain)
@@ -558,7 +584,8 @@ public sealed class GameServer : IDisposable
         JsonObject target = Hero(targetId), src = Hero(srcId);
         if (target == null || src == null || targetId == srcId || IsTeamMember(srcId)) return Refuse(202, "no such heroes");
         int grade = I(HeroData(I(target, "human_id")), "grade"), srcGrade = I(HeroData(I(src, "human_id")), "grade");
-        JsonObject costRow = Row("list_powerup_costdata", "powerup", I(target, "cur_powerup"));
+        // The cost is the next power-up's row, the one the game shows.
+        JsonObject costRow = Row("list_powerup_costdata", "powerup", I(target, "cur_powerup") + 1);
         int cost = costRow == null ? 0 : I(costRow, "grade_" + grade);
         if (I(User, "gold") < cost) return Refuse(202, "not enough gold");
         Add("gold", -cost);
@@ -573,9 +600,9 @@ public sealed class GameServer : IDisposable
         }
         else
         {
-            // A failed power-up still feeds the material's exp to the target.
+            // A failed power-up still feeds the material's exp to the target, unless it is at its level cap.
             JsonObject expRow = Row("list_powerup_add_expdata", "level", Level(src));
-            addedExp = expRow == null ? 0 : I(expRow, "grade_" + srcGrade);
+            addedExp = expRow == null || Level(target) >= I(target, "cur_max_level") ? 0 : I(expRow, "grade_" + srcGrade);
             target["cur_exp"] = I(target, "cur_exp") + addedExp;
         }
         return Ok(new JsonObject

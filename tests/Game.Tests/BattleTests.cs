@@ -162,7 +162,7 @@ namespace Game.Tests
         [Fact]
         public void ClearingTheStageCountsTheRewardStampsTheGradeDealsACardAndGoesBackToTheMap()
         {
-            ToBattleMap(Stage(1, 1, "3.5"));
+            ToBattleMap(Stage(1, 1, "3.5", s => s.Data["player"]["user"]["accessory_slot_0"] = 4));
             ClearStage();
 
             Assert.Contains("do_update_domination_clear", Play.Server.Commands);
@@ -175,6 +175,10 @@ namespace Game.Tests
             Assert.True(Play.Find("RewardUI/ConfirmButton").activeSelf);
             Play.Do("send RewardUI OnClickConfirm ConfirmButton", "wait 0.5", "send UINoticeWindow OnClickYes BtnYes", "wait 1");
             Assert.Equal("BattleMap", Application.loadedLevelName);
+
+            // A second stage starts with the items the first left unused.
+            Play.Do("send _SIUI_ OpenUI BattleTeam", "wait 0.5", "send UIBattleTeam OnClickBattleStart BtnBattle", "wait 4");
+            Play.WaitFor(() => Manager.eGameState == DominationManager.EGameState.Started, 10);
         }
 
         [Fact]

@@ -73,10 +73,12 @@ namespace Game.Tests
             ClickHero(3);
             Play.Do("send UITeam OnClickPowerup BtnPowerup", "wait 0.5");
             Play.Click<UIHumanListIcon>(i => i.HumanInfoID == 4 && i.transform.parent.name == "ClipPanelOwned" && i.GetComponentInParent<UIReinforcement>() != null);
+            string shownCost = Play.Text("UIReinforcement/LabelValue");
             Play.Do("send UIReinforcement OnClickAction BtnAction", "wait 3");
 
             Assert.Contains("do_human_powerup", Play.Server.Commands);
-            Assert.Equal(10000 - 1800, SIINFO.Instance.UserInfo.gold);
+            Assert.Equal("2,700", shownCost);
+            Assert.Equal(10000 - 2700, SIINFO.Instance.UserInfo.gold);
             Assert.False(SIINFO.Instance.DictHumanInfo.ContainsKey(4));
             Assert.Equal(1 + success, SIINFO.Instance.DictHumanInfo[3].cur_powerup);
             Assert.Equal(success == 1 ? "lang_036" : "lang_033", Play.Text("UIReinforcement/ReinforcementResult"));

@@ -163,14 +163,17 @@ namespace Game.Tests
         [Fact]
         public void ResumingRefetchesTheUserAndTheMeta()
         {
-            StartWith(ap: 5);
+            StartWith(ap: 4);
             int before = Play.Server.Commands.Count;
             Play.Server.Data["player"]["user"]["gold"] = 777;
 
+            System.Threading.Thread.Sleep(1500);
             Play.Do("pause", "resume");
 
             Assert.Equal(new[] { "show_userinfo", "show_meta" }, Play.Server.Commands.Skip(before));
             Assert.Equal(777, SIINFO.Instance.UserInfo.gold);
+            // The refill that began at the login goes on: the time left is not restarted.
+            Assert.InRange(SIINFO.Instance.APTimeLeft, 1, 299);
         }
 
         [Fact]

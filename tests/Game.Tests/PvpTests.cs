@@ -31,14 +31,20 @@ namespace Game.Tests
         [Fact]
         public void AStageOpensItsRankingAndMyRecord()
         {
-            ToPvpMap();
+            ToPvpMap(s =>
+            {
+                s.Data["pvp"]["my"]["battle_score"] = 2000;
+                s.Data["pvp"]["stages"][1]["score"] = 300;
+            });
             Play.Do("send Stage2 OnClick", "wait 0.5");
 
             Assert.Equal(2, SIINFO.Instance.CurrentPvpStageIndex);
             Assert.Equal(12, SIINFO.Instance.CurrentPvpEnemyID);
             Assert.Contains("show_pvp_my_info", Play.Server.Commands);
             Assert.Equal(3, Play.Count<UIPvpRankingTemplate>());
-            Assert.Equal("lang_085 12%", Play.Text("UIPvpRanking/MyRanking"));
+            // Two of the three ranked scores are above 2000: the player is in the top 75%.
+            Assert.Equal("lang_085 75%", Play.Text("UIPvpRanking/MyRanking"));
+            Assert.Equal("300 lang_086", Play.Text("UIPvpRanking/StageScore"));
         }
 
         [Fact]
