@@ -1,5 +1,5 @@
 // Stand-in for the NGUI 3.x widgets: labels, sprites, textures, atlases, panels, scroll views,
-// sliders, toggles and viewports. Nothing is drawn; each widget keeps the values the game sets
+// sliders, toggles, text fields and viewports. Nothing is drawn; each widget keeps the values the game sets
 // (text, sprite name, colour, size, slider value...) so that a reader of the screen can see them.
 using System.Collections.Generic;
 using UnityEngine;
@@ -115,6 +115,12 @@ public class UIToggle : UIWidget
             EventDelegate.Execute(onChange);
         }
     }
+}
+
+/// <summary>A text field: value is the text typed into it.</summary>
+public class UIInput : MonoBehaviour
+{
+    public string value = "";
 }
 
 public class UIViewport : MonoBehaviour

@@ -177,18 +177,25 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheCouponWindowOpensAndTheServerAnswersACoupon()
+        public void ATypedCouponIsRedeemedOnceAndAWrongOneIsRefused()
         {
             StartWith(ap: 5);
-            Play.Do("send UITopMenu OnClickCoupon BtnCoupon", "wait 0.5");
-            Assert.Same(Play.Find("CameraDepth20/Panel").transform, Play.Find("UICoupon").transform.parent);
+            Play.Do("send UITopMenu OnClickCoupon BtnCoupon", "wait 0.5", "send Input value NOPE",
+                "send UICoupon OnClickConfirm BtnConfirm", "wait 0.5");
+            Assert.Equal("no such coupon", Play.Text("UINoticeWindow/Desc"));
+            Assert.Equal(50, SIINFO.Instance.UserInfo.cash);
 
-            Recorder recorder = new Recorder();
-            SINETCMD.Instance.StartCoroutine(SINETCMD.Instance.do_check_coupon(recorder, SIINFO.Instance.UserInfo.id, "WELCOME"));
-            Play.Do("wait 0.1");
+            Play.Do("send UINoticeWindow OnClickYes BtnYes", "send Input value WELCOME", "send UICoupon OnClickConfirm BtnConfirm", "wait 0.5");
+            Assert.Equal(150, SIINFO.Instance.UserInfo.cash);
+            Assert.Equal("150", Play.Text("UITopMenu/CashNum"));
+            Assert.Null(Play.Find("UICoupon"));
 
-            Assert.Equal(ENetworkResponseType.SUCCESS, recorder.Responses[0].GetValid());
+            Play.Do("send UICouponConfirm OnClickConfirm", "wait 0.1", "send UITopMenu OnClickCoupon BtnCoupon", "wait 0.5",
+                "send Input value WELCOME", "send UICoupon OnClickConfirm BtnConfirm", "wait 0.5");
+            Assert.Null(Play.Find("UICouponConfirm"));
             Assert.Equal(150, (int)Play.Server.Data["player"]["user"]["cash"]);
+            Play.Do("send UINoticeWindow OnClickYes BtnYes", "send UICoupon OnClickExit", "wait 0.1");
+            Assert.Null(Play.Find("UICoupon"));
         }
 
         [Fact]
