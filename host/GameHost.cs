@@ -142,7 +142,10 @@ public static class GameHost
         return true;
     }
 
-    /// <summary>The screen as text: the scene, then each active label's text and sprite's name.</summary>
+    /// <summary>
+    /// The screen as text: the scene, then each active label's text and sprite's name, and the value
+    /// each small component's job changes.
+    /// </summary>
     public static string Show()
     {
         StringBuilder sb = new StringBuilder();
@@ -154,8 +157,33 @@ public static class GameHost
             if (label != null && label.enabled && label.text.Length > 0) sb.Append("  ").Append(PathOf(go)).Append(": ").AppendLine(label.text);
             UISprite sprite = go.GetComponent<UISprite>();
             if (sprite != null && sprite.enabled) sb.Append("  ").Append(PathOf(go)).Append(" [").Append(sprite.spriteName).AppendLine("]");
+            ShowResult(sb, "  " + PathOf(go), go);
         }
         return sb.ToString();
+    }
+
+    private static void ShowResult(StringBuilder sb, string at, GameObject go)
+    {
+        if (go.GetComponent<UVScroll>() != null)
+        {
+            Vector2 uv = go.GetComponent<MeshFilter>().mesh.uv[0];
+            sb.AppendLine(at + " uv " + uv.x.ToString("F3") + ", " + uv.y.ToString("F3"));
+        }
+        if (go.GetComponent<TextureUVScroll>() != null)
+        {
+            Rect uvRect = go.GetComponent<UITexture>().uvRect;
+            sb.AppendLine(at + " uvRect " + uvRect.x.ToString("F3") + ", " + uvRect.y.ToString("F3"));
+        }
+        if (go.GetComponent<WeatherRain>() != null)
+        {
+            Light light = GameObject.Find("Thunder Directional light").GetComponent<Light>();
+            sb.AppendLine(at + " thunder light " + (light.enabled ? "on " + light.intensity.ToString("F2") : "off"));
+        }
+        CameraPathBezierAnimator path = go.GetComponent<CameraPathBezierAnimator>();
+        if (path != null)
+            sb.AppendLine(at + " path " + (path.isPlaying ? "playing " : "still ") + path.Percentage.ToString("F3") + (path.isReversed ? " reversed" : ""));
+        UIInActiveNotice notice = go.GetComponent<UIInActiveNotice>();
+        if (notice != null) sb.AppendLine(at + " notice at " + notice.tp.transform.localPosition);
     }
 
     public static string PathOf(GameObject go)

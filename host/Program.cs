@@ -14,6 +14,8 @@ public static class Program
             string[] parts = account.Split(';');
             Facebook.LogIn(parts[0], parts[1], parts[2], parts[3..]);
         }
+        // The game's data folder (a screenshot's) is the PlayerPrefs folder, as the tests set it.
+        UnityEngine.Application.DataFolder = UnityEngine.PlayerPrefs.Folder;
         string assets = Path.Combine(AppContext.BaseDirectory, "assets.txt");
         GameHost.Start(assets, args.Length > 0 ? args[0] : null);
         GameHost.Execute("wait " + GameHost.SettleSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
