@@ -7,15 +7,8 @@ public class RoundNoticeTop : MonoBehaviour
 {
 	public UILabel labelRound;
 
-	private int roundCount;
-
 	public int RoundCount
 	{
-		get { return roundCount; }
-		set
-		{
-			roundCount = value;
-			labelRound.text = roundCount.ToString();
-		}
+		set { labelRound.text = value.ToString(); }
 	}
 }

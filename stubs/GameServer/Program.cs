@@ -1,5 +1,5 @@
 // The server stand-in's console entry: `GameServer [port]` serves /vs/<cmd>.php on 127.0.0.1 until
-// standard input closes or the process is stopped.
+// the process is stopped.
 using System;
 using System.IO;
 using System.Threading;

@@ -1,7 +1,7 @@
 // Stand-in for the NGUI 3.x tweens and sprite animation. A tween runs in game time: `enabled` is
 // true while it plays, it reaches its end after `duration`, applies its value to the object and
-// then calls the handlers wired to `onFinished`. A sprite animation plays its frames at
-// its frame rate and, unless it loops, stops after the last one.
+// then calls the handlers wired to `onFinished`. A sprite animation runs its frames' time at
+// its frame rate and, unless it loops, stops after the last one; no sprite is drawn.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -99,10 +99,9 @@ public class TweenAlpha : UITweener
 public class UISpriteAnimation : MonoBehaviour
 {
     public int framesPerSecond = 30;
-    public string namePrefix = "";
     public bool loop = true;
 
-    /// <summary>How many frames the animation has (the sprites of its atlas that start with namePrefix).</summary>
+    /// <summary>How many frames the animation has.</summary>
     public int frameCount = 10;
 
     private bool active = true;
@@ -110,36 +109,10 @@ public class UISpriteAnimation : MonoBehaviour
 
     public bool isPlaying { get { return enabled && active; } }
 
-    public void Play()
-    {
-        active = true;
-        started = Time.time;
-    }
-
-    public void Reset()
-    {
-        active = true;
-        started = Time.time;
-        SetFrame(0);
-    }
-
-    private void SetFrame(int i)
-    {
-        UISprite sprite = GetComponent<UISprite>();
-        if (sprite != null && namePrefix.Length > 0) sprite.spriteName = namePrefix + (i + 1).ToString("00");
-    }
-
     void Update()
     {
         if (!active || framesPerSecond <= 0) return;
         if (started < 0f) started = Time.time;
-        int frame = Mathf.FloorToInt((Time.time - started) * framesPerSecond);
-        if (!loop && frame >= frameCount)
-        {
-            active = false;
-            SetFrame(frameCount - 1);
-            return;
-        }
-        SetFrame(frame % Mathf.Max(1, frameCount));
+        if (!loop && Mathf.FloorToInt((Time.time - started) * framesPerSecond) >= frameCount) active = false;
     }
 }

@@ -67,18 +67,6 @@ namespace Prime31
 {
     public static class Utils
     {
-        public static void logObject(object obj) { UnityEngine.Debug.Log(Describe(obj)); }
-
-        private static string Describe(object obj)
-        {
-            if (obj is Dictionary<string, object> d)
-            {
-                var parts = new List<string>();
-                foreach (var pair in d) parts.Add(pair.Key + ": " + Describe(pair.Value));
-                return "{" + string.Join(", ", parts) + "}";
-            }
-            if (obj is List<object> l) return "[" + string.Join(", ", l.ConvertAll(Describe)) + "]";
-            return Convert.ToString(obj);
-        }
+        public static void logObject(object obj) { UnityEngine.Debug.Log(obj); }
     }
 }

@@ -52,22 +52,11 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return keys.Contains(key); }
-        public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static int touchCount { get { return 0; } }
     }
 
-    public enum KeyCode
-    {
-        None, Backspace, Tab, Return, Escape, Space, Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5,
-        Alpha6, Alpha7, Alpha8, Alpha9, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V,
-        W, X, Y, Z, UpArrow, DownArrow, RightArrow, LeftArrow, Home, Menu
-    }
+    public enum KeyCode { Escape, Space, RightArrow, LeftArrow }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
+    public enum RuntimePlatform { OSXPlayer, WindowsPlayer, Android }
 
     public static class Application
     {
@@ -75,8 +64,6 @@ namespace UnityEngine
         public static string loadedLevelName { get; private set; }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
-        public static int targetFrameRate = -1;
-        public static bool runInBackground;
 
         /// <summary>The scene names by index; the asset file sets them.</summary>
         public static readonly List<string> SceneNames = new List<string>();
@@ -86,9 +73,6 @@ namespace UnityEngine
 
         /// <summary>The folder where screenshots and other files of the device are written.</summary>
         public static string DataFolder = ".";
-
-        public static string persistentDataPath { get { return DataFolder; } }
-        public static string dataPath { get { return DataFolder; } }
 
         internal static void Reset()
         {
@@ -103,7 +87,6 @@ namespace UnityEngine
             loadedLevelName = index < SceneNames.Count ? SceneNames[index] : index.ToString(CultureInfo.InvariantCulture);
         }
 
-        public static void LoadLevel(int index) { World.RequestLevel(index); }
         public static AsyncOperation LoadLevelAsync(int index) { return World.RequestLevel(index); }
 
         public static void Quit()
@@ -118,8 +101,6 @@ namespace UnityEngine
             File.WriteAllBytes(Path.Combine(DataFolder, filename), Texture2D.BlankPng);
             Debug.Log("Screenshot written: " + filename);
         }
-
-        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
 
     public static class Debug
@@ -128,19 +109,13 @@ namespace UnityEngine
         public static Action<string> Sink = Console.WriteLine;
 
         public static void Log(object message) { Sink(Convert.ToString(message, CultureInfo.InvariantCulture)); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogWarning(object message) { Sink("Warning: " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Sink("Error: " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception e) { Sink("Exception: " + e); }
-        public static void Break() { }
     }
 
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class Screen
@@ -166,7 +141,6 @@ namespace UnityEngine
     public static class Caching
     {
         public static bool ready { get { return true; } }
-        public static bool CleanCache() { return true; }
     }
 
     public static class PlayerPrefs
@@ -185,18 +159,15 @@ namespace UnityEngine
             foreach (string line in File.ReadAllLines(File_))
             {
                 int tab = line.IndexOf('\t');
-                if (tab > 0) values[line.Substring(0, tab)] = Unescape(line.Substring(tab + 1));
+                if (tab > 0) values[line.Substring(0, tab)] = line.Substring(tab + 1);
             }
         }
 
         public static void Save()
         {
             Directory.CreateDirectory(Folder);
-            File.WriteAllLines(File_, values.Select(p => p.Key + "\t" + Escape(p.Value)));
+            File.WriteAllLines(File_, values.Select(p => p.Key + "\t" + p.Value));
         }
-
-        private static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\n", "\\n"); }
-        private static string Unescape(string s) { return s.Replace("\\n", "\n").Replace("\\\\", "\\"); }
 
         private static void Set(string key, string value)
         {
@@ -206,7 +177,6 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
         public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
-        public static void SetString(string key, string value) { Set(key, value); }
 
         public static int GetInt(string key, int defaultValue = 0)
         {
@@ -218,36 +188,18 @@ namespace UnityEngine
             return values.TryGetValue(key, out string v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
         }
 
-        public static string GetString(string key, string defaultValue = "")
-        {
-            return values.TryGetValue(key, out string v) ? v : defaultValue;
-        }
-
         public static bool HasKey(string key) { return values.ContainsKey(key); }
-
-        public static void DeleteKey(string key)
-        {
-            values.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            values.Clear();
-            Save();
-        }
     }
 
     public static class Resources
     {
         public static Object Load(string path) { return AssetFile.LoadResource(path, null); }
-        public static Object Load(string path, Type type) { return AssetFile.LoadResource(path, type); }
         public static AsyncOperation UnloadUnusedAssets() { AsyncOperation op = new AsyncOperation(); op.Complete(); return op; }
     }
 
     public static class LayerMask
     {
-        /// <summary>The layers the project's settings name; the asset file may add more.</summary>
+        /// <summary>The layers the project's settings name; a name asked for the first time gets the next layer.</summary>
         public static readonly List<string> Names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 
         public static int NameToLayer(string name)

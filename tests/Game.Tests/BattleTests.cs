@@ -150,10 +150,16 @@ namespace Game.Tests
             Assert.True(int.Parse(clear["remained_hero_hp"]) <= int.Parse(clear["total_hero_hp"]), clear["remained_hero_hp"] + " of " + clear["total_hero_hp"]);
         }
 
-        /// <summary>Plays stage 1 on auto against a weak enemy until the result's cards can be picked.</summary>
+        /// <summary>Stage 1 against a weak enemy, the player's heroes at their top level.</summary>
+        private static void EasyStage(GameServer s)
+        {
+            Stage(1, 1, "3.5")(s);
+            foreach (var hero in s.Data["player"]["heroes"].AsArray()) hero["cur_exp"] = 1000000;
+        }
+
+        /// <summary>Plays stage 1 on auto until the result's cards can be picked.</summary>
         private static void ClearStage()
         {
-            foreach (SIDEFINE.HumanInfo hero in SIINFO.Instance.DictHumanInfo.Values) hero.cur_level = 30;
             Play.Do("send _SIUI_ OpenUI BattleTeam", "wait 0.5", "send _SIINFO_ CurrentStageIndex 1",
                 "send UIBattleTeam OnClickBattleStart BtnBattle", "wait 4", "send UIBattle OnClickAuto AutoBtn");
             Play.WaitFor(() => Play.Find("RewardUI/ArrowList").activeInHierarchy, 120);
@@ -162,7 +168,7 @@ namespace Game.Tests
         [Fact]
         public void ClearingTheStageCountsTheRewardStampsTheGradeDealsACardAndGoesBackToTheMap()
         {
-            ToBattleMap(Stage(1, 1, "3.5", s => s.Data["player"]["user"]["accessory_slot_0"] = 4));
+            ToBattleMap(s => { EasyStage(s); s.Data["player"]["user"]["accessory_slot_0"] = 4; });
             ClearStage();
 
             Assert.Contains("do_update_domination_clear", Play.Server.Commands);
@@ -196,7 +202,7 @@ namespace Game.Tests
         [Fact]
         public void TheRankingListsMeAndMyFriends()
         {
-            Play.Start(setup: Stage(1, 1, "3.5"));
+            Play.Start(setup: EasyStage);
             Facebook.LogIn("fb_42", "Tristan", "t@example.org", "fb_friend_1", "Lancelot", "fb_friend_2", "Percival");
             try
             {

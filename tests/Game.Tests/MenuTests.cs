@@ -53,7 +53,9 @@ namespace Game.Tests
             Assert.Equal(0.875f, SIINFO.Instance.bgmVolume);
             Assert.Equal(0.875f, PlayerPrefs.GetFloat("BGM_VOL"));
             Assert.Equal(0.875f, BGMPlayer.Instance.GetComponent<AudioSource>().volume);
-            Assert.Equal(SIINFO.Instance.isVibrate ? 1 : 0, PlayerPrefs.GetInt("VIBRATE"));
+            // A new device vibrates; the toggle turns it off.
+            Assert.False(SIINFO.Instance.isVibrate);
+            Assert.Equal(0, PlayerPrefs.GetInt("VIBRATE"));
 
             Play.Do("send UIOption OnClickLanguage LanguageButton", "wait 0.5", "send UILanguage OnClickLang BtnFR", "wait 0.5",
                 "send UIOption OnClickConfirm ConfirmButton", "wait 1");

@@ -81,10 +81,9 @@ namespace Game.Tests
             Assert.Equal("lang_130", Play.Text("UINoticeWindow/Desc"));
             Assert.DoesNotContain("do_begin_pvp", Play.Server.Commands);
 
-            Play.Do("send UINoticeWindow OnClickNo BtnNo", "wait 0.5");
-            SIINFO.Instance.UserInfo.gold = 1000;
             Play.Server.Data["player"]["user"]["gold"] = 1000;
-            Play.Do("send UIPvpPrepare OnClickBattleStart BtnBattle", "wait 3");
+            Play.Do("send UINoticeWindow OnClickNo BtnNo", "wait 0.5", "pause", "resume", "wait 0.5",
+                "send UIPvpPrepare OnClickBattleStart BtnBattle", "wait 3");
 
             Assert.Equal(250, SIINFO.Instance.UserInfo.gold);
             Assert.Equal("Domination", Application.loadedLevelName);
