@@ -153,11 +153,12 @@ public static class GameHost
         foreach (GameObject go in World.AllObjects())
         {
             if (!go.activeInHierarchy) continue;
+            string at = "  " + PathOf(go);
             UILabel label = go.GetComponent<UILabel>();
-            if (label != null && label.enabled && label.text.Length > 0) sb.Append("  ").Append(PathOf(go)).Append(": ").AppendLine(label.text);
+            if (label != null && label.enabled && label.text.Length > 0) sb.Append(at).Append(": ").AppendLine(label.text);
             UISprite sprite = go.GetComponent<UISprite>();
-            if (sprite != null && sprite.enabled) sb.Append("  ").Append(PathOf(go)).Append(" [").Append(sprite.spriteName).AppendLine("]");
-            ShowResult(sb, "  " + PathOf(go), go);
+            if (sprite != null && sprite.enabled) sb.Append(at).Append(" [").Append(sprite.spriteName).AppendLine("]");
+            ShowResult(sb, at, go);
         }
         return sb.ToString();
     }
