@@ -1141,9 +1141,10 @@ public class DominationManager : MonoBehaviour, INetworkResponseListener {
 			}
 			HumanMe.actHuman.Attack(data.type, data.power, true, false, isCameraRandom);
 		}
-		// The state is set to ActionFreeze even when the branch above was skipped. AttackFinished
-		// is then the only path back to Started.
-		eGameState = EGameState.ActionFreeze;
+		// The state is set to ActionFreeze even when the branch above was skipped, unless the
+		// battle has finished. AttackFinished is then the only path back to Started.
+		if(eGameState != EGameState.Finished)
+			eGameState = EGameState.ActionFreeze;
 	}
 	
 	public void AttackFinished()

@@ -62,6 +62,8 @@ public class GatchaUI : MonoBehaviour, INetworkResponseListener {
                 if (valid == ENetworkResponseType.SUCCESS) {
                     m_newHumanID = (int)data["added_human_id"];
                     StartCoroutine(SINETCMD.Instance.show_userinfo(this, SIINFO.Instance.UserInfo.id));
+                } else {
+                    SIUI.Instance.CloseWaitingTimer();
                 }
                 break;
 
@@ -316,10 +318,9 @@ public class GatchaUI : MonoBehaviour, INetworkResponseListener {
         yield return StartCoroutine(SIABM.Instance.Get(assetBundleListener, 11, humanData.asset_name, typeof(GameObject), true));
         SIABM.EABMResponseType valid = assetBundleListener.response.GetValid();
 
-        if (valid == SIABM.EABMResponseType.SUCCESS) {
+        // Without a horse there is no mount point, so the rider is not made.
+        if (valid == SIABM.EABMResponseType.SUCCESS && m_goHorse != null) {
             m_goHuman = Instantiate(assetBundleListener.response.GetObj()) as GameObject;
-            // This line assumes the horse load succeeded. If it failed, m_goHorse is null or
-            // already destroyed.
             m_goHuman.transform.parent = SIUTIL.Instance.FindChild(m_goHorse.transform, "Point002").transform;
             m_goHuman.transform.localPosition = new Vector3(-0.1f, -1.45f, 0);
             m_goHuman.transform.localEulerAngles = new Vector3(0, 270, 0);

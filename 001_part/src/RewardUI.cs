@@ -292,9 +292,9 @@ public class RewardUI : MonoBehaviour, INetworkResponseListener
         SIDEFINE.HumanInfo curHumanInfo = SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, m_humanInfoIdList[slotNum]) as SIDEFINE.HumanInfo;
         SIDEFINE.HumanData curHumanData = SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, curHumanInfo.human_id) as SIDEFINE.HumanData;
 
-        // Only one level can be gained per call. A step that crosses two thresholds raises the
-        // level again on a later frame, while the exp is still below the slot's cur_max_level cap.
-        if (m_curLevels[slotNum] < curHumanInfo.cur_max_level &&
+        // A step that crosses several thresholds raises the level past each of them, up to the
+        // slot's cur_max_level cap.
+        while (m_curLevels[slotNum] < curHumanInfo.cur_max_level &&
             m_curExps[slotNum] >= SIUTIL.Instance.GetHumanMaxExp(m_curLevels[slotNum], curHumanData.grade))
         {
             SISOUND.Instance.Play(SISOUND.ESoundName.Result_Level_Up, SIINFO.Instance.effectVolume, 1, 0);

@@ -86,7 +86,7 @@ public class SIABM : MonoBehaviour, INetworkResponseListener
 		{
 		case "list_asset_bundles":
 			{
-				PatchTotalCount = (int)data["num"];
+				PatchTotalCount = (valid == ENetworkResponseType.SUCCESS) ? (int)data["num"] : 0;
 
 				// OnResponse fires whether or not the listing succeeded.
 				state = EState.Response;
@@ -211,7 +211,8 @@ public class SIABM : MonoBehaviour, INetworkResponseListener
 					Debug.Log("WWW download: " + syncWWW.error);
 				}
                 abd.bundle = syncWWW.assetBundle;
-                abd.dirty = false;
+                // A failed download stays dirty, so a later Sync fetches it again.
+                abd.dirty = (syncWWW.error != null);
             }
             // Skipped packages also show full progress.
             SIUI.Instance.CenterProgress(1.0f);
@@ -316,9 +317,9 @@ public class SIABM : MonoBehaviour, INetworkResponseListener
         ABMResponse response = new ABMResponse();
 
         SIDEFINE.AssetBundleData abd = SIINFO.Instance.GetData(SIINFO.EDataType.AssetBundleData, id) as SIDEFINE.AssetBundleData;
-        // An unknown id gives FAILED with no bundle or object. The listener is called in both
-        // cases.
-        if (abd != null)
+        // An unknown id, or a package whose download failed, gives FAILED with no bundle or
+        // object. The listener is called in both cases.
+        if (abd != null && abd.bundle != null)
         {
             response.valid = EABMResponseType.SUCCESS;
             response.bundleName = abd.name;

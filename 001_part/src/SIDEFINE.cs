@@ -480,7 +480,7 @@ public class SIDEFINE : MonoBehaviour {
 			// string and parsed instead of cast. The parsed double is then narrowed to float.
 			string strEnemyAttSpeed = (string)data["enemy_att_speed"];
 						
-			enemy_att_speed    			= (float)System.Convert.ToDouble(strEnemyAttSpeed);
+			enemy_att_speed    			= (float)System.Convert.ToDouble(strEnemyAttSpeed, System.Globalization.CultureInfo.InvariantCulture);
 			enemy_min_grades[0] 		= (int)data["enemy_min_grade_01"];
 			enemy_max_grades[0] 		= (int)data["enemy_max_grade_01"];
 			enemy_min_levels[0] 		= (int)data["enemy_min_level_01"];
@@ -612,7 +612,7 @@ public class SIDEFINE : MonoBehaviour {
 			// Arrives as a JSON string like enemy_att_speed and is parsed the same way.
 			string strAttackPowerSpeed 		= (string)data["attack_power_speed"];
 
-			attack_power_speed =(float)System.Convert.ToDouble(strAttackPowerSpeed);
+			attack_power_speed =(float)System.Convert.ToDouble(strAttackPowerSpeed, System.Globalization.CultureInfo.InvariantCulture);
 
 
 			target_human_id = (int)data["target_human_id"];
@@ -1102,7 +1102,7 @@ public class SIDEFINE : MonoBehaviour {
 			// price_en is sent as a string and parsed to a float, while price and price_jp are
 			// read directly as ints.
 			string strPriceEn 		= (string)data["price_en"];
-			price_en				= (float)System.Convert.ToDouble(strPriceEn );
+			price_en				= (float)System.Convert.ToDouble(strPriceEn, System.Globalization.CultureInfo.InvariantCulture);
 			price_jp				= (int)data["price_jp"];
 			asset_name				= (string)data["asset_name"];
 			grade_possibility_01	= (int)data["grade_possibility_01"];

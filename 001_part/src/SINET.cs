@@ -18,7 +18,7 @@ public class SINET : MonoBehaviour
 		public LitJson.JsonData data;
 	}
 
-	public const string SERVER_IP = "http://203.0.113.10";
+	public const string SERVER_IP = "https://203.0.113.10";
 	
 	private const string SERVER_LIVE_PATH = "/vs/";
 	
@@ -140,6 +140,7 @@ public class SINET : MonoBehaviour
 			{
 				Debug.LogError("Load Failed");
 			}
+			www.Dispose();
 			yield break;
 		}
 				
@@ -156,6 +157,7 @@ public class SINET : MonoBehaviour
 		}
 
 		www.LoadImageIntoTexture(img);
+		www.Dispose();
 	}
 	
 	public IEnumerator Query(string cmd, Action<string> result, WWWForm form = null, float fTimeOut = TIME_OUT)
@@ -179,10 +181,9 @@ public class SINET : MonoBehaviour
 			elapsedTime += Time.deltaTime;
 			if(elapsedTime >= fTimeOut)
 			{
+				result.Invoke("TIMEOUT");
 				break;
 			}
-			
-			result.Invoke("TIMEOUT");
 			
 			yield return null;	
 		}
@@ -210,12 +211,14 @@ public class SINET : MonoBehaviour
 				noti.SetYes(SILANGUAGE.Instance.langList[20]);
 			}
 			
+			www.Dispose();
 			result.Invoke(string.Empty);
 			yield break;
 		}
 		
 		// Full Data(Many System Messages)
 		string text = www.text;
+		www.Dispose();
 		// Extract Only Result Data
 		for(int i=0; i<text.Length; i++)
 		{

@@ -138,7 +138,7 @@ public class SISOUND : MonoBehaviour
 		{
 			// Writing only on change keeps repeated sets of the same value from rewriting
 			// PlayerPrefs.
-			if (mGlobalVolume != value)
+			if (soundVolume != value)
 			{
 				mLoaded = true;
 				mGlobalVolume = value;
@@ -225,8 +225,8 @@ public class SISOUND : MonoBehaviour
 	{
 		SIDEFINE.SoundData data = SIINFO.Instance.GetData(SIINFO.EDataType.SoundData, (int)soundName) as SIDEFINE.SoundData;
 		// Only clips already loaded by GetClipCO or a preload can be returned; any other name
-		// throws KeyNotFoundException.
-		return dict[data.asset_name];
+		// gives null.
+		return dict.ContainsKey(data.asset_name) ? dict[data.asset_name] : null;
 	}
 
 	/// <summary>
@@ -280,13 +280,12 @@ public class SISOUND : MonoBehaviour
 					source = mListener.gameObject.AddComponent<AudioSource>();
 				}
 
-				// PlayDelayed starts the source's own clip after the delay, while the effect
-				// itself comes from PlayOneShot below.
-				source.PlayDelayed(delay);
+				// The effect waits out the delay, then plays through PlayOneShot below.
+				if (delay > 0f) yield return new WaitForSeconds(delay);
 				source.pitch = pitch;
-				// Indexing throws KeyNotFoundException when the bundle response was not valid and
-				// the clip never reached the cache.
-				source.PlayOneShot(dict[_name], volume);
+				// Nothing plays when the bundle response was not valid and the clip never reached
+				// the cache.
+				if (dict.ContainsKey(_name)) source.PlayOneShot(dict[_name], volume);
 			}
 		}
 	}

@@ -451,7 +451,7 @@ public class UIBattle : MonoBehaviour
 		btnPlay.gameObject.SetActive(false);
 		
 		blackBG.gameObject.SetActive(false);
-		trIndicator.enabled = true;
+		trIndicator.enabled = (this.state == EState.Progress);
 		
 		// 시간 원래대로 되돌림
 		Time.timeScale = tempTimeScale;

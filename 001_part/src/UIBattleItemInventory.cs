@@ -602,8 +602,8 @@ public class UIBattleItemInventory : MonoBehaviour, INetworkResponseListener
 		
 		public int Compare(UIItemListIcon a, UIItemListIcon b)
 		{
-			// With desc true, a lower type or rank returns 1 and sorts after, so higher values
-			// come first.
+			// With desc true, a lower type or rank returns -1 and sorts first, as in the item
+			// inventory and the PvP preparation lists.
 			int num1 = (desc)?-1:1;
 			int num2 = (desc)?1:-1;
 			
@@ -680,8 +680,8 @@ public class UIBattleItemInventory : MonoBehaviour, INetworkResponseListener
 	
 	void SortKind()
 	{
-		// Both sorts are always descending; List.Sort is not stable, so equal items may swap
-		// places between sorts.
+		// Both sorts are built with true, which the comparers sort ascending; List.Sort is not
+		// stable, so equal items may swap places between sorts.
 		sortOnKind sort = new sortOnKind(true);
 		listIcons.Sort(sort);
 		

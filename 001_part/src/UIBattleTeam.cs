@@ -1060,6 +1060,8 @@ public class UIBattleTeam : MonoBehaviour, INetworkResponseListener
 		yield return StartCoroutine(SIABM.Instance.Get(assetBundleListener, 10, horseData.asset_name, typeof(GameObject), true));
 		if (assetBundleListener.response.GetValid() == SIABM.EABMResponseType.SUCCESS)
 		{
+			// An earlier selection's load may have finished in the meantime; its model goes.
+			UnityEngine.Object.Destroy(goHorse);
 			goHorse = (UnityEngine.Object.Instantiate(assetBundleListener.response.GetObj()) as GameObject);
 			goHorse.transform.parent = pivotPreview.transform;
 			goHorse.transform.localPosition = Vector3.zero;
@@ -1073,10 +1075,11 @@ public class UIBattleTeam : MonoBehaviour, INetworkResponseListener
 		SIDEFINE.HumanData humanData = (SIDEFINE.HumanData)(object)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, humanID);
 		AssetBundleListener assetBundleListener = new AssetBundleListener();
 		yield return StartCoroutine(SIABM.Instance.Get(assetBundleListener, 11, humanData.asset_name, typeof(GameObject), true));
-		if (assetBundleListener.response.GetValid() == SIABM.EABMResponseType.SUCCESS)
+		// Without a horse there is no mount point, so the rider is not made.
+		if (assetBundleListener.response.GetValid() == SIABM.EABMResponseType.SUCCESS && goHorse != null)
 		{
+			UnityEngine.Object.Destroy(goHuman);
 			goHuman = (UnityEngine.Object.Instantiate(assetBundleListener.response.GetObj()) as GameObject);
-			// If the horse failed to load, goHorse is not set and this line fails.
 			goHuman.transform.parent = SIUTIL.Instance.FindChild(goHorse.transform, "Point002").transform;
 			goHuman.transform.localPosition = new Vector3(-0.1f, -1.45f, 0f);
 			goHuman.transform.localEulerAngles = new Vector3(0f, 270f, 0f);

@@ -51,10 +51,11 @@ public class UIHPBar : MonoBehaviour
 	{
 		wait = true;
 		fWaitTime = 0;	
+		bgAni = false;
 
 		bool isFull = false;
 		float dmg = hp - damage;
-		if( dmg < 0 ) 
+		if( dmg <= 0 ) 
 		{
 			dmg = 0;
 			isFull = true;

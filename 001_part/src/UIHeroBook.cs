@@ -327,8 +327,8 @@ public class UIHeroBook : MonoBehaviour
 			// Nothing is updated when the data lookup for the id returns null.
 			if(HumanData != null)
 			{
-                // Each call destroys the previous preview first, so quick reselection can leave
-                // overlapping loads.
+                // Each call destroys the previous preview first; when quick reselection overlaps
+                // the loads, each model that arrives replaces the one before it.
                 StartCoroutine(LoadPreview());
 
 			   if(humanDataID != -1)
@@ -454,12 +454,13 @@ public class UIHeroBook : MonoBehaviour
 		SIDEFINE.HorseData horseData = (SIDEFINE.HorseData)SIINFO.Instance.GetData(SIINFO.EDataType.HorseData, horseID);
 
 		AssetBundleListener abListener = new AssetBundleListener();
-		// On a failed load goHorse stays destroyed, and LoadHuman then cannot find its mount
-		// point.
+		// On a failed load goHorse stays destroyed, and LoadHuman then makes no rider.
 		yield return StartCoroutine(SIABM.Instance.Get(abListener, 10, horseData.asset_name, typeof(GameObject), true));
 		
 		if (abListener.response.GetValid() == 0)
 		{
+			// An earlier selection's load may have finished in the meantime; its model goes.
+			Destroy(goHorse);
 			goHorse = Instantiate(abListener.response.GetObj()) as GameObject;
 			
 			goHorse.transform.parent = pivotPreview.transform;
@@ -476,8 +477,9 @@ public class UIHeroBook : MonoBehaviour
 		AssetBundleListener abListener = new AssetBundleListener();
 		yield return StartCoroutine(SIABM.Instance.Get(abListener, 11, humanData.asset_name, typeof(GameObject), true));
 		
-		if (abListener.response.GetValid() == 0)
+		if (abListener.response.GetValid() == 0 && goHorse != null)
 		{
+			Destroy(goHuman);
 			goHuman = Instantiate(abListener.response.GetObj()) as GameObject;
 			
 			// The rider is parented to the horse's "Point002" child; the offset, rotation and
@@ -656,11 +658,11 @@ public class UIHeroBook : MonoBehaviour
             {
                 if (x.CompareTo(y) < 0)
                 {
-                    return asc;
+                    return des;
                 }
                 else if (x.CompareTo(y) > 0)
                 {
-                    return des;
+                    return asc;
                 }
             }
 

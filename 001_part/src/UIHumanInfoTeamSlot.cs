@@ -42,9 +42,8 @@ public class UIHumanInfoTeamSlot : MonoBehaviour
 			}
 			else if(HumanInfo == null)
 			{
-				// Writes the field directly so the display setter does not run, leaving the
-				// previous portrait and stars on screen.
-				humanDataID = -1;
+				// Clears the slot like an empty one.
+				HumanDataID = -1;
 			}
 			else
 			{

@@ -121,7 +121,7 @@ public class UIItem : MonoBehaviour
 	            // Example: 190 with Powerup 2 adds 190*2*0.05 = 19, giving 209.
 	            attack += (int)((float)attack * (float)DominationManager.Instance.HumanMe.Powerup * (float)0.05f);
 				// 화살 타입별 연산
-				attack *= (int) ((float)m_itemData.value / 100f);
+				attack = (int) ((float)attack * ((float)m_itemData.value / 100f));
 
 				// 화살 오른쪽 위치에서 오기 때문에 방어도 안됨
 	            float reductionRatio = 1;

@@ -34,7 +34,7 @@ public class UIItemListIcon : MonoBehaviour
 		this.Stack.text			 = this.ItemInfo.stack.ToString();
 
 		// A stack of 0 or 1 hides the count, so only stacks of 2 or more show a number.
-		if( this.ItemInfo.stack <= 1 ) this.Stack.enabled = false;
+		this.Stack.enabled = this.ItemInfo.stack > 1;
 
 		foreach( UISprite star in Stars )
 			star.enabled = false;

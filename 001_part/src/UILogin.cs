@@ -260,12 +260,12 @@ public class UILogin : MonoBehaviour, INetworkResponseListener
             string fbname;
             string email;
 
-            // Reading "email" throws if the account gave no email.
+            // An account that shares no email sends an empty one.
             Dictionary<string, object> data = result as Dictionary<string, object>;
 
             fbid = data["id"].ToString();
             fbname = data["name"].ToString();
-            email = data["email"].ToString();
+            email = data.ContainsKey("email") ? data["email"].ToString() : string.Empty;
             
             SIUI.Instance.OpenWaitingTimer();
 

@@ -55,6 +55,8 @@ public class UIMailItem : MonoBehaviour, INetworkResponseListener {
 				m_newHumanID = (int)data["added_human_id"];
 				
 				StartCoroutine(SINETCMD.Instance.show_userinfo(this, SIINFO.Instance.UserInfo.id));
+			} else {
+				SIUI.Instance.CloseWaitingTimer();
 			}
 			break;
 		
@@ -222,6 +224,7 @@ public class UIMailItem : MonoBehaviour, INetworkResponseListener {
 			StartCoroutine(SetProfile(m_sender_facebook_id));
 			m_profile.mainTexture = m_profileTexture;
 		} else {
+			Destroy(m_profileTexture);
 			m_profileTexture = Resources.Load("UI/Texture/Letter_Operator") as Texture2D;
 			m_profile.mainTexture = m_profileTexture;
 		}
@@ -234,6 +237,13 @@ public class UIMailItem : MonoBehaviour, INetworkResponseListener {
 		WWW url = new WWW("http://graph.facebook.com/" + fb_id + "/picture");
 		yield return url;
 		url.LoadImageIntoTexture(m_profileTexture);
+		url.Dispose();
+	}
+
+	void OnDestroy() {
+		// The operator picture is a loaded asset, not a texture of this row.
+		if(m_sender_name.text != "HB GM")
+			Destroy(m_profileTexture);
 	}
 	
 	void OnClickGet(GameObject go) {
@@ -248,8 +258,8 @@ public class UIMailItem : MonoBehaviour, INetworkResponseListener {
 	}
 	
 	/// <summary>
-	/// Runs when the button tween ends. The waiting timer opened here is closed by one of the later
-	/// replies in the chain.
+	/// Runs when the button tween ends. The waiting timer opened here is closed by a failed claim or
+	/// by one of the later replies in the chain.
 	/// </summary>
 	public void OnGetTweenFinished() {
 		SIUI.Instance.OpenWaitingTimer();

@@ -54,6 +54,12 @@ public class IconRankingTemplate : MonoBehaviour
 	    WWW url = new WWW("http://graph.facebook.com/" + fb_id + "/picture");
 	    yield return url;
 	    url.LoadImageIntoTexture(m_profileTexture);
+	    url.Dispose();
+	}
+
+	void OnDestroy()
+	{
+		Destroy(m_profileTexture);
 	}
 		
 	private	void	OnGetChildObject( GameObject obj )

@@ -547,8 +547,8 @@ public class UIReinforcement : MonoBehaviour, INetworkResponseListener
         {
             return;
         }
-        // The flag is set before the tween check and is only cleared by Init, so every path that
-        // reaches here must end in Init or the list stays locked.
+        // The flag is set before the tween check and is cleared by Init, or by the gold shortage
+        // prompt, so every other path that reaches here must end in Init or the list stays locked.
         IsProcessing = true;
 
         TweenScale scale = go.GetComponent<TweenScale>();
@@ -577,6 +577,7 @@ public class UIReinforcement : MonoBehaviour, INetworkResponseListener
                 window.SetTitle(SILANGUAGE.Instance.langList[0]);
                 window.SetDesc(SILANGUAGE.Instance.langList[113]);
                 window.Confirm += ConfirmGotoGoldShop;
+                IsProcessing = false;
             }
             else
             {
@@ -594,6 +595,7 @@ public class UIReinforcement : MonoBehaviour, INetworkResponseListener
                 window.SetTitle(SILANGUAGE.Instance.langList[0]);
                 window.SetDesc(SILANGUAGE.Instance.langList[113]);
                 window.Confirm += ConfirmGotoGoldShop;
+                IsProcessing = false;
             }
             else
             {
@@ -1019,7 +1021,7 @@ public class UIReinforcement : MonoBehaviour, INetworkResponseListener
         labelResultName.text = (HumanData.name);
         labelResultName.gameObject.SetActive(true);
 
-
+        OnFinishResult();
     }
 
     public void AddExp(int addedExp)
@@ -1029,10 +1031,10 @@ public class UIReinforcement : MonoBehaviour, INetworkResponseListener
         SIDEFINE.HumanInfo targetHumanInfo = SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, targetHumanID) as SIDEFINE.HumanInfo;
         SIDEFINE.HumanData targetHumanData = SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, targetHumanInfo.human_id) as SIDEFINE.HumanData;
 
-        // Raises CurLevel by at most one per call; GetHumanMaxExp is treated as the cumulative exp
-        // needed to leave CurLevel, so a single large step that crosses two thresholds takes two
-        // frames to show both.
-        if (CurExp >= SIUTIL.Instance.GetHumanMaxExp(CurLevel, targetHumanData.grade))
+        // GetHumanMaxExp is treated as the cumulative exp needed to leave CurLevel; a step that
+        // crosses several thresholds raises CurLevel past each of them, up to the level cap.
+        while (CurLevel < targetHumanInfo.cur_max_level &&
+            CurExp >= SIUTIL.Instance.GetHumanMaxExp(CurLevel, targetHumanData.grade))
         {
             ++CurLevel;
         }

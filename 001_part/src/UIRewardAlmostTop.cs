@@ -22,6 +22,6 @@ public class UIRewardAlmostTop : MonoBehaviour
 	public void TweenFinishedFlash()
 	{
 		goChild.gameObject.SetActive(true);
-		uiHumanInfo.HumanDataID = 1;
+		uiHumanInfo.HumanDataID = humanDataID;
 	}
 }

@@ -59,9 +59,10 @@ public class UISelectedHumanInfo : MonoBehaviour
 			{
 				this.labelName.enabled = true;
 				this.labelName.text = this.HumanData.name;
-				if (this.HumanInfo.cur_powerup > 0)
+				// A hero given by its data id alone has no record, so only its name shows.
+				if (this.HumanInfo != null && this.HumanInfo.cur_powerup > 0)
 					labelName.text = "[e8b630]Lv. " + this.HumanInfo.cur_level + " [ffffff]" + this.HumanData.name + " [00ff00]+" + this.HumanInfo.cur_powerup;
-				else
+				else if (this.HumanInfo != null)
 					labelName.text = "[e8b630]Lv. " + this.HumanInfo.cur_level + " [ffffff]" + this.HumanData.name;
 					
 

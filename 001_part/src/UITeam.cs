@@ -595,13 +595,12 @@ public class UITeam : MonoBehaviour, INetworkResponseListener
 
 		AssetBundleListener listener = new AssetBundleListener();
 		yield return StartCoroutine( SIABM.Instance.Get(listener, 11, humanData.asset_name, typeof(GameObject), true) );
-		if(listener.response.GetValid() == SIABM.EABMResponseType.SUCCESS)
+		if(listener.response.GetValid() == SIABM.EABMResponseType.SUCCESS && goHorse != null)
 		{
 			if(goHuman != null)
 				DestroyImmediate(goHuman);
 			goHuman = Instantiate(listener.response.GetObj() ) as GameObject;
-			// Needs a child named "Point002" on the horse model; if the horse failed to load,
-			// goHorse is null here.
+			// Needs a child named "Point002" on the horse model; without a horse no rider is made.
 			goHuman.transform.parent = SIUTIL.Instance.FindChild(goHorse.transform, "Point002").transform;
 			goHuman.transform.localPosition = new Vector3(-0.10f, -1.45f, 0.0f);
 			goHuman.transform.localEulerAngles = new Vector3(0.0f, 270.0f, 0.0f);

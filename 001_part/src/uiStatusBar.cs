@@ -125,12 +125,15 @@ public class UIStatusBar : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Enemy slots are filled in list order. A slot with no enemy entry is left as it was, not
-	/// cleared.
+	/// Enemy slots are filled in list order. A slot with no enemy entry gets a blank level; its
+	/// stars are left as they were.
 	/// </summary>
 	public void SetEnemyGradeLv()
 	{
 		int i = 0;
+		labelEnemySlot01Lv.text = string.Empty;
+		labelEnemySlot02Lv.text = string.Empty;
+		labelEnemySlot03Lv.text = string.Empty;
 		if (SIINFO.Instance.CurrentBattleEnemyList.Count >= 1) {
 			labelEnemySlot01Lv.text = "Lv. " + SIINFO.Instance.CurrentBattleEnemyList[0].human_level.ToString();
 			// Enemy entries carry a HumanData id directly, unlike team slots, which go through
@@ -165,10 +168,6 @@ public class UIStatusBar : MonoBehaviour
 				spriteEnemySlot03Stars[j].enabled = true;
 			}
 		}
-		
-		labelEnemySlot01Lv.text = string.Empty;
-		labelEnemySlot02Lv.text = string.Empty;
-		labelEnemySlot03Lv.text = string.Empty;
 	}
 	
 	private void CheckMe()

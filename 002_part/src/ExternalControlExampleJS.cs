@@ -44,10 +44,10 @@ public class ExternalControlExampleJS : MonoBehaviour {
 		
 		if (GUILayout.Button("SWITCH"))
 		{
-			// The old path is stopped before switching so both movers never run at once; a null
-			// pathb makes the next send fail.
+			// The old path is stopped before switching so both movers never run at once; with no
+			// pathb the switch stays on patha.
 			usePath.SendMessage("Stop");
-			if (usePath == patha)
+			if (usePath == patha && pathb != null)
 				usePath = pathb;
 			else
 				usePath = patha;

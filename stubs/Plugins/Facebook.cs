@@ -33,10 +33,11 @@ public class Facebook
     internal static Dictionary<string, object> pendingLogin;
     private static List<object> friends = new List<object>();
 
-    /// <summary>Signs an account in for the next login (a test's or the host's own call).</summary>
+    /// <summary>Signs an account in for the next login (a test's or the host's own call); an empty email is one the account does not share.</summary>
     public static void LogIn(string id, string name, string email, params string[] friendIdsAndNames)
     {
-        pendingLogin = new Dictionary<string, object> { { "id", id }, { "name", name }, { "email", email } };
+        pendingLogin = new Dictionary<string, object> { { "id", id }, { "name", name } };
+        if (!string.IsNullOrEmpty(email)) pendingLogin["email"] = email;
         friends = new List<object>();
         for (int i = 0; i + 1 < friendIdsAndNames.Length; i += 2)
             friends.Add(new Dictionary<string, object> { { "id", friendIdsAndNames[i] }, { "name", friendIdsAndNames[i + 1] } });

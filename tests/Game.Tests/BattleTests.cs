@@ -56,8 +56,15 @@ namespace Game.Tests
         public void StartingAStageSpendsAnActionPointShowsATipAndLoadsTheBattle()
         {
             ToBattleMap();
-            Play.Do("send _SIUI_ OpenUI BattleTeam", "wait 0.5", "send _SIINFO_ CurrentStageIndex 2",
-                "send UIBattleTeam OnClickBattleStart BtnBattle", "wait 0.6");
+            Play.Do("send _SIUI_ OpenUI BattleTeam", "wait 0.5");
+            // A hero picked while the last one's model still loads (a bundle load here takes a frame)
+            // leaves one model.
+            foreach (int id in new[] { 4, 5 })
+                Object.FindObjectsOfType(typeof(UIHumanListIcon)).Cast<UIHumanListIcon>().First(i => i.HumanInfoID == id).gameObject.SendMessage("OnClick");
+            Play.Do("wait 1");
+            Assert.Single(Play.Find("UIBattleTeam/PivotPosition").GetComponentsInChildren<Animator>().Where(a => a.transform.parent.name == "PivotPosition"));
+
+            Play.Do("send _SIINFO_ CurrentStageIndex 2", "send UIBattleTeam OnClickBattleStart BtnBattle", "wait 0.6");
 
             Assert.Equal(4, SIINFO.Instance.UserInfo.ap);
             Assert.Equal(2, SIINFO.Instance.CurrentBattleEnemyList.Count);
@@ -88,6 +95,7 @@ namespace Game.Tests
             StartStage(Stage(8, 30, "2.0"));
             Play.WaitFor(() => Manager.eGameState == DominationManager.EGameState.Started, 10);
             int myHp = Manager.HumanMe.HP, enemyHp = Manager.HumanEnemy.HP;
+            Assert.Equal("Lv. 30", Play.Text("UIStatusBar/Slots/EnemySlot01Lv"));
 
             // The gauge runs 1.2 s from 0 to -128 degrees; half way is a perfect hit.
             Play.Do("wait 0.6", "send UIBattle OnClickAttack AttackBtn", "wait 2");
@@ -98,15 +106,21 @@ namespace Game.Tests
             Play.Do("wait 2");
             Assert.True(Manager.HumanMe.HP < myHp);
             Assert.True(Play.Get<UISprite>("HPBarMe/Foreground").width < 478);
+
+            // A hit of exactly the HP left empties the bar.
+            Play.Get<UIHPBar>("HPBarEnemy").SetDamage(50, 100, 50);
+            Assert.False(Play.Find("HPBarEnemy/Foreground").activeSelf);
         }
 
         [Fact]
-        public void APotionHealsTheHeroAndEmptiesItsSlot()
+        public void APotionHealsTheHeroAndAnArrowWoundsTheEnemyAndEachEmptiesItsSlot()
         {
-            StartStage(Stage(8, 30, "1.0", s =>
+            StartStage(Stage(1, 1, "1.0", s =>
             {
                 s.Data["player"]["user"]["accessory_slot_0"] = 1;
                 s.Data["player"]["items"][0]["item_id"] = 3;
+                s.Data["player"]["user"]["accessory_slot_1"] = 2;
+                s.Data["lists"]["list_itemdata"][3]["value"] = 50;
             }));
             Play.WaitFor(() => Manager.eGameState == DominationManager.EGameState.Started, 10);
             Play.WaitFor(() => Manager.HumanMe.HP < Manager.HumanMe.HPMax, 5);
@@ -116,6 +130,12 @@ namespace Game.Tests
 
             Assert.True(Manager.HumanMe.HP > hp);
             Assert.Equal(0, SIINFO.Instance.UserInfo.accessory_slot_0);
+
+            // An arrow of half an attack.
+            int enemyHp = Manager.HumanEnemy.HP;
+            Play.Do("send ItemSlot02 OnClickItem", "wait 1.5");
+            Assert.True(Manager.HumanEnemy.HP < enemyHp);
+            Assert.Equal(0, SIINFO.Instance.UserInfo.accessory_slot_1);
         }
 
         [Fact]

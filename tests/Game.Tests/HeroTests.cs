@@ -107,6 +107,23 @@ namespace Game.Tests
             SIDEFINE.HumanInfo evolved = SIINFO.Instance.DictHumanInfo.Values.Last();
             Assert.Equal(2, ((SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, evolved.human_id)).grade);
             Assert.Equal(10000 - 1000, SIINFO.Instance.UserInfo.gold);
+            Assert.True(Play.Find("UIReinforcement/BtnContinue").activeSelf);
+        }
+
+        [Fact]
+        public void APowerUpWithTooLittleGoldOffersTheGoldShopAndAnotherMaterialCanBePicked()
+        {
+            OpenTeam(s => s.Data["player"]["user"]["gold"] = 100);
+            ClickHero(3);
+            Play.Do("send UITeam OnClickPowerup BtnPowerup", "wait 0.5");
+            Play.Click<UIHumanListIcon>(i => i.HumanInfoID == 4 && i.GetComponentInParent<UIReinforcement>() != null);
+            Play.Do("send UIReinforcement OnClickAction BtnAction", "wait 0.5");
+            Assert.Equal("lang_114", Play.Text("UINoticeWindow/Desc"));
+            Play.Do("send UINoticeWindow OnClickNo BtnNo", "wait 0.5");
+
+            Play.Click<UIHumanListIcon>(i => i.HumanInfoID == 5 && i.GetComponentInParent<UIReinforcement>() != null);
+            Assert.True(Play.Find("UIReinforcement/BtnAction").activeSelf);
+            Assert.DoesNotContain("do_human_powerup", Play.Server.Commands);
         }
 
         /// <summary>Makes a hero of the player a maxed one of the given hero data: top level and power-up.</summary>

@@ -83,6 +83,13 @@ namespace Game.Tests
             Play.Click<UIHeroBookIcon>(i => i.HumanDataID == 4);
             Assert.Equal("Dagonet", Play.Text("UIHeroBook/Info/HumanName/Label"));
             Assert.Equal("140", Play.Text("UIHeroBook/Info/AttackPower/Label"));
+
+            // A hero picked while the last one's model still loads (a bundle load here takes a frame)
+            // leaves one model.
+            icons.First(i => i.HumanDataID == 3).gameObject.SendMessage("OnClick");
+            icons.First(i => i.HumanDataID == 4).gameObject.SendMessage("OnClick");
+            Play.Do("wait 1");
+            Assert.Single(Play.Find("UIHeroBook/PivotPosition").GetComponentsInChildren<Animator>().Where(a => a.transform.parent.name == "PivotPosition"));
         }
     }
 }

@@ -79,6 +79,11 @@ namespace Game.Tests
             Assert.Equal(11000, SIINFO.Instance.UserInfo.gold);
             Assert.Equal(2, SIINFO.Instance.MailItemList.Count);
             Assert.Equal(2, Object.FindObjectsOfType(typeof(UIMailItem)).Length);
+
+            // A letter the server no longer holds is refused, and the screen is not left waiting.
+            Play.Server.Data["player"]["mail"].AsArray().Clear();
+            Play.Do("send UIMailItem OnClickGet BtnGet", "wait 0.5");
+            Assert.Equal(0, Play.Count<SandTimer>());
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -47,11 +48,13 @@ namespace Game.Tests
             Assert.Equal("Loading", Application.loadedLevelName);
         }
 
-        [Fact]
-        public void AFacebookLoginReadsTheProfileAndFriendsAndGoesToLoading()
+        [Theory]
+        [InlineData("tristan@example.org")]
+        [InlineData("")]
+        public void AFacebookLoginReadsTheProfileAndFriendsAndGoesToLoading(string email)
         {
             Play.Start();
-            Facebook.LogIn("fb_42", "Tristan", "tristan@example.org", "fb_friend_1", "Lancelot");
+            Facebook.LogIn("fb_42", "Tristan", email, "fb_friend_1", "Lancelot");
             try
             {
                 Play.Do("send UILanguage OnClickLang BtnEN", "wait 0.5", "send UILogin OnClickLogin BtnLogin", "wait 1");
@@ -62,6 +65,7 @@ namespace Game.Tests
             }
 
             Assert.Contains("login_facebook", Play.Server.Commands);
+            Assert.Equal(email, (string)Play.Server.Data["player"]["user"]["email"]);
             Assert.Equal("Tristan", SIINFO.Instance.UserInfo.username);
             Assert.Equal("fb_42", SIINFO.Instance.UserInfo.facebook_id);
             Assert.Equal("Lancelot", SIINFO.Instance.DictFriendInfo["fb_friend_1"].username);
@@ -72,6 +76,11 @@ namespace Game.Tests
         public void LoadingSyncsTheDataPatchesTheBundlesAndShowsStart()
         {
             Play.Start();
+            // A device whose locale writes decimals with a comma.
+            CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            comma.NumberFormat.NumberGroupSeparator = ".";
+            CultureInfo.CurrentCulture = comma;
             Play.LogInAsGuest();
             Play.Do("wait 2");
 
@@ -79,6 +88,8 @@ namespace Game.Tests
             Assert.Equal(8, SIINFO.Instance.DictHumanData.Count);
             Assert.Equal(76, SIINFO.Instance.DictSoundData.Count);
             Assert.Equal(5, SIINFO.Instance.DictHumanInfo.Count);
+            Assert.Equal(3.5f, SIINFO.Instance.DictBattleStageData[1].enemy_att_speed);
+            Assert.Contains(SIINFO.Instance.DictShopData.Values, p => p.price_en == 0.99f);
             Assert.Equal(SIABM.EState.Ready, SIABM.Instance.State);
             Assert.All(SIINFO.Instance.DictAssetBundleData.Values, b => Assert.NotNull(b.bundle));
             Assert.True(SIATLAS.Instance.Ready);
@@ -130,6 +141,13 @@ namespace Game.Tests
 
             Assert.Equal(ENetworkResponseType.ERROR, recorder.Responses[0].GetValid());
             Assert.Equal("lang_102", Play.Text("UINoticeWindow/Desc"));
+
+            // A failed bundle listing loads nothing, and whoever waits for the bundles goes on.
+            bool ready = false;
+            SIABM.Instance.OnReady += () => ready = true;
+            SIABM.Instance.StartCoroutine(SIABM.Instance.Sync());
+            Play.Do("wait 0.1");
+            Assert.True(ready);
         }
 
         [Fact]
