@@ -60,9 +60,9 @@ public class DamageNumber : MonoBehaviour {
         // example, 1005 shows 1, 0, 0, 5.
         if (damage >= 1000) {
             sprite1000.enabled = true;
-            int num = damage / 1000;
-            sprite1000.spriteName = spriteName + num;
-            damage -= num * 1000;
+            int digit = damage / 1000;
+            sprite1000.spriteName = spriteName + digit;
+            damage -= digit * 1000;
 
             sprite100.enabled = true;
             sprite100.spriteName = spriteName + 0;
@@ -76,9 +76,9 @@ public class DamageNumber : MonoBehaviour {
 
         if (damage >= 100) {
             sprite100.enabled = true;
-            int num = damage / 100;
-            sprite100.spriteName = spriteName + num;
-            damage -= num * 100;
+            int digit = damage / 100;
+            sprite100.spriteName = spriteName + digit;
+            damage -= digit * 100;
 
             // As under the thousands digit, the tens start at 0, so 105 shows 1, 0, 5.
             sprite10.enabled = true;
@@ -87,16 +87,16 @@ public class DamageNumber : MonoBehaviour {
 
         if (damage >= 10) {
             sprite10.enabled = true;
-            int num = damage / 10;
-            sprite10.spriteName = spriteName + num;
-            damage -= num * 10;
+            int digit = damage / 10;
+            sprite10.spriteName = spriteName + digit;
+            damage -= digit * 10;
         }
 
         if (damage >= 1) {
             sprite1.enabled = true;
-            int num = damage / 1;
-            sprite1.spriteName = spriteName + num;
-            damage -= num * 1;
+            int digit = damage / 1;
+            sprite1.spriteName = spriteName + digit;
+            damage -= digit * 1;
         } else {
             sprite1.enabled = true;
             sprite1.spriteName = spriteName + 0;

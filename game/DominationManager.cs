@@ -920,7 +920,7 @@ public class DominationManager : MonoBehaviour, INetworkResponseListener {
 		AssetBundleListener response = new AssetBundleListener();
 		// The dust asset is picked by domain id, so each domain needs its own asset. On failure no
 		// dust is shown and the round continues.
-		yield return StartCoroutine(SIABM.Instance.Get(response, 9, "bottom_smoke" + domainData.id.ToString(), typeof(GameObject), true));
+		yield return StartCoroutine(SIABM.Instance.Get(response, (int)SIABM.EID.Effects, "bottom_smoke" + domainData.id.ToString(), typeof(GameObject), true));
 		if(response.response.GetValid() == SIABM.EABMResponseType.SUCCESS) {
 			go = Instantiate(response.response.GetObj()) as GameObject;
 			go.transform.parent = pivot;
@@ -936,7 +936,7 @@ public class DominationManager : MonoBehaviour, INetworkResponseListener {
 		AssetBundleListener response = new AssetBundleListener();
 		// On failure the previous sky, which was already destroyed, is not replaced and the round
 		// continues without one.
-		yield return StartCoroutine(SIABM.Instance.Get(response, 7, "s" + domainData.id.ToString(), typeof(GameObject), true));
+		yield return StartCoroutine(SIABM.Instance.Get(response, (int)SIABM.EID.DominationStages, "s" + domainData.id.ToString(), typeof(GameObject), true));
 		if(response.response.GetValid() == SIABM.EABMResponseType.SUCCESS) {
 			GameObject goSkyField = Instantiate(response.response.GetObj()) as GameObject;
 			goSkyField.transform.parent = GameObject.Find("SkyBox").transform;
@@ -959,7 +959,7 @@ public class DominationManager : MonoBehaviour, INetworkResponseListener {
 		}
 		
 		AssetBundleListener response = new AssetBundleListener();
-		yield return StartCoroutine(SIABM.Instance.Get(response, 8, prefabName, typeof(GameObject), true));
+		yield return StartCoroutine(SIABM.Instance.Get(response, (int)SIABM.EID.DominationWeathers, prefabName, typeof(GameObject), true));
 		if(response.response.GetValid() == SIABM.EABMResponseType.SUCCESS) {
 			goWeather = Instantiate(response.response.GetObj()) as GameObject;
 			goWeather.transform.parent = GameObject.Find("Weather").transform;

@@ -299,7 +299,7 @@ public class GatchaUI : MonoBehaviour, INetworkResponseListener {
         Debug.Log(horseData.asset_name);
 
         AssetBundleListener assetBundleListener = new AssetBundleListener();
-        yield return StartCoroutine(SIABM.Instance.Get(assetBundleListener, 10, horseData.asset_name, typeof(GameObject), true));
+        yield return StartCoroutine(SIABM.Instance.Get(assetBundleListener, (int)SIABM.EID.HorseModels, horseData.asset_name, typeof(GameObject), true));
         SIABM.EABMResponseType valid = assetBundleListener.response.GetValid();
 
         if (valid == SIABM.EABMResponseType.SUCCESS) {
@@ -315,7 +315,7 @@ public class GatchaUI : MonoBehaviour, INetworkResponseListener {
         SIDEFINE.HumanData humanData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, humanID);
 
         AssetBundleListener assetBundleListener = new AssetBundleListener();
-        yield return StartCoroutine(SIABM.Instance.Get(assetBundleListener, 11, humanData.asset_name, typeof(GameObject), true));
+        yield return StartCoroutine(SIABM.Instance.Get(assetBundleListener, (int)SIABM.EID.HumanModels, humanData.asset_name, typeof(GameObject), true));
         SIABM.EABMResponseType valid = assetBundleListener.response.GetValid();
 
         // Without a horse there is no mount point, so the rider is not made.

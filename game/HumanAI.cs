@@ -30,36 +30,36 @@ public class HumanAI : MonoBehaviour {
 				return;
 			}
 
-			float happyNumber;
-			float rcAttack03;
-			float rcAttack06;
+			float attackOneLimit;
+			float attackTwoLimit;
+			float attackThreeLimit;
 
 			// Thresholds split one roll in [0,1]: outside PvP 30% type One, 30% Two, 30% Three and
 			// 10% combo; in PvP 20%, 30%, 30%, 20%.
 			if (!SIINFO.Instance.IsPvp) {
-				happyNumber = 0.3f;
-				rcAttack03 = 0.6f;
-				rcAttack06 = 0.9f;
+				attackOneLimit = 0.3f;
+				attackTwoLimit = 0.6f;
+				attackThreeLimit = 0.9f;
 			} else {
-				happyNumber = 0.2f;
-				rcAttack03 = 0.5f;
-				rcAttack06 = 0.8f;
+				attackOneLimit = 0.2f;
+				attackTwoLimit = 0.5f;
+				attackThreeLimit = 0.8f;
 			}
 
 			float randomNumber = Random.Range(0f, 1f);
 
-			if (randomNumber < happyNumber) {
+			if (randomNumber < attackOneLimit) {
 				// The integer Range excludes the upper bound, so power is 1, 2 or 3.
 				int attackPower = Random.Range (1, 4);
 				human.actHuman.Attack(HumanAction.EAttackType.One
 							, (HumanAction.EAttackPower)attackPower, true, false, false);
 
-			} else if (randomNumber < rcAttack03) {
+			} else if (randomNumber < attackTwoLimit) {
 				int attackPower = Random.Range (1, 4);
 				human.actHuman.Attack(HumanAction.EAttackType.Two
 							, (HumanAction.EAttackPower)attackPower, true, false, false);
 
-			} else if (randomNumber < rcAttack06) {
+			} else if (randomNumber < attackThreeLimit) {
 				int attackPower = Random.Range (1, 4);
 				human.actHuman.Attack(HumanAction.EAttackType.Three
 							, (HumanAction.EAttackPower)attackPower, true, false, false);

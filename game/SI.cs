@@ -31,11 +31,11 @@ public class SI : UnityEngine.MonoBehaviour
 		UnityEngine.Screen.SetResolution(1280, 800, isFull);
 	}
 	
-	void OnApplicationPause(bool pauesStatus)
+	void OnApplicationPause(bool pauseStatus)
     {
 		// On resume, restores the resolution and refetches user and meta data, since the game may
 		// have been paused for a long time; replies go to no listener.
-		if (pauesStatus == false)
+		if (pauseStatus == false)
 		{	
 			bool isFull = true;
 			if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.WindowsPlayer ||

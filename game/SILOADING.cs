@@ -29,7 +29,6 @@ public class SILOADING : MonoBehaviour {
 		Time.timeScale = 1.0f;
 		IsLoadGame = false;
 
-		//㈏¸? ¨ùu¡×¢Ò ⓒü¨ã©ù¡×©ª¡¤©ö.
 		SIINFO.Instance.SyncReady = false;
 		SIUI.Instance.OpenWaitingTimer();
 

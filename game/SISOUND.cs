@@ -202,7 +202,7 @@ public class SISOUND : MonoBehaviour
 		if (dict.ContainsKey(data.asset_name) == false)
 		{
 			AssetBundleListener listener = new AssetBundleListener();
-			yield return StartCoroutine(SIABM.Instance.Get(listener, 15, data.asset_name, typeof(AudioClip), true));
+			yield return StartCoroutine(SIABM.Instance.Get(listener, (int)SIABM.EID.Sounds, data.asset_name, typeof(AudioClip), true));
 			if (listener.response.GetValid() == SIABM.EABMResponseType.SUCCESS)
 			{
 				AudioClip clip = listener.response.GetObj() as AudioClip;

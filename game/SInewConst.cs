@@ -4,7 +4,7 @@
 public class SInewConst
 {
 	/// <summary>
-	/// A mail's reward_type; UIPvpRewardItem.SetIcon shows the same numbers with the same icons.
+	/// The reward_type of a mail and of a PvP reward.
 	/// </summary>
 	public enum MAIL_REWARD
 	{

@@ -1057,7 +1057,7 @@ public class UIBattleTeam : MonoBehaviour, INetworkResponseListener
 	{
 		SIDEFINE.HorseData horseData = (SIDEFINE.HorseData)(object)SIINFO.Instance.GetData(SIINFO.EDataType.HorseData, horseID);
 		AssetBundleListener assetBundleListener = new AssetBundleListener();
-		yield return StartCoroutine(SIABM.Instance.Get(assetBundleListener, 10, horseData.asset_name, typeof(GameObject), true));
+		yield return StartCoroutine(SIABM.Instance.Get(assetBundleListener, (int)SIABM.EID.HorseModels, horseData.asset_name, typeof(GameObject), true));
 		if (assetBundleListener.response.GetValid() == SIABM.EABMResponseType.SUCCESS)
 		{
 			// An earlier selection's load may have finished in the meantime; its model goes.
@@ -1074,7 +1074,7 @@ public class UIBattleTeam : MonoBehaviour, INetworkResponseListener
 	{
 		SIDEFINE.HumanData humanData = (SIDEFINE.HumanData)(object)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, humanID);
 		AssetBundleListener assetBundleListener = new AssetBundleListener();
-		yield return StartCoroutine(SIABM.Instance.Get(assetBundleListener, 11, humanData.asset_name, typeof(GameObject), true));
+		yield return StartCoroutine(SIABM.Instance.Get(assetBundleListener, (int)SIABM.EID.HumanModels, humanData.asset_name, typeof(GameObject), true));
 		// Without a horse there is no mount point, so the rider is not made.
 		if (assetBundleListener.response.GetValid() == SIABM.EABMResponseType.SUCCESS && goHorse != null)
 		{

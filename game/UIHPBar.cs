@@ -53,22 +53,20 @@ public class UIHPBar : MonoBehaviour
 		fWaitTime = 0;	
 		bgAni = false;
 
-		bool isFull = false;
-		float dmg = hp - damage;
-		if( dmg <= 0 ) 
+		bool isEmpty = false;
+		float hpLeft = hp - damage;
+		if( hpLeft <= 0 ) 
 		{
-			dmg = 0;
-			isFull = true;
+			hpLeft = 0;
+			isEmpty = true;
 		}
 		
-		float numerator = dmg;
-		float fDenominator = hpMax;
-		float fSize = (numerator / fDenominator);
+		float fSize = hpLeft / hpMax;
 		int newSize = (int)(478 * fSize);
 		int beforeSize = goForeground.GetComponent<UISprite>().width;
 		goForeground.GetComponent<UISprite>().width = newSize;
 		
-		if( isFull ) goForeground.SetActive( false );
+		if( isEmpty ) goForeground.SetActive( false );
 		
 		GameObject goSplash = Instantiate(prefabBarSplash) as GameObject;
 		goSplash.transform.parent = pivot;
@@ -77,7 +75,7 @@ public class UIHPBar : MonoBehaviour
 		goSplash.GetComponent<UISprite>().width = beforeSize;
 		Destroy(goSplash, 0.5f);
 		
-		if( !isFull )
+		if( !isEmpty )
 		{
 			{
 				GameObject goEffect = Instantiate( prefabBarEffect ) as GameObject;
@@ -90,7 +88,7 @@ public class UIHPBar : MonoBehaviour
 		
 		// The falling chunk uses 477 instead of 478, so its width is the old hp width minus the
 		// new one: 238 - 167 = 71 in the example above.
-		float from = -(477 * ((float)hp / (float)hpMax));
+		float from = -(477 * ((float)hp / hpMax));
 		
 		GameObject goUnit = Instantiate(prefabBarDrop) as GameObject;
 		goUnit.transform.parent = pivot;
@@ -101,7 +99,7 @@ public class UIHPBar : MonoBehaviour
 		tween.to = new Vector3(from + -100, -100, 0);
 		
 		UISprite sprite = goUnit.GetComponent<UISprite>();
-		sprite.width = (int)(477 * ((float)hp / (float)hpMax)) - newSize;
+		sprite.width = (int)(477 * ((float)hp / hpMax)) - newSize;
 		
 		Destroy(goUnit, 1f);
 	}

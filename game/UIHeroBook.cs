@@ -455,7 +455,7 @@ public class UIHeroBook : MonoBehaviour
 
 		AssetBundleListener abListener = new AssetBundleListener();
 		// On a failed load goHorse stays destroyed, and LoadHuman then makes no rider.
-		yield return StartCoroutine(SIABM.Instance.Get(abListener, 10, horseData.asset_name, typeof(GameObject), true));
+		yield return StartCoroutine(SIABM.Instance.Get(abListener, (int)SIABM.EID.HorseModels, horseData.asset_name, typeof(GameObject), true));
 		
 		if (abListener.response.GetValid() == 0)
 		{
@@ -475,7 +475,7 @@ public class UIHeroBook : MonoBehaviour
 		SIDEFINE.HumanData humanData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, humanID);
 
 		AssetBundleListener abListener = new AssetBundleListener();
-		yield return StartCoroutine(SIABM.Instance.Get(abListener, 11, humanData.asset_name, typeof(GameObject), true));
+		yield return StartCoroutine(SIABM.Instance.Get(abListener, (int)SIABM.EID.HumanModels, humanData.asset_name, typeof(GameObject), true));
 		
 		if (abListener.response.GetValid() == 0 && goHorse != null)
 		{

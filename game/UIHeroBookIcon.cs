@@ -131,24 +131,24 @@ public class UIHeroBookIcon : MonoBehaviour
 
 	private void OnGetChildObject(GameObject obj)
 	{
-		Transform[] aniList = obj.GetComponentsInChildren<Transform>();
-		foreach(Transform ani in aniList)
+		Transform[] children = obj.GetComponentsInChildren<Transform>();
+		foreach(Transform child in children)
 		{
-			if(ani.name == "Disabled")
+			if(child.name == "Disabled")
 			{
-				m_disabled = ani.GetComponent<UISprite>();
+				m_disabled = child.GetComponent<UISprite>();
 			}
-			else if(ani.name == "HumanIcon")
+			else if(child.name == "HumanIcon")
 			{
-				m_heroIcon = ani.GetComponent<UISprite>();
+				m_heroIcon = child.GetComponent<UISprite>();
 			}
-			else if(ani.name == "Select")
+			else if(child.name == "Select")
 			{
-				m_selected = ani.GetComponent<UISprite>();
+				m_selected = child.GetComponent<UISprite>();
 			}
-			else if(ani.gameObject.name.StartsWith(HeroStarPrefix))
+			else if(child.gameObject.name.StartsWith(HeroStarPrefix))
 			{
-				UISprite sTemp = ani.GetComponent<UISprite>();
+				UISprite sTemp = child.GetComponent<UISprite>();
                 m_stars.Add(sTemp);
 			}
 		}

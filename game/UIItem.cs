@@ -119,14 +119,14 @@ public class UIItem : MonoBehaviour
 	            // Example: attack 100, grade 5, level 10 gives 100*(0.04+0.05)*10 = 90, so 190.
 	            attack += (int)((float)attack * (0.04 + ((float)humanDataMe.grade / 100f)) * (float)DominationManager.Instance.HumanMe.Level);
 	            // Example: 190 with Powerup 2 adds 190*2*0.05 = 19, giving 209.
-	            attack += (int)((float)attack * (float)DominationManager.Instance.HumanMe.Powerup * (float)0.05f);
+	            attack += (int)((float)attack * DominationManager.Instance.HumanMe.Powerup * 0.05f);
 				// 화살 타입별 연산
-				attack = (int) ((float)attack * ((float)m_itemData.value / 100f));
+				attack = (int) (attack * (m_itemData.value / 100f));
 
 				// 화살 오른쪽 위치에서 오기 때문에 방어도 안됨
 	            float reductionRatio = 1;
 	            
-	            StartCoroutine(DominationManager.Instance.HumanMe.targetHuman.actHuman.ArrowDamaged(attackPower, (int)attack, reductionRatio));		
+	            StartCoroutine(DominationManager.Instance.HumanMe.targetHuman.actHuman.ArrowDamaged(attackPower, attack, reductionRatio));		
 				StartCoroutine(this.PlayArrowSound());
 				
 				break;
@@ -161,18 +161,18 @@ public class UIItem : MonoBehaviour
 	// 자식 오브젝트를 찾아 연결하는 함수
 	private void OnGetChildObject(GameObject obj)
 	{
-		Transform[] trs = obj.GetComponentsInChildren<Transform>();
-		foreach(Transform temp in trs)
+		Transform[] children = obj.GetComponentsInChildren<Transform>();
+		foreach(Transform child in children)
 		{
-			switch(temp.name)
+			switch(child.name)
 			{				
 				case "ItemIcon": 		
-					this.m_itemIcon = temp.GetComponent<UISprite>();
-					this.tsItem = temp.GetComponent<TweenScale>();
-					this.tcItem = temp.GetComponent<TweenColor>();
-					this.bcItem = temp.GetComponent<BoxCollider>();
+					this.m_itemIcon = child.GetComponent<UISprite>();
+					this.tsItem = child.GetComponent<TweenScale>();
+					this.tcItem = child.GetComponent<TweenColor>();
+					this.bcItem = child.GetComponent<BoxCollider>();
 					break;				
-				case "Disable":			this.m_disable = temp.GetComponent<UISprite>();						break;
+				case "Disable":			this.m_disable = child.GetComponent<UISprite>();						break;
 			}			
 		}
 	}

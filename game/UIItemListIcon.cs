@@ -58,18 +58,18 @@ public class UIItemListIcon : MonoBehaviour
 	// 자식 오브젝트를 찾아 연결하는 함수
 	private void OnGetChildObject(GameObject obj)
 	{
-		Transform[] trs = obj.GetComponentsInChildren<Transform>();
-		foreach(Transform temp in trs)
+		Transform[] children = obj.GetComponentsInChildren<Transform>();
+		foreach(Transform child in children)
 		{
-			switch(temp.name)
+			switch(child.name)
 			{
-				case "ItemIcon":	this.ItemIcon	=	temp.GetComponent<UISprite>();	break;
+				case "ItemIcon":	this.ItemIcon	=	child.GetComponent<UISprite>();	break;
 				// The selection mark starts hidden.
 				case "Select":
-									this.SelectMark	=	temp.GetComponent<UISprite>();
+									this.SelectMark	=	child.GetComponent<UISprite>();
 									this.SelectMark.enabled = false;
 									break;
-				case "Stack":		this.Stack		=	temp.GetComponent<UILabel>();	break;
+				case "Stack":		this.Stack		=	child.GetComponent<UILabel>();	break;
 			}
 		}
 	}

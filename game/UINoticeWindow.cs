@@ -74,7 +74,7 @@ public class UINoticeWindow : MonoBehaviour {
         playtween.ResetToBeginning();
         playtween.PlayForward();
 
-        // The click sound is skipped in the title scene.
+        // The click sound is skipped in the Login scene.
         if (Application.loadedLevel != (int)SIDEFINE.ESceneType.Login)
         {
             SISOUND.Instance.Play(SISOUND.ESoundName.UI_Button_Click, SIINFO.Instance.effectVolume, 1f, 0f);

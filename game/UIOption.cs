@@ -73,21 +73,21 @@ public class UIOption : MonoBehaviour
 	public void OnChangeVibrate() {
 		SIINFO.Instance.isVibrate = m_toggleVibrate.value;
 		
-		int intQuality = 0;
-		if( SIINFO.Instance.isVibrate )		intQuality = 1;
-		else									intQuality = 0;
+		int intVibrate = 0;
+		if( SIINFO.Instance.isVibrate )		intVibrate = 1;
+		else									intVibrate = 0;
 		
-		PlayerPrefs.SetInt ("VIBRATE", intQuality);
+		PlayerPrefs.SetInt ("VIBRATE", intVibrate);
 	}
 	
 	public void OnChangeItem() {
 		SIINFO.Instance.isAutoItem = m_toggleAutoItem.value;
 		
-		int intQuality = 0;
-		if( SIINFO.Instance.isAutoItem )		intQuality = 1;
-		else									intQuality = 0;
+		int intAutoItem = 0;
+		if( SIINFO.Instance.isAutoItem )		intAutoItem = 1;
+		else									intAutoItem = 0;
 		
-		PlayerPrefs.SetInt ("AUTOITEM", intQuality);
+		PlayerPrefs.SetInt ("AUTOITEM", intAutoItem);
 	}
 	
 	void OnClickConfirm(GameObject go) {

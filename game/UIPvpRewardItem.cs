@@ -87,24 +87,24 @@ public class UIPvpRewardItem : MonoBehaviour
 	{
 		switch(rewardType)
 		{
-		case 0: m_icon.spriteName = "Letter_Gold"; break;
-		case 1: m_icon.spriteName = "Letter_Hero_01"; break;
-		case 2: m_icon.spriteName = "Letter_Hero_01"; break;
-		case 3: m_icon.spriteName = "Letter_Item_Action_Arrow_01"; break;
-		case 4: m_icon.spriteName = "Letter_Item_Action_Arrow_02"; break;
-		case 5: m_icon.spriteName = "Letter_Item_Action_Arrow_03"; break;
-		case 6: m_icon.spriteName = "Letter_Item_Action_Combo_01"; break;
-		case 7: m_icon.spriteName = "Letter_Item_Action_Combo_02"; break;
-		case 8: m_icon.spriteName = "Letter_Item_Action_Combo_03"; break;
-		case 9: m_icon.spriteName = "Letter_Item_Action_Defense_01"; break;
-		case 10: m_icon.spriteName = "Letter_Item_Action_Defense_02"; break;
-		case 11: m_icon.spriteName = "Letter_Item_Action_Defense_03"; break;
-		case 12: m_icon.spriteName = "Letter_Item_Action_Potion_01"; break;
-		case 13: m_icon.spriteName = "Letter_Item_Action_Potion_02"; break;
-		case 14: m_icon.spriteName = "Letter_Item_Action_Potion_03"; break;
-		case 15: m_icon.spriteName = "Letter_Jewel"; break;
-		case 16: m_icon.spriteName = "Letter_Sword"; break;
-		case 17: m_icon.spriteName = "Letter_Hero_02"; break;
+		case (int)SInewConst.MAIL_REWARD.GOLD: m_icon.spriteName = "Letter_Gold"; break;
+		case (int)SInewConst.MAIL_REWARD.HERO_EXCHANGE_1: m_icon.spriteName = "Letter_Hero_01"; break;
+		case (int)SInewConst.MAIL_REWARD.HERO_EXCHANGE_2: m_icon.spriteName = "Letter_Hero_01"; break;
+		case (int)SInewConst.MAIL_REWARD.ITEM_ARROW_UP_T1: m_icon.spriteName = "Letter_Item_Action_Arrow_01"; break;
+		case (int)SInewConst.MAIL_REWARD.ITEM_ARROW_UP_T2: m_icon.spriteName = "Letter_Item_Action_Arrow_02"; break;
+		case (int)SInewConst.MAIL_REWARD.ITEM_ARROW_UP_T3: m_icon.spriteName = "Letter_Item_Action_Arrow_03"; break;
+		case (int)SInewConst.MAIL_REWARD.ITEM_COMBO_UP_T1: m_icon.spriteName = "Letter_Item_Action_Combo_01"; break;
+		case (int)SInewConst.MAIL_REWARD.ITEM_COMBO_UP_T2: m_icon.spriteName = "Letter_Item_Action_Combo_02"; break;
+		case (int)SInewConst.MAIL_REWARD.ITEM_COMBO_UP_T3: m_icon.spriteName = "Letter_Item_Action_Combo_03"; break;
+		case (int)SInewConst.MAIL_REWARD.ITEM_DEFENSE_UP_T1: m_icon.spriteName = "Letter_Item_Action_Defense_01"; break;
+		case (int)SInewConst.MAIL_REWARD.ITEM_DEFENSE_UP_T2: m_icon.spriteName = "Letter_Item_Action_Defense_02"; break;
+		case (int)SInewConst.MAIL_REWARD.ITEM_DEFENSE_UP_T3: m_icon.spriteName = "Letter_Item_Action_Defense_03"; break;
+		case (int)SInewConst.MAIL_REWARD.ITEM_POTION_UP_T1: m_icon.spriteName = "Letter_Item_Action_Potion_01"; break;
+		case (int)SInewConst.MAIL_REWARD.ITEM_POTION_UP_T2: m_icon.spriteName = "Letter_Item_Action_Potion_02"; break;
+		case (int)SInewConst.MAIL_REWARD.ITEM_POTION_UP_T3: m_icon.spriteName = "Letter_Item_Action_Potion_03"; break;
+		case (int)SInewConst.MAIL_REWARD.DRAGON_JEWEL: m_icon.spriteName = "Letter_Jewel"; break;
+		case (int)SInewConst.MAIL_REWARD.POINT: m_icon.spriteName = "Letter_Sword"; break;
+		case (int)SInewConst.MAIL_REWARD.HERO_EXCHANGE_17: m_icon.spriteName = "Letter_Hero_02"; break;
 		}
 	}
 		

@@ -36,8 +36,7 @@ public class UISelectedHumanInfo : MonoBehaviour
 	{
 		get
 		{
-			SIDEFINE.HumanInfo info = (SIDEFINE.HumanInfo) SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, this.humanInfoID);
-			return info;
+			return (SIDEFINE.HumanInfo) SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, this.humanInfoID);
 		}
 	}
 
@@ -144,8 +143,7 @@ public class UISelectedHumanInfo : MonoBehaviour
 	{
 		get
 		{
-			SIDEFINE.HumanData data = (SIDEFINE.HumanData) SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, this.humanDataID);
-			return data;
+			return (SIDEFINE.HumanData) SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, this.humanDataID);
 		}
 	}
 }

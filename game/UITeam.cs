@@ -576,7 +576,7 @@ public class UITeam : MonoBehaviour, INetworkResponseListener
 		SIDEFINE.HorseData horseData = (SIDEFINE.HorseData)SIINFO.Instance.GetData(SIINFO.EDataType.HorseData, horseID);
 
 		AssetBundleListener listener = new AssetBundleListener();
-		yield return StartCoroutine( SIABM.Instance.Get(listener, 10, horseData.asset_name, typeof(GameObject), true) );
+		yield return StartCoroutine( SIABM.Instance.Get(listener, (int)SIABM.EID.HorseModels, horseData.asset_name, typeof(GameObject), true) );
 		if(listener.response.GetValid() == SIABM.EABMResponseType.SUCCESS)
 		{
 			if(goHorse != null)
@@ -594,7 +594,7 @@ public class UITeam : MonoBehaviour, INetworkResponseListener
 		SIDEFINE.HumanData humanData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, humanID);
 
 		AssetBundleListener listener = new AssetBundleListener();
-		yield return StartCoroutine( SIABM.Instance.Get(listener, 11, humanData.asset_name, typeof(GameObject), true) );
+		yield return StartCoroutine( SIABM.Instance.Get(listener, (int)SIABM.EID.HumanModels, humanData.asset_name, typeof(GameObject), true) );
 		if(listener.response.GetValid() == SIABM.EABMResponseType.SUCCESS && goHorse != null)
 		{
 			if(goHuman != null)
