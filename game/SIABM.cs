@@ -197,7 +197,7 @@ public class SIABM : MonoBehaviour, INetworkResponseListener
 
                 // The cached copy is used when its version matches abd.version; otherwise the
                 // package is downloaded again.
-                syncWWW = WWW.LoadFromCacheOrDownload("https://cdn.example/android/" + abd.name, abd.version);
+                syncWWW = WWW.LoadFromCacheOrDownload(SINET.SERVER_CDN + abd.name, abd.version);
 
 				if (state != EState.Patch)
 				{

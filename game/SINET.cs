@@ -118,8 +118,7 @@ public class SINET : MonoBehaviour
 	
 	public IEnumerator LoadImage(string url, Texture2D img)
 	{
-		string fullurl = url;
-		WWW www = new WWW(fullurl);
+		WWW www = new WWW(url);
 		float elapsedTime = 0.0f;
 		while (!www.isDone)
 		{

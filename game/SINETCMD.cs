@@ -63,7 +63,7 @@ public class SINETCMD : MonoBehaviour
 			r.code = response.code;
 			r.msg = response.msg;
 			// Only code 200 carries data into r.data. For every other code, r.data stays null.
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				// Stored before valid is set and before the listener runs, so the listener always
@@ -76,7 +76,7 @@ public class SINETCMD : MonoBehaviour
 				r.valid = ENetworkResponseType.FAILED;
 				// 201 is split from other failures so callers can tell an empty result apart from
 				// a rejected request.
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -117,7 +117,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.UserInfo.SetData(r.data);
@@ -126,7 +126,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -162,7 +162,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.ItemData, r.data);
@@ -171,7 +171,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -210,7 +210,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.ItemInfo, r.data);
@@ -219,7 +219,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -258,7 +258,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.AssetBundleData, r.data);
@@ -267,7 +267,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -303,7 +303,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.AddedReward, r.data);
@@ -312,7 +312,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -348,7 +348,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.BattleStage, r.data);
@@ -357,7 +357,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -393,7 +393,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.DailyQuestData, r.data);
@@ -402,7 +402,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -438,7 +438,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.DailyQuestInfo, r.data);
@@ -447,7 +447,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -485,7 +485,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.DomainData, r.data);
@@ -494,7 +494,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -534,7 +534,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.DominationData, r.data);
@@ -543,7 +543,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -579,7 +579,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.EvolutionCostData, r.data);
@@ -588,7 +588,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -624,7 +624,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.HorseData, r.data);
@@ -633,7 +633,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -669,7 +669,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.HumanExpData, r.data);
@@ -678,7 +678,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -718,7 +718,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.HumanData, r.data);
@@ -727,7 +727,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -763,7 +763,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.HumanOwned, r.data);
@@ -772,7 +772,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -811,7 +811,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.HumanInfo, r.data);
@@ -820,7 +820,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -858,7 +858,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.MissionData, r.data);
@@ -867,7 +867,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -903,7 +903,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.MissionInfo, r.data);
@@ -912,7 +912,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -950,7 +950,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.MusicData, r.data);
@@ -959,7 +959,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -995,7 +995,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.PowerupAddExpData, r.data);
@@ -1004,7 +1004,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -1040,7 +1040,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.PowerupCostData, r.data);
@@ -1049,7 +1049,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -1085,7 +1085,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.PowerupPossibilityData, r.data);
@@ -1094,7 +1094,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -1130,7 +1130,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.ReinforcementFormData, r.data);
@@ -1139,7 +1139,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -1175,7 +1175,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.ShopData, r.data);
@@ -1184,7 +1184,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -1220,7 +1220,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.SkillData, r.data);
@@ -1229,7 +1229,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -1265,7 +1265,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.SoundData, r.data);
@@ -1274,7 +1274,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -1310,7 +1310,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.StageScoreData, r.data);
@@ -1319,7 +1319,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -1355,7 +1355,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.UserExpData, r.data);
@@ -1364,7 +1364,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -1400,7 +1400,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.TipHero, r.data);
@@ -1409,7 +1409,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -1445,7 +1445,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.TipString, r.data);
@@ -1454,7 +1454,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -1490,7 +1490,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.PVPReward, r.data);
@@ -1499,7 +1499,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -1539,7 +1539,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				r.valid = ENetworkResponseType.SUCCESS;
@@ -1547,7 +1547,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -1583,7 +1583,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.Meta.SetData(r.data);
@@ -1592,7 +1592,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -1631,7 +1631,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.UserInfo.SetData(r.data);
@@ -1640,7 +1640,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -1680,7 +1680,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				// Picks the message field matching the current language. If the language matches
@@ -1750,7 +1750,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -1786,7 +1786,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.StageInfo, r.data);
@@ -1795,7 +1795,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -1831,7 +1831,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.PvpInfo, r.data);
@@ -1840,7 +1840,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -1876,7 +1876,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.PvpEnemyInfo, r.data);
@@ -1885,7 +1885,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -1925,7 +1925,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetMyPvpInfo(r.data);
@@ -1934,7 +1934,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -1970,7 +1970,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetPvpEnemyTeam(r.data);
@@ -1979,7 +1979,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -2015,7 +2015,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.PvpRankingInfo, r.data);
@@ -2024,7 +2024,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -2063,7 +2063,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetData(SIINFO.EDataType.FriendInfo, r.data);
@@ -2072,7 +2072,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -2111,7 +2111,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetRankingData(r.data);
@@ -2120,7 +2120,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -2156,7 +2156,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				SIINFO.Instance.SetMailItemListData(r.data);
@@ -2165,7 +2165,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -2205,7 +2205,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				if (slot_id == 0)
@@ -2228,7 +2228,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -2267,7 +2267,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				if (slot_id == 0)
@@ -2288,7 +2288,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -2328,7 +2328,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				r.valid = ENetworkResponseType.SUCCESS;
@@ -2336,7 +2336,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -2375,7 +2375,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				r.valid = ENetworkResponseType.SUCCESS;
@@ -2383,7 +2383,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -2423,7 +2423,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				r.valid = ENetworkResponseType.SUCCESS;
@@ -2431,7 +2431,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -2470,7 +2470,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				r.valid = ENetworkResponseType.SUCCESS;
@@ -2478,7 +2478,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -2517,7 +2517,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				r.valid = ENetworkResponseType.SUCCESS;
@@ -2525,7 +2525,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -2564,7 +2564,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				r.valid = ENetworkResponseType.SUCCESS;
@@ -2572,7 +2572,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -2611,7 +2611,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				r.valid = ENetworkResponseType.SUCCESS;
@@ -2619,7 +2619,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -2659,7 +2659,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				r.valid = ENetworkResponseType.SUCCESS;
@@ -2667,7 +2667,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -2707,7 +2707,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				// Both fields must be present with these types. Otherwise the cast throws before
@@ -2757,7 +2757,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -2797,7 +2797,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				int isSuccess = (int)r.data["is_success"];
@@ -2834,7 +2834,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -2873,7 +2873,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				r.valid = ENetworkResponseType.SUCCESS;
@@ -2881,7 +2881,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -2920,7 +2920,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				r.valid = ENetworkResponseType.SUCCESS;
@@ -2928,7 +2928,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -2967,7 +2967,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				r.valid = ENetworkResponseType.SUCCESS;
@@ -2975,7 +2975,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -3014,7 +3014,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				r.valid = ENetworkResponseType.SUCCESS;
@@ -3022,7 +3022,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -3061,7 +3061,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				r.valid = ENetworkResponseType.SUCCESS;
@@ -3069,7 +3069,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -3108,7 +3108,7 @@ public class SINETCMD : MonoBehaviour
 			SINET.Response response = JsonMapper.ToObject<SINET.Response>(text);
 			r.code = response.code;
 			r.msg = response.msg;
-			if (response.code == 200)
+			if (response.code == SINET.CODE_MSG_OK)
 			{
 				r.data = response.data;
 				r.valid = ENetworkResponseType.SUCCESS;
@@ -3116,7 +3116,7 @@ public class SINETCMD : MonoBehaviour
 			else
 			{
 				r.valid = ENetworkResponseType.FAILED;
-				if (response.code == 201)
+				if (response.code == SINET.CODE_MSG_NO_DATA)
 				{
 					r.valid = ENetworkResponseType.NO_DATA;
 				}
@@ -3146,7 +3146,7 @@ public class SINETCMD : MonoBehaviour
 	{
 		public Response(string cmd)
 		{
-			this.code = 200;
+			this.code = SINET.CODE_MSG_OK;
 			this.cmd = cmd;
 			this.msg = string.Empty;
 			this.data = null;

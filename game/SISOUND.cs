@@ -237,8 +237,7 @@ public class SISOUND : MonoBehaviour
 	{
 		SIDEFINE.SoundData data = SIINFO.Instance.GetData(SIINFO.EDataType.SoundData, (int)soundName) as SIDEFINE.SoundData;
 		// The volume argument is ignored; playback always uses the effect volume from SIINFO.
-		float tempVolume = SIINFO.Instance.effectVolume;
-		StartCoroutine(PlayCO(soundName, data.asset_name, tempVolume, pitch, delay));
+		StartCoroutine(PlayCO(soundName, data.asset_name, SIINFO.Instance.effectVolume, pitch, delay));
 	}
 	
 	/// <summary>

@@ -127,9 +127,9 @@ public class UIMailItem : MonoBehaviour, INetworkResponseListener {
 		m_sender_facebook_id = mailItem.sender_facebook_id;
 		m_sender_name.text = mailItem.sender_name;
 		
-		// Language value 0 uses the base message field; any other language with no branch here
-		// leaves the message label unchanged.
-		if((int)SILANGUAGE.Instance.lang == 0) {
+		// Korean uses the base message field; any other language with no branch here leaves the
+		// message label unchanged.
+		if(SILANGUAGE.Instance.lang == SILANGUAGE.LANG.KR) {
 			m_message.text = mailItem.message;
 		} else if(SILANGUAGE.Instance.lang == SILANGUAGE.LANG.EN) {
 			m_message.text = mailItem.message_en;

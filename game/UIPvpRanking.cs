@@ -122,11 +122,11 @@ public class UIPvpRanking : MonoBehaviour
 		int index = 0;
 		foreach (SIDEFINE.PvpRankingInfo info in SIINFO.Instance.ListPvpRankingInfo) 
 		{		
-			int num = listIcons.Count;
+			int row = listIcons.Count;
 			
-			// Row offset from the count already placed, e.g. the third row (num 2) sits at y 215 -
+			// Row offset from the count already placed, e.g. the third row (row 2) sits at y 215 -
 			// 240 = -25.
-			float dy = num * 120;
+			float dy = row * 120;
 			
 			GameObject goUIPvpRankingTemplate = Instantiate(Resources.Load("UI/UIPvp/UIPvpRankingTemplate")) as GameObject;
 			goUIPvpRankingTemplate.transform.parent = pivotRankingList.transform;

@@ -69,9 +69,9 @@ public class UITopMenu : UnityEngine.MonoBehaviour
 	
 	public void SetTimeLeft()
 	{
-		// Shows FULL only when there is no timer and ap has reached 5; otherwise it shows
+		// Shows FULL only when there is no timer and ap has reached MaxAP; otherwise it shows
 		// minutes:seconds, e.g. 125 seconds shows "02:05".
-		if (SIINFO.Instance.APTimeLeft == 0.0f && SIINFO.Instance.UserInfo.ap >= 5)
+		if (SIINFO.Instance.APTimeLeft == 0.0f && SIINFO.Instance.UserInfo.ap >= MaxAP)
         {
 			m_labelTimeLeft.text = "FULL";
 		}
