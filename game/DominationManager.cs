@@ -99,8 +99,6 @@ public class DominationManager : MonoBehaviour, INetworkResponseListener {
 		public	HumanAction.EAttackPower	power;
 	}
 	
-	private static Dictionary<string, int> lu;
-	
 	//get response of network command
 	void INetworkResponseListener.HandleResponse (INetworkResponse response)
 	{
@@ -157,7 +155,7 @@ public class DominationManager : MonoBehaviour, INetworkResponseListener {
 					newHumanInfo.cur_level				= 1;
 					newHumanInfo.domain_keeper			= 0;
 					newHumanInfo.cur_powerup			= 0;
-					newHumanInfo.cur_max_level			= 30;
+					newHumanInfo.cur_max_level			= SIDEFINE.MAX_HUMAN_LEVEL;
 					// Dictionary.Add throws if this id is already present.
 					SIINFO.Instance.DictHumanInfo.Add(ret_new_human_info_id, newHumanInfo);
 				}
@@ -837,7 +835,7 @@ public class DominationManager : MonoBehaviour, INetworkResponseListener {
 		camPathMe.Stop();
 		camPathEnemy.Stop();
 		Camera.main.transform.localPosition 					= new Vector3(-4.917866f, 2.177936f, -4.994775f);
-		Camera.main.transform.localEulerAngles 				= new Vector3(365.8491f, 3.580255e+001f, 1.235931f);
+		Camera.main.transform.localEulerAngles 				= new Vector3(365.8491f, 35.80255f, 1.235931f);
 		Camera.main.fieldOfView = 34.2f;
 		
 		goUIRoundNoticeCenter.SetActive(true);
@@ -999,15 +997,15 @@ public class DominationManager : MonoBehaviour, INetworkResponseListener {
 		SISOUND.Instance.Play(SISOUND.ESoundName.MenuBtnOff, SIINFO.Instance.effectVolume);
 	}
 
-	public void Attack(HumanAction.EAttackType type, HumanAction.EAttackPower power, bool comboEffect = false, bool isCamraRandom = false)
+	public void Attack(HumanAction.EAttackType type, HumanAction.EAttackPower power, bool comboEffect = false, bool isCameraRandom = false)
 	{
 		if(!comboEffect)
 		{
-			StartCoroutine(Attack(type, power, comboEffect, true, isCamraRandom));
+			StartCoroutine(Attack(type, power, comboEffect, true, isCameraRandom));
 		}
 		else
 		{
-			AttackCombo(type, power, comboEffect, isCamraRandom);
+			AttackCombo(type, power, comboEffect, isCameraRandom);
 		}
 	}
 	
@@ -1283,7 +1281,7 @@ public class DominationManager : MonoBehaviour, INetworkResponseListener {
 		{
 			totalEnemyDamage = totalEnemyHP;
 		}
-		return (int)(((float)totalEnemyDamage / (float)totalEnemyHP) * 100.0f);
+		return (int)(((float)totalEnemyDamage / totalEnemyHP) * 100.0f);
 	}
 	
 	/// <summary>

@@ -61,7 +61,7 @@ public class LoadingManager : MonoBehaviour
             
             yield return null;
         }
-        else if(SIINFO.Instance.Meta.server_version != 5)
+        else if(SIINFO.Instance.Meta.server_version != SIINFO.SERVERVERSION)
         {
             GameObject goUI = SIUI.Instance.OpenNoticeWindow();
             UINoticeWindow noti = goUI.GetComponent<UINoticeWindow>();

@@ -28,7 +28,7 @@ public class SI : UnityEngine.MonoBehaviour
 			isFull = false;
 		}
 	
-		UnityEngine.Screen.SetResolution(1280, 800, isFull);
+		UnityEngine.Screen.SetResolution(SIDEFINE.WIDTH, SIDEFINE.HEIGHT, isFull);
 	}
 	
 	void OnApplicationPause(bool pauseStatus)
@@ -44,7 +44,7 @@ public class SI : UnityEngine.MonoBehaviour
 				isFull = false;
 			}
 
-			UnityEngine.Screen.SetResolution(1280, 800, isFull);
+			UnityEngine.Screen.SetResolution(SIDEFINE.WIDTH, SIDEFINE.HEIGHT, isFull);
 			
 			StartCoroutine(SINETCMD.Instance.show_userinfo(null, SIINFO.Instance.UserInfo.id));
 			StartCoroutine(SINETCMD.Instance.show_meta(null));

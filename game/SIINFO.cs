@@ -6,8 +6,7 @@ using LitJson;
 public partial class SIINFO : MonoBehaviour, INetworkResponseListener {
 
     /// <summary>
-    /// Sent to nowhere in the code shown; kept as a public constant so other code can compare
-    /// against the server's protocol number.
+    /// The server version this client speaks; the Loading scene refuses play on any other.
     /// </summary>
     public const int SERVERVERSION = 5;
     /// <summary>

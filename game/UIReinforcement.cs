@@ -932,7 +932,7 @@ public class UIReinforcement : MonoBehaviour, INetworkResponseListener
             NewHumanInfo.domain_keeper = 0;
             NewHumanInfo.cur_powerup = 0;
             // The new card's cap is set here locally, not read from the response.
-            NewHumanInfo.cur_max_level = 30;
+            NewHumanInfo.cur_max_level = SIDEFINE.MAX_HUMAN_LEVEL;
 
             SIINFO.Instance.DictHumanInfo.Add(newHumanInfoID, NewHumanInfo);
             
