@@ -315,17 +315,17 @@ public class RewardUI : MonoBehaviour, INetworkResponseListener
         // level's value is taken off both figures to show progress within the current level.
         // Example: 150 total, level 2 ends at 200 and level 1 at 100, so the bar shows 50/100 at
         // half scale.
-        int graceExp = m_curExps[slotNum];
+        int levelExp = m_curExps[slotNum];
         int maxExp = SIUTIL.Instance.GetHumanMaxExp(m_curLevels[slotNum], curHumanData.grade);
         if (m_curLevels[slotNum] > 1)
         {
-            graceExp -= SIUTIL.Instance.GetHumanMaxExp(m_curLevels[slotNum] - 1, curHumanData.grade);
+            levelExp -= SIUTIL.Instance.GetHumanMaxExp(m_curLevels[slotNum] - 1, curHumanData.grade);
             maxExp -= SIUTIL.Instance.GetHumanMaxExp(m_curLevels[slotNum] - 1, curHumanData.grade);
         }
 
-        m_labelExps[slotNum].text = graceExp + "/" + maxExp;
+        m_labelExps[slotNum].text = levelExp + "/" + maxExp;
 
-        m_expBarScales[slotNum].transform.localScale = new Vector3((float)graceExp / maxExp, 1, 1);
+        m_expBarScales[slotNum].transform.localScale = new Vector3((float)levelExp / maxExp, 1, 1);
 
         // At the level cap the label and a full bar override the fraction worked out above.
         if (m_curLevels[slotNum] == curHumanInfo.cur_max_level)

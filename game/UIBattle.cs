@@ -118,8 +118,8 @@ public class UIBattle : MonoBehaviour
 				{
 					// Auto mode ignores the gauge. It picks Good or Perfect with equal odds, so it
 					// never yields Normal or Miss.
-					float temp = UnityEngine.Random.Range(0.0f , 1.0f);
-					if(temp < 0.5)
+					float roll = UnityEngine.Random.Range(0.0f , 1.0f);
+					if(roll < 0.5)
 					{
 						eType = EBarType.BARTYPE_GOOD;
 					}
@@ -311,8 +311,8 @@ public class UIBattle : MonoBehaviour
 		}
 		else
 		{
-			int temp = PlayerPrefs.GetInt("AUTO");
-			if(temp == 0)
+			int auto = PlayerPrefs.GetInt("AUTO");
+			if(auto == 0)
 			{
 				m_isAuto = false;
 			}
@@ -620,34 +620,34 @@ public class UIBattle : MonoBehaviour
 	private void OnGetChildObject(GameObject obj)
 	{
 		// Binds children by exact name. Renaming an object in the scene leaves its field unset.
-		Transform[] trs = obj.GetComponentsInChildren<Transform>();
-		foreach(Transform temp in trs)
+		Transform[] children = obj.GetComponentsInChildren<Transform>();
+		foreach(Transform child in children)
 		{
-			switch(temp.name)
+			switch(child.name)
 			{
 				case "AttackBtn":
 					// 공격 버튼 소환
-					this.spriteBtnAttack 	= temp.GetComponent<UISprite>();
+					this.spriteBtnAttack 	= child.GetComponent<UISprite>();
 				
 					break;
 				
 				case "ComboLevel":
 					// 콤보 레벨 소환
-					this.spriteComboLevel 	= temp.GetComponent<UISprite>();
+					this.spriteComboLevel 	= child.GetComponent<UISprite>();
 
 					break;
 				
 				case "Bar":
 					// 막대 소환
-					this.spriteBar 			= temp.GetComponent<UISprite>();
+					this.spriteBar 			= child.GetComponent<UISprite>();
 				
 					break;
 				
 				case "Indicator":
 					// 인디게이터 소환 
-					this.spriteIndicator 	= temp.GetComponent<UISprite>();
-					this.trIndicator 		= temp.GetComponent<TweenRotation>();
-					this.tcIndicator 		= temp.GetComponent<TweenColor>();
+					this.spriteIndicator 	= child.GetComponent<UISprite>();
+					this.trIndicator 		= child.GetComponent<TweenRotation>();
+					this.tcIndicator 		= child.GetComponent<TweenColor>();
 
 					break;
 				
@@ -655,18 +655,18 @@ public class UIBattle : MonoBehaviour
 				case "ItemSlot02":
 				case "ItemSlot03":
 					// 아이템 슬롯 소환
-					this.listItem.Add(temp.GetComponent<UIItem>());
+					this.listItem.Add(child.GetComponent<UIItem>());
 				
 					break;
 
 				// 일시 정지 sprite
 				case "BtnPause":
-					btnPause = temp.GetComponent<UISprite>();
+					btnPause = child.GetComponent<UISprite>();
 
 					break;
 				// 재시작 sprite
 				case "BtnPlay":
-					btnPlay = temp.GetComponent<UISprite>();
+					btnPlay = child.GetComponent<UISprite>();
 					// These start hidden until pause is pressed.
 					btnPlay.gameObject.SetActive(false);
 					
@@ -674,21 +674,21 @@ public class UIBattle : MonoBehaviour
 
 				// 일시 정지 했을 때 화면 어둡게 만들기
 				case "BlackBG":
-					blackBG = temp.GetComponent<UISprite>();
+					blackBG = child.GetComponent<UISprite>();
 					blackBG.gameObject.SetActive(false);
 					
 					break;
 				// 자동 버튼 소환
 				case "AutoBtn":
-					m_autoButton = temp.GetComponent<UISprite>();
+					m_autoButton = child.GetComponent<UISprite>();
 					break;
 
 				// 자동 버튼 켰을 때 이펙트
 				case "Effect01":
-					m_effect01 = temp.GetComponent<UISprite>();
+					m_effect01 = child.GetComponent<UISprite>();
 					break;
 				case "Effect02":
-					m_effect02 = temp.GetComponent<UISprite>();
+					m_effect02 = child.GetComponent<UISprite>();
 					break;
 
 			}

@@ -518,9 +518,9 @@ public class UIBattleTeam : MonoBehaviour, INetworkResponseListener
 			SIDEFINE.HumanData humanData = (SIDEFINE.HumanData)(object)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, value.human_id);
 			// Icons go in a grid five wide, 98 units apart across and 130 down, starting at (65,
 			// -63). Example: the 7th icon, index 6, sits at (163, -193).
-			float x = (float)(listIcons.Count % 5) * 98f;
+			float x = (listIcons.Count % 5) * 98f;
 			int row = listIcons.Count / 5;
-			float y = (float)row * 130f;
+			float y = row * 130f;
 			GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("UI/UIHuman/UIHumanListIconTemplate")) as GameObject;
 			gameObject.transform.parent = pivotOwnedHumanList.transform;
 			gameObject.transform.localPosition = new Vector3(65f + x, -63f - y, 0f);
@@ -743,9 +743,9 @@ public class UIBattleTeam : MonoBehaviour, INetworkResponseListener
 		int index = 0;
 		foreach (UIHumanListIcon listIcon in listIcons)
 		{
-			float x = (float)(index % 5) * 98f;
+			float x = (index % 5) * 98f;
 			int row = index / 5;
-			float y = (float)row * 130f;
+			float y = row * 130f;
 			listIcon.gameObject.transform.localPosition = new Vector3(65f + x, -63f - y, 0f);
 			index++;
 		}

@@ -202,8 +202,8 @@ public class UIHeroBook : MonoBehaviour
 		// grade, whether or not the player owns them.
 		foreach(KeyValuePair<int, SIDEFINE.HumanData> iter in SIINFO.Instance.DictHumanData)
 		{
-			SIDEFINE.HumanData rData = (SIDEFINE.HumanData)iter.Value;
-			if(rData.grade == currentGrade && rData.is_boss == 0)
+			SIDEFINE.HumanData humanData = iter.Value;
+			if(humanData.grade == currentGrade && humanData.is_boss == 0)
 			{
 				// Slots are 98 wide and 100 high, five per row; for example, the 7th icon (index
 				// 6) sits at x = 65 + 98 = 163, y = -63 - 100 = -163.
@@ -220,7 +220,7 @@ public class UIHeroBook : MonoBehaviour
 				cloned.transform.localScale = Vector3.one;
 				
 				UIHeroBookIcon rosterIcon = cloned.GetComponent<UIHeroBookIcon>();
-				rosterIcon.HumanDataID = rData.id;
+				rosterIcon.HumanDataID = humanData.id;
 				listIcons.Add(rosterIcon);
 			}
 		}
@@ -351,9 +351,9 @@ public class UIHeroBook : MonoBehaviour
                 labelHumanName.enabled = true;
                 labelHumanName.text = HumanData.name;
 
-                foreach (UISprite sTemp in listStars)
+                foreach (UISprite star in listStars)
                 {
-                    sTemp.enabled = false;
+                    star.enabled = false;
                 }
 
                 // Stars are spaced 30 apart and shifted left by 15 per extra star so the row stays
@@ -499,101 +499,101 @@ public class UIHeroBook : MonoBehaviour
 	/// </summary>
 	private void OnGetChildObject(GameObject obj)
 	{
-		Transform[] aniList = obj.GetComponentsInChildren<Transform>();
-		foreach(Transform ani in aniList)
+		Transform[] children = obj.GetComponentsInChildren<Transform>();
+		foreach(Transform child in children)
 		{
-            switch (ani.name)
+            switch (child.name)
             {
                 case "IconPanelOwnedHumans":
-                    goIconPanelOwnedHumans = ani.gameObject;
+                    goIconPanelOwnedHumans = child.gameObject;
                     break;
                 case "ClipPanelOwned":
-                    pivotOwnedHumanList = ani.gameObject;
-                    scrollViewOwned = ani.GetComponent<UIScrollView>();
+                    pivotOwnedHumanList = child.gameObject;
+                    scrollViewOwned = child.GetComponent<UIScrollView>();
                     break;
                 case "AttackPower":
-                    labelAttackPower = ani.GetComponentInChildren<UILabel>();
+                    labelAttackPower = child.GetComponentInChildren<UILabel>();
                     break;
                 case "DefensePower":
-                    labelDefensePower = ani.GetComponentInChildren<UILabel>();
+                    labelDefensePower = child.GetComponentInChildren<UILabel>();
                     break;
                 case "Health":
-                    labelHealth = ani.GetComponentInChildren<UILabel>();
+                    labelHealth = child.GetComponentInChildren<UILabel>();
                     break;
                 case "MaxPowerup":
-                    labelMaxPowerup = ani.GetComponent<UILabel>();
+                    labelMaxPowerup = child.GetComponent<UILabel>();
                     break;
                 case "PivotPosition":
-				    pivotPreview = ani.gameObject;
+				    pivotPreview = child.gameObject;
 				    break;
                 case "ClipCamera":
-			        goClipCamera = ani.gameObject;
+			        goClipCamera = child.gameObject;
 			        break;
                 case "HumanName":
-                    labelHumanName = ani.GetComponentInChildren<UILabel>();
+                    labelHumanName = child.GetComponentInChildren<UILabel>();
                     break;
                 case "MainStar1":
-                    listStars.Add(ani.GetComponent<UISprite>());
+                    listStars.Add(child.GetComponent<UISprite>());
                     break;
                 case "MainStar2":
-                    listStars.Add(ani.GetComponent<UISprite>());
+                    listStars.Add(child.GetComponent<UISprite>());
                     break;
                 case "MainStar3":
-                    listStars.Add(ani.GetComponent<UISprite>());
+                    listStars.Add(child.GetComponent<UISprite>());
                     break;
                 case "MainStar4":
-                    listStars.Add(ani.GetComponent<UISprite>());
+                    listStars.Add(child.GetComponent<UISprite>());
                     break;
                 case "MainStar5":
-                    listStars.Add(ani.GetComponent<UISprite>());
+                    listStars.Add(child.GetComponent<UISprite>());
                     break;
                 case "MainStar6":
-                    listStars.Add(ani.GetComponent<UISprite>());
+                    listStars.Add(child.GetComponent<UISprite>());
                     break;
 				case "Info":
-					goInfo = ani.gameObject;
+					goInfo = child.gameObject;
 					break;
                 case "OwnedHeroNum":
-					ownedHeroNum = ani.GetComponent<UILabel>();
+					ownedHeroNum = child.GetComponent<UILabel>();
 					break;
                 case "BtnGrade01":
-					spriteBtnGrade01 = ani.GetComponent<UISprite>();
-					labelBtnGrade01 = ani.GetComponentInChildren<UILabel>();
+					spriteBtnGrade01 = child.GetComponent<UISprite>();
+					labelBtnGrade01 = child.GetComponentInChildren<UILabel>();
                     labelBtnGrade01.text = SILANGUAGE.Instance.langList[41];
 					break;
                     
                 case "BtnGrade02":
-					spriteBtnGrade02 = ani.GetComponent<UISprite>();
-					labelBtnGrade02 = ani.GetComponentInChildren<UILabel>();
+					spriteBtnGrade02 = child.GetComponent<UISprite>();
+					labelBtnGrade02 = child.GetComponentInChildren<UILabel>();
                     labelBtnGrade02.text = SILANGUAGE.Instance.langList[42];
 					break;
                     
                 case "BtnGrade03":
-					spriteBtnGrade03 = ani.GetComponent<UISprite>();
-					labelBtnGrade03 = ani.GetComponentInChildren<UILabel>();
+					spriteBtnGrade03 = child.GetComponent<UISprite>();
+					labelBtnGrade03 = child.GetComponentInChildren<UILabel>();
                     labelBtnGrade03.text = SILANGUAGE.Instance.langList[43];
 					break;
                     
                 case "BtnGrade04":
-					spriteBtnGrade04 = ani.GetComponent<UISprite>();
-					labelBtnGrade04 = ani.GetComponentInChildren<UILabel>();
+					spriteBtnGrade04 = child.GetComponent<UISprite>();
+					labelBtnGrade04 = child.GetComponentInChildren<UILabel>();
                     labelBtnGrade04.text = SILANGUAGE.Instance.langList[44];
 					break;
                     
                 case "BtnGrade05":
-					spriteBtnGrade05 = ani.GetComponent<UISprite>();
-					labelBtnGrade05 = ani.GetComponentInChildren<UILabel>();
+					spriteBtnGrade05 = child.GetComponent<UISprite>();
+					labelBtnGrade05 = child.GetComponentInChildren<UILabel>();
                     labelBtnGrade05.text = SILANGUAGE.Instance.langList[45];
 					break;
                     
                 case "BtnGrade06":
-					spriteBtnGrade06 = ani.GetComponent<UISprite>();
-					labelBtnGrade06 = ani.GetComponentInChildren<UILabel>();
+					spriteBtnGrade06 = child.GetComponent<UISprite>();
+					labelBtnGrade06 = child.GetComponentInChildren<UILabel>();
                     labelBtnGrade06.text = SILANGUAGE.Instance.langList[46];
 					break;
 
                 case "HelpMsg":
-                    labelMsg = ani.GetComponent<UILabel>();
+                    labelMsg = child.GetComponent<UILabel>();
                     labelMsg.text = SILANGUAGE.Instance.langList[47];
                     break;
             }
@@ -610,9 +610,9 @@ public class UIHeroBook : MonoBehaviour
         
         goInfo.SetActive(false);
 		labelHumanName.enabled = false;
-		foreach(UISprite sTemp in listStars)
+		foreach(UISprite star in listStars)
 		{
-			sTemp.enabled = false;
+			star.enabled = false;
 		}
 	}
 

@@ -29,9 +29,9 @@ public class UIHeroBookIcon : MonoBehaviour
 			m_heroIcon.atlas = SIATLAS.Instance.GetAtlas(SIATLAS.EAtlas.HumanIcons);
 			m_heroIcon.spriteName = HumanData.asset_name;
             
-            foreach (UISprite sTemp in m_stars)
+            foreach (UISprite star in m_stars)
             {
-                sTemp.enabled = false;
+                star.enabled = false;
             }
 
             // Stars are 35 apart and centred at x = 0, about ±2 units; m_stars needs at least as
@@ -148,8 +148,8 @@ public class UIHeroBookIcon : MonoBehaviour
 			}
 			else if(child.gameObject.name.StartsWith(HeroStarPrefix))
 			{
-				UISprite sTemp = child.GetComponent<UISprite>();
-                m_stars.Add(sTemp);
+				UISprite star = child.GetComponent<UISprite>();
+                m_stars.Add(star);
 			}
 		}
 	}

@@ -15,7 +15,7 @@ public class UILogin : MonoBehaviour, INetworkResponseListener
 	
 	private bool 			m_isLoggedIn;
 
-    private bool m_isLodingReady;
+    private bool m_isLoadingReady;
 	
 	#region Function.INetworkResponseListener
 	/// <summary>
@@ -40,7 +40,7 @@ public class UILogin : MonoBehaviour, INetworkResponseListener
                 // later guest logins.
                 if(Application.isEditor) {
                     PlayerPrefs.SetInt("user_id", (int)data["id"]);
-                    m_isLodingReady = true;
+                    m_isLoadingReady = true;
                 } else {
                     Facebook.instance.getFriends( OnGetFriendsFromFacebook );
                 }
@@ -54,7 +54,7 @@ public class UILogin : MonoBehaviour, INetworkResponseListener
                 PlayerPrefs.SetInt("user_id", (int)data["id"]);
         		
         		SIUI.Instance.CloseWaitingTimer( );
-                m_isLodingReady = true;
+                m_isLoadingReady = true;
             }
 			
 			break;
@@ -235,7 +235,7 @@ public class UILogin : MonoBehaviour, INetworkResponseListener
 		}
         // Both flags are needed, so a login that finishes before the first-run language choice
         // waits here.
-        if (m_isLodingReady && PlayerPrefs.HasKey("LANGUAGE"))
+        if (m_isLoadingReady && PlayerPrefs.HasKey("LANGUAGE"))
         {
             LoadLoadingScene();
         }
@@ -290,14 +290,14 @@ public class UILogin : MonoBehaviour, INetworkResponseListener
             SIINFO.Instance.DictFriendInfo.Clear();
             foreach (object friend in friends)
             {
-                Dictionary<string, object> temp = friend as Dictionary<string, object>;
-                SIDEFINE.FriendInfo info = new SIDEFINE.FriendInfo(temp["id"].ToString(), temp["name"].ToString());
+                Dictionary<string, object> friendData = friend as Dictionary<string, object>;
+                SIDEFINE.FriendInfo info = new SIDEFINE.FriendInfo(friendData["id"].ToString(), friendData["name"].ToString());
 
-                SIINFO.Instance.DictFriendInfo.Add(temp["id"].ToString(), info);
+                SIINFO.Instance.DictFriendInfo.Add(friendData["id"].ToString(), info);
             }
         }
 
         // Set even after an error, so a failed friend fetch still lets the scene load.
-        m_isLodingReady = true;
+        m_isLoadingReady = true;
 	}
 }

@@ -59,23 +59,23 @@ public class UIPvpPrepare : MonoBehaviour, INetworkResponseListener {
 		string cmd = response.GetCMD();
 		string msg = response.GetMSG();
 		JsonData data = response.GetData() as JsonData;
-		ENetworkResponseType t = response.GetValid();
+		ENetworkResponseType valid = response.GetValid();
 		
 		switch (cmd) {
 		case "do_set_accessory_slot":
-			int n0_0 = (int)data["slot_id"];
-			int n0_1 = (int)data["item_list_id"];
+			int setSlotId = (int)data["slot_id"];
+			int setItemListId = (int)data["item_list_id"];
 			
 			// The slot id must be 0, 1 or 2. Any other value leaves the user info unchanged, and
 			// the index used below would then be out of range.
-			if (n0_0 == 0) {
-				SIINFO.Instance.UserInfo.accessory_slot_0 = n0_1;
+			if (setSlotId == 0) {
+				SIINFO.Instance.UserInfo.accessory_slot_0 = setItemListId;
 			}
-			else if (n0_0 == 1) {
-				SIINFO.Instance.UserInfo.accessory_slot_1 = n0_1;
+			else if (setSlotId == 1) {
+				SIINFO.Instance.UserInfo.accessory_slot_1 = setItemListId;
 			}
-			else if (n0_0 == 2) {
-				SIINFO.Instance.UserInfo.accessory_slot_2 = n0_1;
+			else if (setSlotId == 2) {
+				SIINFO.Instance.UserInfo.accessory_slot_2 = setItemListId;
 			}
 			
 			// All three slots are redrawn from the user info, not only the slot that changed, so
@@ -86,7 +86,7 @@ public class UIPvpPrepare : MonoBehaviour, INetworkResponseListener {
 			
 			// The arrow list was hidden before this request was sent, so this call takes the
 			// selection branch and selects the slot that was just filled.
-			OnClickEquipSlot(listEquipSlot[n0_0]);
+			OnClickEquipSlot(listEquipSlot[setSlotId]);
 			
 			SIUI.Instance.OpenWaitingTimer();
 			// Equipping can change stack counts, so the owned list is fetched again. The reply
@@ -94,18 +94,18 @@ public class UIPvpPrepare : MonoBehaviour, INetworkResponseListener {
 			StartCoroutine(SINETCMD.Instance.list_iteminfo(this, SIINFO.Instance.UserInfo.id));
 			break;
 		case "do_unset_accessory_slot":
-			int n1_0 = (int)data["slot_id"];
-			int n1_1 = (int)data["item_list_id"];
+			int unsetSlotId = (int)data["slot_id"];
+			int unsetItemListId = (int)data["item_list_id"];
 			
 			// The reply's item_list_id is read but not used; an unequipped slot is always stored
 			// as 0.
-			if (n1_0 == 0) {
+			if (unsetSlotId == 0) {
 				SIINFO.Instance.UserInfo.accessory_slot_0 = 0;
 			}
-			else if (n1_0 == 1) {
+			else if (unsetSlotId == 1) {
 				SIINFO.Instance.UserInfo.accessory_slot_1 = 0;
 			}
-			else if (n1_0 == 2) {
+			else if (unsetSlotId == 2) {
 				SIINFO.Instance.UserInfo.accessory_slot_2 = 0;
 			}
 			
@@ -441,8 +441,8 @@ public class UIPvpPrepare : MonoBehaviour, INetworkResponseListener {
 		if (SIINFO.Instance.UserInfo.team_slot_0 > 0) {
 			// A player team slot holds a HumanInfo id, so two lookups are needed: first HumanInfo,
 			// then HumanData through its human_id.
-			SIDEFINE.HumanInfo h = (SIDEFINE.HumanInfo) SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_0);
-			SIDEFINE.HumanData humData = (SIDEFINE.HumanData) SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, h.human_id);
+			SIDEFINE.HumanInfo humanInfo = (SIDEFINE.HumanInfo) SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_0);
+			SIDEFINE.HumanData humData = (SIDEFINE.HumanData) SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, humanInfo.human_id);
 			playerSlot01.SetSlot(humData.asset_name, humData.grade);
 		}
 		else {
@@ -450,8 +450,8 @@ public class UIPvpPrepare : MonoBehaviour, INetworkResponseListener {
 		}
 		
 		if (SIINFO.Instance.UserInfo.team_slot_1 > 0) {
-			SIDEFINE.HumanInfo h = (SIDEFINE.HumanInfo) SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_1);
-			SIDEFINE.HumanData humData = (SIDEFINE.HumanData) SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, h.human_id);
+			SIDEFINE.HumanInfo humanInfo = (SIDEFINE.HumanInfo) SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_1);
+			SIDEFINE.HumanData humData = (SIDEFINE.HumanData) SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, humanInfo.human_id);
 			playerSlot02.SetSlot(humData.asset_name, humData.grade);
 		}
 		else {
@@ -459,8 +459,8 @@ public class UIPvpPrepare : MonoBehaviour, INetworkResponseListener {
 		}
 		
 		if (SIINFO.Instance.UserInfo.team_slot_2 > 0) {
-			SIDEFINE.HumanInfo h = (SIDEFINE.HumanInfo) SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_2);
-			SIDEFINE.HumanData humData = (SIDEFINE.HumanData) SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, h.human_id);
+			SIDEFINE.HumanInfo humanInfo = (SIDEFINE.HumanInfo) SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_2);
+			SIDEFINE.HumanData humData = (SIDEFINE.HumanData) SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, humanInfo.human_id);
 			playerSlot03.SetSlot(humData.asset_name, humData.grade);
 		}
 		else {
@@ -523,8 +523,8 @@ public class UIPvpPrepare : MonoBehaviour, INetworkResponseListener {
 			// Lays the icons out in 4 columns with a 110-unit pitch. For example, icon index 5
 			// gives px = 110 and row 1, so py = 110, and it is placed at (-75, -340).
 			float px = 		listIcons.Count % 4 * 110;
-			int n = 		listIcons.Count / 4;
-			float py = 		n * 110;
+			int row = 		listIcons.Count / 4;
+			float py = 		row * 110;
 			
 			GameObject newItem = Instantiate(Resources.Load("UI/UIAccessory/UIItemListIconTemplate")) as GameObject;
 			newItem.transform.parent = pivotOwnedItemList.transform;

@@ -1058,7 +1058,7 @@ public class UIReinforcement : MonoBehaviour, INetworkResponseListener
             maxExp -= SIUTIL.Instance.GetHumanMaxExp(CurLevel - 1, targetHumanData.grade);
         }
         labelExp.text = currentExp + "/" + maxExp;
-        goExpBarScale.transform.localScale = new Vector3((float)currentExp/(float)maxExp, 1.0f, 1.0f);
+        goExpBarScale.transform.localScale = new Vector3((float)currentExp/maxExp, 1.0f, 1.0f);
         // At the level cap the bar is forced full and the numbers are replaced, whatever exp
         // remains past the threshold.
         if (CurLevel == targetHumanInfo.cur_max_level)

@@ -149,9 +149,9 @@ public class UIShop : MonoBehaviour
 	
 	void ClearIcons()
 	{
-		foreach (UIShopIcon tempIcon in this.listIcons)
+		foreach (UIShopIcon icon in this.listIcons)
 		{
-			Destroy(tempIcon.gameObject);
+			Destroy(icon.gameObject);
 		}
 		this.listIcons.Clear();
 	}
@@ -308,43 +308,43 @@ public class UIShop : MonoBehaviour
 
 	void OnGetChildObject(GameObject obj)
 	{
-		Transform[] arr = obj.GetComponentsInChildren<Transform>();
+		Transform[] children = obj.GetComponentsInChildren<Transform>();
 
-		foreach (Transform tempTransform in arr)
+		foreach (Transform child in children)
 		{
-			switch (tempTransform.name)
+			switch (child.name)
 			{
 				case "BtnCash":
-					this.m_spriteTabCash = tempTransform.GetComponent<UISprite>();
-					this.m_labelTabCash = tempTransform.GetComponentInChildren<UILabel>();
+					this.m_spriteTabCash = child.GetComponent<UISprite>();
+					this.m_labelTabCash = child.GetComponentInChildren<UILabel>();
 					this.m_labelTabCash.text = SILANGUAGE.Instance.langList[55];
 					break;
 				case "BtnGold":
-					this.m_spriteTabGold = tempTransform.GetComponent<UISprite>();
-					this.m_labelTabGold = tempTransform.GetComponentInChildren<UILabel>();
+					this.m_spriteTabGold = child.GetComponent<UISprite>();
+					this.m_labelTabGold = child.GetComponentInChildren<UILabel>();
 					this.m_labelTabGold.text = SILANGUAGE.Instance.langList[53];
 					break;
 				case "BtnHero":
-					this.m_spriteTabHero = tempTransform.GetComponent<UISprite>();
-					this.m_labelTabHero = tempTransform.GetComponentInChildren<UILabel>();
+					this.m_spriteTabHero = child.GetComponent<UISprite>();
+					this.m_labelTabHero = child.GetComponentInChildren<UILabel>();
 					this.m_labelTabHero.text = SILANGUAGE.Instance.langList[51];
 					break;
 				case "BtnItem":
-					this.m_spriteTabItem = tempTransform.GetComponent<UISprite>();
-					this.m_labelTabItem = tempTransform.GetComponentInChildren<UILabel>();
+					this.m_spriteTabItem = child.GetComponent<UISprite>();
+					this.m_labelTabItem = child.GetComponentInChildren<UILabel>();
 					this.m_labelTabItem.text = SILANGUAGE.Instance.langList[52];
 					break;
 				case "BtnKnife":
-					this.m_spriteTabKnife = tempTransform.GetComponent<UISprite>();
-					this.m_labelTabKnife = tempTransform.GetComponentInChildren<UILabel>();
+					this.m_spriteTabKnife = child.GetComponent<UISprite>();
+					this.m_labelTabKnife = child.GetComponentInChildren<UILabel>();
 					this.m_labelTabKnife.text = SILANGUAGE.Instance.langList[54];
 					break;
 				case "ClipPanel":
-					this.m_pivotIcons = tempTransform.gameObject;
-					this.m_scrollView = tempTransform.GetComponent<UIScrollView>();
+					this.m_pivotIcons = child.gameObject;
+					this.m_scrollView = child.GetComponent<UIScrollView>();
 					break;
 				case "Notice":
-					this.m_labelNotice = tempTransform.GetComponent<UILabel>();
+					this.m_labelNotice = child.GetComponent<UILabel>();
 					break;
 			}
 		}

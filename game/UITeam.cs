@@ -201,23 +201,23 @@ public class UITeam : MonoBehaviour, INetworkResponseListener
 	{
 		goIconPanelOwnedHumans.SetActive(true);
 		ClearList();
-		foreach(KeyValuePair<int, SIDEFINE.HumanInfo> comp in SIINFO.Instance.DictHumanInfo)
+		foreach(KeyValuePair<int, SIDEFINE.HumanInfo> pair in SIINFO.Instance.DictHumanInfo)
 		{
-			SIDEFINE.HumanInfo info = comp.Value;
+			SIDEFINE.HumanInfo info = pair.Value;
 			SIDEFINE.HumanData data = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, info.human_id);
 			
-			float x = (((int)(listIcons.Count % 5)) * 98f);
-			int seconds = ((int)(listIcons.Count / 5));
-			float y = seconds * 130.0f;
+			float x = (listIcons.Count % 5) * 98f;
+			int row = listIcons.Count / 5;
+			float y = row * 130.0f;
 			GameObject go = Instantiate(Resources.Load("UI/UIHuman/UIHumanListIconTemplate")) as GameObject;
 			go.transform.parent = pivotOwnedHumanList.transform;
 			go.transform.localPosition = new Vector3(65.0f+x, -63.0f-y, 0.0f);
 			go.transform.localEulerAngles = Vector3.zero;
 			go.transform.localScale = Vector3.one;
 			
-			UIHumanListIcon iconTemp = go.GetComponent<UIHumanListIcon>();
-			iconTemp.HumanInfoID = info.id;
-			listIcons.Add(iconTemp);
+			UIHumanListIcon icon = go.GetComponent<UIHumanListIcon>();
+			icon.HumanInfoID = info.id;
+			listIcons.Add(icon);
 		}
 		// Forces a level sort, so the chosen sort resets to level whenever the list is rebuilt.
 		SortType = ESortType.Level;
@@ -254,9 +254,9 @@ public class UITeam : MonoBehaviour, INetworkResponseListener
 		int i=0;
 		foreach(UIHumanListIcon comp in listIcons)
 		{
-			float x = (((int)(i % 5)) * 98f);
-			int seconds = ((int)(i / 5));
-			float y = seconds * 130.0f;
+			float x = (i % 5) * 98f;
+			int row = i / 5;
+			float y = row * 130.0f;
 			comp.gameObject.transform.localPosition = new Vector3(65.0f+x, -63.0f-y, 0.0f);			
 			i++;			
 		}		

@@ -64,9 +64,9 @@ public class UIStatusBar : MonoBehaviour
 			labelMySlot01Lv.enabled = true;
 			// The team slot value is a HumanInfo id, not a HumanData id. HumanData is reached
 			// through HumanInfo.human_id.
-			labelMySlot01Lv.text = "Lv. " + ((SIDEFINE.HumanInfo)SIINFO.Instance.GetData (SIINFO.EDataType.HumanInfo, (int)SIINFO.Instance.UserInfo.team_slot_0)).cur_level.ToString();
-			SIDEFINE.HumanInfo mHumanInfo = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, (int)SIINFO.Instance.UserInfo.team_slot_0);
-			SIDEFINE.HumanData mHumanData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, (int)mHumanInfo.human_id);
+			labelMySlot01Lv.text = "Lv. " + ((SIDEFINE.HumanInfo)SIINFO.Instance.GetData (SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_0)).cur_level.ToString();
+			SIDEFINE.HumanInfo mHumanInfo = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_0);
+			SIDEFINE.HumanData mHumanData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, mHumanInfo.human_id);
 			// Grade is the number of stars lit. It must not exceed the star list length (six named
 			// stars per slot), or the indexer throws.
 			int i = mHumanData.grade;
@@ -87,9 +87,9 @@ public class UIStatusBar : MonoBehaviour
 		
 		if (SIINFO.Instance.UserInfo.team_slot_1 > 0) {
 			labelMySlot02Lv.enabled = true;
-			labelMySlot02Lv.text = "Lv. " + ((SIDEFINE.HumanInfo)SIINFO.Instance.GetData (SIINFO.EDataType.HumanInfo, (int)SIINFO.Instance.UserInfo.team_slot_1)).cur_level.ToString();
-			SIDEFINE.HumanInfo mHumanInfo = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, (int)SIINFO.Instance.UserInfo.team_slot_1);
-			SIDEFINE.HumanData mHumanData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, (int)mHumanInfo.human_id);
+			labelMySlot02Lv.text = "Lv. " + ((SIDEFINE.HumanInfo)SIINFO.Instance.GetData (SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_1)).cur_level.ToString();
+			SIDEFINE.HumanInfo mHumanInfo = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_1);
+			SIDEFINE.HumanData mHumanData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, mHumanInfo.human_id);
 			int i = mHumanData.grade;
 			foreach (UISprite item in spriteMySlot02Stars) {
 				item.enabled = false;
@@ -106,9 +106,9 @@ public class UIStatusBar : MonoBehaviour
 		
 		if (SIINFO.Instance.UserInfo.team_slot_2 > 0) {
 			labelMySlot03Lv.enabled = true;
-			labelMySlot03Lv.text = "Lv. " + ((SIDEFINE.HumanInfo)SIINFO.Instance.GetData (SIINFO.EDataType.HumanInfo, (int)SIINFO.Instance.UserInfo.team_slot_2)).cur_level.ToString();
-			SIDEFINE.HumanInfo mHumanInfo = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, (int)SIINFO.Instance.UserInfo.team_slot_2);
-			SIDEFINE.HumanData mHumanData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, (int)mHumanInfo.human_id);
+			labelMySlot03Lv.text = "Lv. " + ((SIDEFINE.HumanInfo)SIINFO.Instance.GetData (SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_2)).cur_level.ToString();
+			SIDEFINE.HumanInfo mHumanInfo = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_2);
+			SIDEFINE.HumanData mHumanData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, mHumanInfo.human_id);
 			int i = mHumanData.grade;
 			foreach (UISprite item in spriteMySlot03Stars) {
 				item.enabled = false;
@@ -138,7 +138,7 @@ public class UIStatusBar : MonoBehaviour
 			labelEnemySlot01Lv.text = "Lv. " + SIINFO.Instance.CurrentBattleEnemyList[0].human_level.ToString();
 			// Enemy entries carry a HumanData id directly, unlike team slots, which go through
 			// HumanInfo.
-			i = ((SIDEFINE.HumanData)SIINFO.Instance.GetData (SIINFO.EDataType.HumanData, (int)SIINFO.Instance.CurrentBattleEnemyList[0].human_id)).grade;
+			i = ((SIDEFINE.HumanData)SIINFO.Instance.GetData (SIINFO.EDataType.HumanData, SIINFO.Instance.CurrentBattleEnemyList[0].human_id)).grade;
 			foreach (UISprite item in spriteEnemySlot01Stars) {
 				item.enabled = false;
 			}
@@ -149,7 +149,7 @@ public class UIStatusBar : MonoBehaviour
 		
 		if (SIINFO.Instance.CurrentBattleEnemyList.Count >= 2) {
 			labelEnemySlot02Lv.text = "Lv. " + SIINFO.Instance.CurrentBattleEnemyList[1].human_level.ToString();
-			i = ((SIDEFINE.HumanData)SIINFO.Instance.GetData (SIINFO.EDataType.HumanData, (int)SIINFO.Instance.CurrentBattleEnemyList[1].human_id)).grade;
+			i = ((SIDEFINE.HumanData)SIINFO.Instance.GetData (SIINFO.EDataType.HumanData, SIINFO.Instance.CurrentBattleEnemyList[1].human_id)).grade;
 			foreach (UISprite item in spriteEnemySlot02Stars) {
 				item.enabled = false;
 			}
@@ -160,7 +160,7 @@ public class UIStatusBar : MonoBehaviour
 		
 		if (SIINFO.Instance.CurrentBattleEnemyList.Count >= 3) {
 			labelEnemySlot03Lv.text = "Lv. " + SIINFO.Instance.CurrentBattleEnemyList[2].human_level.ToString();
-			i = ((SIDEFINE.HumanData)SIINFO.Instance.GetData (SIINFO.EDataType.HumanData, (int)SIINFO.Instance.CurrentBattleEnemyList[2].human_id)).grade;
+			i = ((SIDEFINE.HumanData)SIINFO.Instance.GetData (SIINFO.EDataType.HumanData, SIINFO.Instance.CurrentBattleEnemyList[2].human_id)).grade;
 			foreach (UISprite item in spriteEnemySlot03Stars) {
 				item.enabled = false;
 			}
@@ -174,8 +174,8 @@ public class UIStatusBar : MonoBehaviour
 	{
 		// HumanMe.InfoID is compared with the team slot values below, so it is in the same
 		// HumanInfo id space.
-		SIDEFINE.HumanInfo mHumanInfo = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, (int)DominationManager.Instance.HumanMe.InfoID);
-		SIDEFINE.HumanData mHumanData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, (int)mHumanInfo.human_id);
+		SIDEFINE.HumanInfo mHumanInfo = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, DominationManager.Instance.HumanMe.InfoID);
+		SIDEFINE.HumanData mHumanData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, mHumanInfo.human_id);
 
 		int attack = mHumanData.attack;
 		// Growth per level is 4% plus 1% per grade. For example, attack 100, grade 3, level 10:
@@ -197,8 +197,8 @@ public class UIStatusBar : MonoBehaviour
 		
 		//각 아군슬롯의 아이콘 표시 처리.
 		if (SIINFO.Instance.UserInfo.team_slot_0 != 0) {
-			SIDEFINE.HumanInfo mInfo = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, (int)SIINFO.Instance.UserInfo.team_slot_0);
-			SIDEFINE.HumanData mData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, (int)mInfo.human_id);
+			SIDEFINE.HumanInfo mInfo = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_0);
+			SIDEFINE.HumanData mData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, mInfo.human_id);
 			// An empty slot still gets the HumanIcons atlas, and shows the sprite named "nothing"
 			// from it.
 			spriteMySlot1.atlas = SIATLAS.Instance.GetAtlas(SIATLAS.EAtlas.HumanIcons);
@@ -209,8 +209,8 @@ public class UIStatusBar : MonoBehaviour
 		}
 		
 		if (SIINFO.Instance.UserInfo.team_slot_1 != 0) {
-			SIDEFINE.HumanInfo mInfo = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, (int)SIINFO.Instance.UserInfo.team_slot_1);
-			SIDEFINE.HumanData mData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, (int)mInfo.human_id);
+			SIDEFINE.HumanInfo mInfo = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_1);
+			SIDEFINE.HumanData mData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, mInfo.human_id);
 			spriteMySlot2.atlas = SIATLAS.Instance.GetAtlas(SIATLAS.EAtlas.HumanIcons);
 			spriteMySlot2.spriteName = mData.asset_name;
 		} else {
@@ -219,8 +219,8 @@ public class UIStatusBar : MonoBehaviour
 		}
 		
 		if (SIINFO.Instance.UserInfo.team_slot_2 != 0) {
-			SIDEFINE.HumanInfo mInfo = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, (int)SIINFO.Instance.UserInfo.team_slot_2);
-			SIDEFINE.HumanData mData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, (int)mInfo.human_id);
+			SIDEFINE.HumanInfo mInfo = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_2);
+			SIDEFINE.HumanData mData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, mInfo.human_id);
 			spriteMySlot3.atlas = SIATLAS.Instance.GetAtlas(SIATLAS.EAtlas.HumanIcons);
 			spriteMySlot3.spriteName = mData.asset_name;
 		} else {
@@ -317,7 +317,7 @@ public class UIStatusBar : MonoBehaviour
 	private void CheckEnemy()
 	{
 		// Enemy stats use HumanEnemy.DataID directly as a HumanData id, with no powerup term.
-		SIDEFINE.HumanData mHumanData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, (int)DominationManager.Instance.HumanEnemy.DataID);
+		SIDEFINE.HumanData mHumanData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, DominationManager.Instance.HumanEnemy.DataID);
 		int attack = mHumanData.attack;
 		attack += (int)(attack * (0.04+(mHumanData.grade / 100f)) * DominationManager.Instance.HumanEnemy.Level);
 		
@@ -332,7 +332,7 @@ public class UIStatusBar : MonoBehaviour
 		// A missing entry or a human_id of 0 hides the whole slot object. Nothing in this method
 		// makes it active again.
 		if (SIINFO.Instance.CurrentBattleEnemyList.Count >= 1 && SIINFO.Instance.CurrentBattleEnemyList [0].human_id != 0) {
-			SIDEFINE.HumanData mData = (SIDEFINE.HumanData)SIINFO.Instance.GetData (SIINFO.EDataType.HumanData, (int)SIINFO.Instance.CurrentBattleEnemyList [0].human_id);
+			SIDEFINE.HumanData mData = (SIDEFINE.HumanData)SIINFO.Instance.GetData (SIINFO.EDataType.HumanData, SIINFO.Instance.CurrentBattleEnemyList [0].human_id);
 			spriteEnemySlot1.atlas = SIATLAS.Instance.GetAtlas (SIATLAS.EAtlas.HumanIcons);
 			spriteEnemySlot1.spriteName = mData.asset_name;
 		} else {
@@ -340,7 +340,7 @@ public class UIStatusBar : MonoBehaviour
 		}
 
 		if (SIINFO.Instance.CurrentBattleEnemyList.Count >= 2 && SIINFO.Instance.CurrentBattleEnemyList [1].human_id != 0) {
-			SIDEFINE.HumanData mData = (SIDEFINE.HumanData)SIINFO.Instance.GetData (SIINFO.EDataType.HumanData, (int)SIINFO.Instance.CurrentBattleEnemyList [1].human_id);
+			SIDEFINE.HumanData mData = (SIDEFINE.HumanData)SIINFO.Instance.GetData (SIINFO.EDataType.HumanData, SIINFO.Instance.CurrentBattleEnemyList [1].human_id);
 			spriteEnemySlot2.atlas = SIATLAS.Instance.GetAtlas (SIATLAS.EAtlas.HumanIcons);
 			spriteEnemySlot2.spriteName = mData.asset_name;
 		} else {
@@ -348,7 +348,7 @@ public class UIStatusBar : MonoBehaviour
 		}
 
 		if (SIINFO.Instance.CurrentBattleEnemyList.Count >= 3 && SIINFO.Instance.CurrentBattleEnemyList [2].human_id != 0) {
-			SIDEFINE.HumanData mData = (SIDEFINE.HumanData)SIINFO.Instance.GetData (SIINFO.EDataType.HumanData, (int)SIINFO.Instance.CurrentBattleEnemyList [2].human_id);
+			SIDEFINE.HumanData mData = (SIDEFINE.HumanData)SIINFO.Instance.GetData (SIINFO.EDataType.HumanData, SIINFO.Instance.CurrentBattleEnemyList [2].human_id);
 			spriteEnemySlot3.atlas = SIATLAS.Instance.GetAtlas (SIATLAS.EAtlas.HumanIcons);
 			spriteEnemySlot3.spriteName = mData.asset_name;
 		} else {
