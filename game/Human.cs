@@ -210,7 +210,7 @@ public class Human : MonoBehaviour {
 		yield return StartCoroutine(AddTrailEffect());
 		AddHumanAction();
 		AddHorseAction();
-		AddHumanCameraBeizer();
+		AddHumanCameraBezier();
 		AddHumanAI();
 		// Skill is loaded last; it is skipped for opponents and for data with skill_id 0.
 		yield return StartCoroutine(AddSkill());
@@ -254,13 +254,13 @@ public class Human : MonoBehaviour {
 		string pointBase = "Point_Effect_01";
 		string pointTip = "Point_Effect_02";
 
-		Transform goChildBase = SIUTIL.Instance.FindChild(goHuman.transform, pointBase);
-		if (goChildBase == null) {
+		Transform childBase = SIUTIL.Instance.FindChild(goHuman.transform, pointBase);
+		if (childBase == null) {
 			Debug.Log("AddTrailEffect Base Failed: " + humanData.asset_name);
 			yield break;
 		}
-		Transform goChildTip = SIUTIL.Instance.FindChild(goHuman.transform, pointTip);
-		if (goChildTip == null) {
+		Transform childTip = SIUTIL.Instance.FindChild(goHuman.transform, pointTip);
+		if (childTip == null) {
 			Debug.Log("AddTrailEffect Tip Failed: " + humanData.asset_name);
 			yield break;
 		}
@@ -280,10 +280,7 @@ public class Human : MonoBehaviour {
 
 			effHumanTrail = go.GetComponent<EffectHumanTrail>();
 
-			GameObject goPointBase = goChildBase.gameObject;
-			GameObject goPointTip = goChildTip.gameObject;
-
-			effHumanTrail.Reset(goPointBase, goPointTip);
+			effHumanTrail.Reset(childBase.gameObject, childTip.gameObject);
 		}
 	}
 
@@ -309,7 +306,7 @@ public class Human : MonoBehaviour {
 		actHorse.human = this;
 	}
 	
-	private void AddHumanCameraBeizer() {
+	private void AddHumanCameraBezier() {
 		// Only the player's own fighter gets the camera; goManager must carry a DominationManager.
 		if (this.IsMyPlayer) {
 			GameObject goComponent = Instantiate(Resources.Load("Prefab/Component/HumanCameraBezier")) as GameObject;

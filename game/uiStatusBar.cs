@@ -65,17 +65,17 @@ public class UIStatusBar : MonoBehaviour
 			// The team slot value is a HumanInfo id, not a HumanData id. HumanData is reached
 			// through HumanInfo.human_id.
 			labelMySlot01Lv.text = "Lv. " + ((SIDEFINE.HumanInfo)SIINFO.Instance.GetData (SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_0)).cur_level.ToString();
-			SIDEFINE.HumanInfo mHumanInfo = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_0);
-			SIDEFINE.HumanData mHumanData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, mHumanInfo.human_id);
+			SIDEFINE.HumanInfo humanInfo = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_0);
+			SIDEFINE.HumanData humanData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, humanInfo.human_id);
 			// Grade is the number of stars lit. It must not exceed the star list length (six named
 			// stars per slot), or the indexer throws.
-			int i = mHumanData.grade;
+			int grade = humanData.grade;
 			// Clear every star before lighting the first "grade" of them. This keeps a lower grade
 			// from leaving stars lit by an earlier call.
 			foreach (UISprite item in spriteMySlot01Stars) {
 				item.enabled = false;
 			}
-			for (int j = 0; j < i; j++) {
+			for (int j = 0; j < grade; j++) {
 				spriteMySlot01Stars[j].enabled = true;
 			}
 		} else {
@@ -88,13 +88,13 @@ public class UIStatusBar : MonoBehaviour
 		if (SIINFO.Instance.UserInfo.team_slot_1 > 0) {
 			labelMySlot02Lv.enabled = true;
 			labelMySlot02Lv.text = "Lv. " + ((SIDEFINE.HumanInfo)SIINFO.Instance.GetData (SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_1)).cur_level.ToString();
-			SIDEFINE.HumanInfo mHumanInfo = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_1);
-			SIDEFINE.HumanData mHumanData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, mHumanInfo.human_id);
-			int i = mHumanData.grade;
+			SIDEFINE.HumanInfo humanInfo = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_1);
+			SIDEFINE.HumanData humanData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, humanInfo.human_id);
+			int grade = humanData.grade;
 			foreach (UISprite item in spriteMySlot02Stars) {
 				item.enabled = false;
 			}
-			for (int j = 0; j < i; j++) {
+			for (int j = 0; j < grade; j++) {
 				spriteMySlot02Stars[j].enabled = true;
 			}
 		} else {
@@ -107,13 +107,13 @@ public class UIStatusBar : MonoBehaviour
 		if (SIINFO.Instance.UserInfo.team_slot_2 > 0) {
 			labelMySlot03Lv.enabled = true;
 			labelMySlot03Lv.text = "Lv. " + ((SIDEFINE.HumanInfo)SIINFO.Instance.GetData (SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_2)).cur_level.ToString();
-			SIDEFINE.HumanInfo mHumanInfo = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_2);
-			SIDEFINE.HumanData mHumanData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, mHumanInfo.human_id);
-			int i = mHumanData.grade;
+			SIDEFINE.HumanInfo humanInfo = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_2);
+			SIDEFINE.HumanData humanData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, humanInfo.human_id);
+			int grade = humanData.grade;
 			foreach (UISprite item in spriteMySlot03Stars) {
 				item.enabled = false;
 			}
-			for (int j = 0; j < i; j++) {
+			for (int j = 0; j < grade; j++) {
 				spriteMySlot03Stars[j].enabled = true;
 			}
 		} else {
@@ -130,7 +130,7 @@ public class UIStatusBar : MonoBehaviour
 	/// </summary>
 	public void SetEnemyGradeLv()
 	{
-		int i = 0;
+		int grade = 0;
 		labelEnemySlot01Lv.text = string.Empty;
 		labelEnemySlot02Lv.text = string.Empty;
 		labelEnemySlot03Lv.text = string.Empty;
@@ -138,33 +138,33 @@ public class UIStatusBar : MonoBehaviour
 			labelEnemySlot01Lv.text = "Lv. " + SIINFO.Instance.CurrentBattleEnemyList[0].human_level.ToString();
 			// Enemy entries carry a HumanData id directly, unlike team slots, which go through
 			// HumanInfo.
-			i = ((SIDEFINE.HumanData)SIINFO.Instance.GetData (SIINFO.EDataType.HumanData, SIINFO.Instance.CurrentBattleEnemyList[0].human_id)).grade;
+			grade = ((SIDEFINE.HumanData)SIINFO.Instance.GetData (SIINFO.EDataType.HumanData, SIINFO.Instance.CurrentBattleEnemyList[0].human_id)).grade;
 			foreach (UISprite item in spriteEnemySlot01Stars) {
 				item.enabled = false;
 			}
-			for (int j = 0; j < i; j++) {
+			for (int j = 0; j < grade; j++) {
 				spriteEnemySlot01Stars[j].enabled = true;
 			}
 		}
 		
 		if (SIINFO.Instance.CurrentBattleEnemyList.Count >= 2) {
 			labelEnemySlot02Lv.text = "Lv. " + SIINFO.Instance.CurrentBattleEnemyList[1].human_level.ToString();
-			i = ((SIDEFINE.HumanData)SIINFO.Instance.GetData (SIINFO.EDataType.HumanData, SIINFO.Instance.CurrentBattleEnemyList[1].human_id)).grade;
+			grade = ((SIDEFINE.HumanData)SIINFO.Instance.GetData (SIINFO.EDataType.HumanData, SIINFO.Instance.CurrentBattleEnemyList[1].human_id)).grade;
 			foreach (UISprite item in spriteEnemySlot02Stars) {
 				item.enabled = false;
 			}
-			for (int j = 0; j < i; j++) {
+			for (int j = 0; j < grade; j++) {
 				spriteEnemySlot02Stars[j].enabled = true;
 			}
 		}
 		
 		if (SIINFO.Instance.CurrentBattleEnemyList.Count >= 3) {
 			labelEnemySlot03Lv.text = "Lv. " + SIINFO.Instance.CurrentBattleEnemyList[2].human_level.ToString();
-			i = ((SIDEFINE.HumanData)SIINFO.Instance.GetData (SIINFO.EDataType.HumanData, SIINFO.Instance.CurrentBattleEnemyList[2].human_id)).grade;
+			grade = ((SIDEFINE.HumanData)SIINFO.Instance.GetData (SIINFO.EDataType.HumanData, SIINFO.Instance.CurrentBattleEnemyList[2].human_id)).grade;
 			foreach (UISprite item in spriteEnemySlot03Stars) {
 				item.enabled = false;
 			}
-			for (int j = 0; j < i; j++) {
+			for (int j = 0; j < grade; j++) {
 				spriteEnemySlot03Stars[j].enabled = true;
 			}
 		}
@@ -174,55 +174,55 @@ public class UIStatusBar : MonoBehaviour
 	{
 		// HumanMe.InfoID is compared with the team slot values below, so it is in the same
 		// HumanInfo id space.
-		SIDEFINE.HumanInfo mHumanInfo = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, DominationManager.Instance.HumanMe.InfoID);
-		SIDEFINE.HumanData mHumanData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, mHumanInfo.human_id);
+		SIDEFINE.HumanInfo humanInfo = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, DominationManager.Instance.HumanMe.InfoID);
+		SIDEFINE.HumanData humanData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, humanInfo.human_id);
 
-		int attack = mHumanData.attack;
+		int attack = humanData.attack;
 		// Growth per level is 4% plus 1% per grade. For example, attack 100, grade 3, level 10:
 		// 100 * 0.07 * 10 = 70, giving 170.
-		attack += (int)(attack * (0.04+(mHumanData.grade / 100f)) * DominationManager.Instance.HumanMe.Level);
+		attack += (int)(attack * (0.04+(humanData.grade / 100f)) * DominationManager.Instance.HumanMe.Level);
 		// The powerup bonus applies to the already levelled value, at 5% per powerup. For example,
 		// 170 with 2 powerups adds 17, giving 187.
 		attack += (int)(attack * DominationManager.Instance.HumanMe.Powerup * 0.05f);
 		
-		int health = mHumanData.health;
-		health += (int)(health * (0.04+(mHumanData.grade / 100f)) * DominationManager.Instance.HumanMe.Level);
+		int health = humanData.health;
+		health += (int)(health * (0.04+(humanData.grade / 100f)) * DominationManager.Instance.HumanMe.Level);
 		health += (int)(health * DominationManager.Instance.HumanMe.Powerup * 0.05f);
 		
-		int defense = mHumanData.defense;
-		defense += (int)(defense * (0.04+(mHumanData.grade / 100f)) * DominationManager.Instance.HumanMe.Level);
+		int defense = humanData.defense;
+		defense += (int)(defense * (0.04+(humanData.grade / 100f)) * DominationManager.Instance.HumanMe.Level);
 		defense += (int)(defense * DominationManager.Instance.HumanMe.Powerup * 0.05f);
 		
 		myInfo.text = string.Empty;
 		
 		//각 아군슬롯의 아이콘 표시 처리.
 		if (SIINFO.Instance.UserInfo.team_slot_0 != 0) {
-			SIDEFINE.HumanInfo mInfo = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_0);
-			SIDEFINE.HumanData mData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, mInfo.human_id);
+			SIDEFINE.HumanInfo info = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_0);
+			SIDEFINE.HumanData data = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, info.human_id);
 			// An empty slot still gets the HumanIcons atlas, and shows the sprite named "nothing"
 			// from it.
 			spriteMySlot1.atlas = SIATLAS.Instance.GetAtlas(SIATLAS.EAtlas.HumanIcons);
-			spriteMySlot1.spriteName = mData.asset_name;
+			spriteMySlot1.spriteName = data.asset_name;
 		} else {
 			spriteMySlot1.atlas = SIATLAS.Instance.GetAtlas(SIATLAS.EAtlas.HumanIcons);
 			spriteMySlot1.spriteName = "nothing";
 		}
 		
 		if (SIINFO.Instance.UserInfo.team_slot_1 != 0) {
-			SIDEFINE.HumanInfo mInfo = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_1);
-			SIDEFINE.HumanData mData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, mInfo.human_id);
+			SIDEFINE.HumanInfo info = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_1);
+			SIDEFINE.HumanData data = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, info.human_id);
 			spriteMySlot2.atlas = SIATLAS.Instance.GetAtlas(SIATLAS.EAtlas.HumanIcons);
-			spriteMySlot2.spriteName = mData.asset_name;
+			spriteMySlot2.spriteName = data.asset_name;
 		} else {
 			spriteMySlot2.atlas = SIATLAS.Instance.GetAtlas(SIATLAS.EAtlas.HumanIcons);
 			spriteMySlot2.spriteName = "nothing";
 		}
 		
 		if (SIINFO.Instance.UserInfo.team_slot_2 != 0) {
-			SIDEFINE.HumanInfo mInfo = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_2);
-			SIDEFINE.HumanData mData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, mInfo.human_id);
+			SIDEFINE.HumanInfo info = (SIDEFINE.HumanInfo)SIINFO.Instance.GetData(SIINFO.EDataType.HumanInfo, SIINFO.Instance.UserInfo.team_slot_2);
+			SIDEFINE.HumanData data = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, info.human_id);
 			spriteMySlot3.atlas = SIATLAS.Instance.GetAtlas(SIATLAS.EAtlas.HumanIcons);
-			spriteMySlot3.spriteName = mData.asset_name;
+			spriteMySlot3.spriteName = data.asset_name;
 		} else {
 			spriteMySlot3.atlas = SIATLAS.Instance.GetAtlas(SIATLAS.EAtlas.HumanIcons);
 			spriteMySlot3.spriteName = "nothing";
@@ -317,40 +317,40 @@ public class UIStatusBar : MonoBehaviour
 	private void CheckEnemy()
 	{
 		// Enemy stats use HumanEnemy.DataID directly as a HumanData id, with no powerup term.
-		SIDEFINE.HumanData mHumanData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, DominationManager.Instance.HumanEnemy.DataID);
-		int attack = mHumanData.attack;
-		attack += (int)(attack * (0.04+(mHumanData.grade / 100f)) * DominationManager.Instance.HumanEnemy.Level);
+		SIDEFINE.HumanData humanData = (SIDEFINE.HumanData)SIINFO.Instance.GetData(SIINFO.EDataType.HumanData, DominationManager.Instance.HumanEnemy.DataID);
+		int attack = humanData.attack;
+		attack += (int)(attack * (0.04+(humanData.grade / 100f)) * DominationManager.Instance.HumanEnemy.Level);
 		
-		int health = mHumanData.health;
-		health += (int)(health * (0.04+(mHumanData.grade / 100f)) * DominationManager.Instance.HumanEnemy.Level);
+		int health = humanData.health;
+		health += (int)(health * (0.04+(humanData.grade / 100f)) * DominationManager.Instance.HumanEnemy.Level);
 		
-		int defense = mHumanData.defense;
-		defense += (int)(defense * (0.04+(mHumanData.grade / 100f)) * DominationManager.Instance.HumanEnemy.Level);
+		int defense = humanData.defense;
+		defense += (int)(defense * (0.04+(humanData.grade / 100f)) * DominationManager.Instance.HumanEnemy.Level);
 		
 		enemyInfo.text = string.Empty;
 
 		// A missing entry or a human_id of 0 hides the whole slot object. Nothing in this method
 		// makes it active again.
 		if (SIINFO.Instance.CurrentBattleEnemyList.Count >= 1 && SIINFO.Instance.CurrentBattleEnemyList [0].human_id != 0) {
-			SIDEFINE.HumanData mData = (SIDEFINE.HumanData)SIINFO.Instance.GetData (SIINFO.EDataType.HumanData, SIINFO.Instance.CurrentBattleEnemyList [0].human_id);
+			SIDEFINE.HumanData data = (SIDEFINE.HumanData)SIINFO.Instance.GetData (SIINFO.EDataType.HumanData, SIINFO.Instance.CurrentBattleEnemyList [0].human_id);
 			spriteEnemySlot1.atlas = SIATLAS.Instance.GetAtlas (SIATLAS.EAtlas.HumanIcons);
-			spriteEnemySlot1.spriteName = mData.asset_name;
+			spriteEnemySlot1.spriteName = data.asset_name;
 		} else {
 			spriteEnemySlot1.gameObject.SetActive (false);
 		}
 
 		if (SIINFO.Instance.CurrentBattleEnemyList.Count >= 2 && SIINFO.Instance.CurrentBattleEnemyList [1].human_id != 0) {
-			SIDEFINE.HumanData mData = (SIDEFINE.HumanData)SIINFO.Instance.GetData (SIINFO.EDataType.HumanData, SIINFO.Instance.CurrentBattleEnemyList [1].human_id);
+			SIDEFINE.HumanData data = (SIDEFINE.HumanData)SIINFO.Instance.GetData (SIINFO.EDataType.HumanData, SIINFO.Instance.CurrentBattleEnemyList [1].human_id);
 			spriteEnemySlot2.atlas = SIATLAS.Instance.GetAtlas (SIATLAS.EAtlas.HumanIcons);
-			spriteEnemySlot2.spriteName = mData.asset_name;
+			spriteEnemySlot2.spriteName = data.asset_name;
 		} else {
 			spriteEnemySlot2.gameObject.SetActive (false);
 		}
 
 		if (SIINFO.Instance.CurrentBattleEnemyList.Count >= 3 && SIINFO.Instance.CurrentBattleEnemyList [2].human_id != 0) {
-			SIDEFINE.HumanData mData = (SIDEFINE.HumanData)SIINFO.Instance.GetData (SIINFO.EDataType.HumanData, SIINFO.Instance.CurrentBattleEnemyList [2].human_id);
+			SIDEFINE.HumanData data = (SIDEFINE.HumanData)SIINFO.Instance.GetData (SIINFO.EDataType.HumanData, SIINFO.Instance.CurrentBattleEnemyList [2].human_id);
 			spriteEnemySlot3.atlas = SIATLAS.Instance.GetAtlas (SIATLAS.EAtlas.HumanIcons);
-			spriteEnemySlot3.spriteName = mData.asset_name;
+			spriteEnemySlot3.spriteName = data.asset_name;
 		} else {
 			spriteEnemySlot3.gameObject.SetActive (false);
 		}
