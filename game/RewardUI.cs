@@ -416,13 +416,13 @@ public class RewardUI : MonoBehaviour, INetworkResponseListener
             string message = string.Format(SILANGUAGE.Instance.langList[130], m_rewardCash);
 
             GameObject go = SIUI.Instance.OpenNoticeWindow();
-            UINoticeWindow un = go.GetComponent<UINoticeWindow>();
+            UINoticeWindow noti = go.GetComponent<UINoticeWindow>();
 
-            un.SetTitle(SILANGUAGE.Instance.langList[0]);
-            un.SetDesc(message);
-            un.SetStyle(UINoticeWindow.EStyle.One);
-            un.SetYes(SILANGUAGE.Instance.langList[20]);
-            un.Confirm += new UINoticeWindow.ConfirmHandler(ConfirmLoadBattleMap);
+            noti.SetTitle(SILANGUAGE.Instance.langList[0]);
+            noti.SetDesc(message);
+            noti.SetStyle(UINoticeWindow.EStyle.One);
+            noti.SetYes(SILANGUAGE.Instance.langList[20]);
+            noti.Confirm += new UINoticeWindow.ConfirmHandler(ConfirmLoadBattleMap);
         }
         else
         {
