@@ -93,7 +93,7 @@ public class HumanAction : MonoBehaviour
         // Defense grows with level and grade, then with Powerup at 5% per point, and is then
         // divided down into a block chance. Example: defense 500, grade 1, level 10 adds 500 *
         // 0.05 * 10 = 250, giving 750. Powerup 2 adds 75, giving 825. Then 825 / 100 + 1 = 9.
-        defense += (int)(defense * ((0.04 + humanData.grade / 100f)) * human.Level);
+        defense += (int)(defense * (0.04 + humanData.grade / 100f) * human.Level);
         defense += (int)(defense * human.Powerup * 0.05f);
         defense = (defense / 100) + 1;
         // The cap keeps the block chance at or below 21 in 100.
@@ -449,7 +449,7 @@ public class HumanAction : MonoBehaviour
                 // stays 130. With attack_type 80, attack = 104. With attack_power 150, damage =
                 // 156. A combo doubles the power to 300, giving 312.
                 int add = humanData.attack;
-                add += (int)(add * ((0.04 + humanData.grade / 100f)) * human.Level);
+                add += (int)(add * (0.04 + humanData.grade / 100f) * human.Level);
                 add += (int)(add * human.Powerup * 0.05f);
                 int attack_type = humanData.attack_type1;
                 int attack = (add * attack_type) / 100;
@@ -473,7 +473,7 @@ public class HumanAction : MonoBehaviour
                 human.accHuman.SetAni(HumanAnimationControllerComponent.EAniName.Attack1_2);
 
                 int add = humanData.attack;
-                add += (int)(add * ((0.04 + humanData.grade / 100f)) * human.Level);
+                add += (int)(add * (0.04 + humanData.grade / 100f) * human.Level);
                 add += (int)(add * human.Powerup * 0.05f);
                 int attack_type = humanData.attack_type1;
                 int attack = (add * attack_type) / 100;
@@ -494,7 +494,7 @@ public class HumanAction : MonoBehaviour
 
                 human.accHuman.SetAni(HumanAnimationControllerComponent.EAniName.Attack1_3);
                 int add = humanData.attack;
-                add += (int)(add * ((0.04 + humanData.grade / 100f)) * human.Level);
+                add += (int)(add * (0.04 + humanData.grade / 100f) * human.Level);
                 add += (int)(add * human.Powerup * 0.05f);
                 int attack_type = humanData.attack_type1;
                 int attack = (add * attack_type) / 100;
@@ -519,7 +519,7 @@ public class HumanAction : MonoBehaviour
                 human.accHuman.SetAni(HumanAnimationControllerComponent.EAniName.Attack2_1);
 
                 int add = humanData.attack;
-                add += (int)(add * ((0.04 + humanData.grade / 100f)) * human.Level);
+                add += (int)(add * (0.04 + humanData.grade / 100f) * human.Level);
                 add += (int)(add * human.Powerup * 0.05f);
                 int attack_type = humanData.attack_type2;
                 int attack = (add * attack_type) / 100;
@@ -541,7 +541,7 @@ public class HumanAction : MonoBehaviour
                 human.accHuman.SetAni(HumanAnimationControllerComponent.EAniName.Attack2_2);
 
                 int add = humanData.attack;
-                add += (int)(add * ((0.04 + humanData.grade / 100f)) * human.Level);
+                add += (int)(add * (0.04 + humanData.grade / 100f) * human.Level);
                 add += (int)(add * human.Powerup * 0.05f);
                 int attack_type = humanData.attack_type2;
                 int attack = (add * attack_type) / 100;
@@ -563,7 +563,7 @@ public class HumanAction : MonoBehaviour
                 human.accHuman.SetAni(HumanAnimationControllerComponent.EAniName.Attack2_3);
 
                 int add = humanData.attack;
-                add += (int)(add * ((0.04 + humanData.grade / 100f)) * human.Level);
+                add += (int)(add * (0.04 + humanData.grade / 100f) * human.Level);
                 add += (int)(add * human.Powerup * 0.05f);
                 int attack_type = humanData.attack_type2;
                 int attack = (add * attack_type) / 100;
@@ -588,7 +588,7 @@ public class HumanAction : MonoBehaviour
                 human.accHuman.SetAni(HumanAnimationControllerComponent.EAniName.Attack3_1);
 
                 int add = humanData.attack;
-                add += (int)(add * ((0.04 + humanData.grade / 100f)) * human.Level);
+                add += (int)(add * (0.04 + humanData.grade / 100f) * human.Level);
                 add += (int)(add * human.Powerup * 0.05f);
                 int attack_type = humanData.attack_type3;
                 int attack = (add * attack_type) / 100;
@@ -610,7 +610,7 @@ public class HumanAction : MonoBehaviour
                 human.accHuman.SetAni(HumanAnimationControllerComponent.EAniName.Attack3_2);
 
                 int add = humanData.attack;
-                add += (int)(add * ((0.04 + humanData.grade / 100f)) * human.Level);
+                add += (int)(add * (0.04 + humanData.grade / 100f) * human.Level);
                 add += (int)(add * human.Powerup * 0.05f);
                 int attack_type = humanData.attack_type3;
                 int attack = (add * attack_type) / 100;
@@ -631,7 +631,7 @@ public class HumanAction : MonoBehaviour
 
                 human.accHuman.SetAni(HumanAnimationControllerComponent.EAniName.Attack3_3);
                 int add = humanData.attack;
-                add += (int)(add * ((0.04 + humanData.grade / 100f)) * human.Level);
+                add += (int)(add * (0.04 + humanData.grade / 100f) * human.Level);
                 add += (int)(add * human.Powerup * 0.05f);
                 int attack_type = humanData.attack_type3;
                 int attack = (add * attack_type) / 100;
